@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BgBlock : MonoBehaviour {
+
+	int Index;
+
+	public Texture[] texBG;
+
+	void Enable() {
+
+	}
+}

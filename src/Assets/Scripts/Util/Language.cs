@@ -1,0 +1,4 @@
+public enum Language
+{
+	korean, english, japanese, chinese, max
+}

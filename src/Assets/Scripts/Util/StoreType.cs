@@ -1,0 +1,3 @@
+public enum StoreType{
+    PlayStore,TStore,Olleh,SamsungApps,LGUPlus,AppStore
+}

@@ -1,0 +1,4 @@
+public enum AdPosition
+{
+	topLeft, topCenter, topRight, bottomLeft, bottomCenter, bottomRight
+}
