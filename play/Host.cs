@@ -1,0 +1,156 @@
+// The host: what Unity's player does around the game's scripts. A frame loop at 60 frames per game second,
+// the scene and prefab lists, and the commands a user types.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+namespace Play
+{
+	public static class Host
+	{
+		/// <summary>A fresh engine with the host's scene and prefab lists, at the given scene.</summary>
+		public static void Start(string scene)
+		{
+			Engine.Reset();
+			Engine.SceneBuilder = Scenes.Build;
+			Engine.PrefabBuilder = Prefabs.Build;
+			Engine.LoadLevel(scene);
+		}
+
+		public static void Quit() { PlayerPrefs.Save(); }
+
+		/// <summary>Runs one command line; false for quit.</summary>
+		public static bool Command(string line)
+		{
+			string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+				return true;
+			try
+			{
+				switch (words[0])
+				{
+					case "wait":
+						Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+						break;
+					case "click":
+						GameObject target = Find(words[1], true);
+						if (target == null)
+							Console.WriteLine("no active object " + words[1]);
+						else
+							Click(target);
+						break;
+					case "touch":
+						Touch(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+						break;
+					case "name":
+						Name(words[1], words[2], words.Length > 3 ? words[3] : null);
+						break;
+					case "parent":
+						Parent(words[1], words[2]);
+						break;
+					case "show":
+						Console.WriteLine(Show(words[1]));
+						break;
+					case "prefs":
+						foreach (var kv in PlayerPrefs.All)
+							Console.WriteLine(kv.Key + " = " + kv.Value);
+						break;
+					case "quit":
+						return false;
+					default:
+						Console.WriteLine("commands: wait S, click NAME, touch X Y, name PATH NEWNAME [TAG], parent PATH PARENT|-, show NAME, prefs, quit");
+						break;
+				}
+			}
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+			{
+				Console.WriteLine("bad command: " + line);
+			}
+			return true;
+		}
+
+		/// <summary>An object by name, or by a path from a root object; the first made wins.</summary>
+		public static GameObject Find(string nameOrPath, bool activeOnly)
+		{
+			foreach (GameObject go in Engine.Objects)
+				if ((!activeOnly || go.activeInHierarchy) && Matches(go.transform, nameOrPath))
+					return go;
+			return null;
+		}
+
+		static bool Matches(Transform t, string nameOrPath)
+		{
+			string[] parts = nameOrPath.Split('/');
+			for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+				if (t == null || t.name != parts[i])
+					return false;
+			return parts.Length == 1 || t == null;
+		}
+
+		/// <summary>A touch on an object: down this frame, up the next.</summary>
+		public static void Click(GameObject target)
+		{
+			Input.Press(target.transform.position, target);
+			Engine.Frame();
+			Input.Release();
+			Engine.Frame();
+		}
+
+		public static void Click(string nameOrPath)
+		{
+			GameObject target = Find(nameOrPath, true);
+			if (target == null)
+				throw new ArgumentException("no active object " + nameOrPath);
+			Click(target);
+		}
+
+		/// <summary>A touch at a screen point, on no object.</summary>
+		public static void Touch(float x, float y)
+		{
+			Input.Press(new Vector3(x, y, 0f), null);
+			Engine.Frame();
+			Input.Release();
+			Engine.Frame();
+		}
+
+		/// <summary>Gives a placeholder the name (and tag) that its scene object has.</summary>
+		public static GameObject Name(string path, string newName, string tag)
+		{
+			GameObject go = Find(path, false);
+			if (go == null)
+			{
+				Console.WriteLine("no object " + path);
+				return null;
+			}
+			go.name = newName;
+			if (tag != null)
+				go.tag = tag;
+			return go;
+		}
+
+		/// <summary>Puts a placeholder under the parent its scene object has ("-" for none).</summary>
+		public static void Parent(string path, string parentPath)
+		{
+			GameObject go = Find(path, false);
+			GameObject parent = parentPath == "-" ? null : Find(parentPath, false);
+			if (go == null || (parent == null && parentPath != "-"))
+				Console.WriteLine("no object " + (go == null ? path : parentPath));
+			else
+				go.transform.parent = parent == null ? null : parent.transform;
+		}
+
+		/// <summary>An object's active state and what it shows: its text, number or frame.</summary>
+		public static string Show(string nameOrPath)
+		{
+			GameObject go = Find(nameOrPath, false);
+			if (go == null)
+				return nameOrPath + ": none";
+			string s = nameOrPath + ": " + (go.activeInHierarchy ? "active" : "inactive");
+			TextMesh text = go.GetComponents<TextMesh>().FirstOrDefault();
+			if (text != null)
+				s += " text \"" + text.text + "\"";
+			return s;
+		}
+	}
+}

@@ -1,0 +1,21 @@
+// The host's prefab list: for each prefab path the code loads, the game components on its root and the
+// named children the code looks up. Art stays blank.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Play
+{
+	public static class Prefabs
+	{
+		static readonly Dictionary<string, Func<GameObject>> s_list = new Dictionary<string, Func<GameObject>>
+		{
+		};
+
+		/// <summary>The prefab at a Resources path, or null when the list has none.</summary>
+		public static GameObject Build(string path)
+		{
+			return s_list.TryGetValue(path, out Func<GameObject> build) ? Engine.Asset(build) : null;
+		}
+	}
+}
