@@ -25,7 +25,7 @@ public class EnemyInfo : MonoBehaviour
 
     public static void SetEnemyPosition()
 	{
-		if(InGameManager.GameMode == InGameManager.enmGameMode.CampaignMode)
+		if(InGameManager.GameMode == InGameManager.GameModeCampaign)
 			SetEnemyPosInCampaign();
 		else
 			SetEnemyPosInSurvival();
@@ -33,7 +33,7 @@ public class EnemyInfo : MonoBehaviour
 
 	public static void CreateEnemy()
 	{
-		if(InGameManager.GameMode == InGameManager.enmGameMode.CampaignMode)
+		if(InGameManager.GameMode == InGameManager.GameModeCampaign)
 			CreateEnemyInCampaign();
 		else
 			CreateEnemyInSurvival();
@@ -62,7 +62,7 @@ public class EnemyInfo : MonoBehaviour
 		int i, iIdx = 0;
 		string szVal = PlayerprefManager.szChapter + "_" + PlayerprefManager.szStage;
 
-		if(InGameManager.GameMode == InGameManager.enmGameMode.CampaignMode)
+		if(InGameManager.GameMode == InGameManager.GameModeCampaign)
 		{
 			for(i = 0; i < GameData.g_xNewBattleTime.Length; i++)
 			{

@@ -37,7 +37,7 @@ public class InGameManager : MonoBehaviour
 	private const int	commRight =					1;
 	private const int	commAtk =					2;
 
-	private const int	GameModeCampaign =			0;
+	public const int	GameModeCampaign =			0;
 	private const int	GameModeSurvival =			1;
 
 	// character idx

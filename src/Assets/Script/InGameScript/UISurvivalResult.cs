@@ -126,7 +126,7 @@ public class SurvivalClearBoard : MonoBehaviour {
 						}
 						else
 						{
-							scInGame.ShowPopup(true, Msg.loadGemShopNeedGem, payNone, true);
+							scInGame.ShowPopup(true, Msg.loadGemShopNeedGem, payNone, true, 0);
 						}
 				}
 			}
