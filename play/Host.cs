@@ -150,6 +150,12 @@ namespace Play
 			TextMesh text = go.GetComponents<TextMesh>().FirstOrDefault();
 			if (text != null)
 				s += " text \"" + text.text + "\"";
+			AuiSpriteNumber number = go.GetComponents<AuiSpriteNumber>().FirstOrDefault();
+			AuiSprite sprite = go.GetComponents<AuiSprite>().FirstOrDefault();
+			if (number != null)
+				s += " number " + number.shownValue;
+			else if (sprite != null)
+				s += " frame " + sprite.curFrame + (sprite.visible ? "" : " hidden");
 			return s;
 		}
 	}

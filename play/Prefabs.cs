@@ -6,11 +6,20 @@ using UnityEngine;
 
 namespace Play
 {
-	public static class Prefabs
+	public static partial class Prefabs
 	{
-		static readonly Dictionary<string, Func<GameObject>> s_list = new Dictionary<string, Func<GameObject>>
+		static readonly Dictionary<string, Func<GameObject>> s_list = new Dictionary<string, Func<GameObject>>();
+
+		static Prefabs()
 		{
-		};
+			UiPrefabs();
+			BattlePrefabs();
+		}
+
+		/// <summary>The UI prefabs of the scenes around the battle and of the stage screen (Prefabs/Ui.cs).</summary>
+		static partial void UiPrefabs();
+		/// <summary>The battle's prefabs (Prefabs/Battle.cs).</summary>
+		static partial void BattlePrefabs();
 
 		/// <summary>The prefab at a Resources path, or null when the list has none.</summary>
 		public static GameObject Build(string path)

@@ -7,12 +7,24 @@ using UnityEngine;
 
 namespace Play
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
-		static readonly Dictionary<string, Action> s_list = new Dictionary<string, Action>
+		static readonly Dictionary<string, Action> s_list = new Dictionary<string, Action>();
+
+		static Scenes()
 		{
-			{ "_Init", () => Root("InitManager") },
-		};
+			s_list["_Init"] = () => Root("InitManager");
+			AroundBattleScenes();
+			StageScenes();
+			BattleScenes();
+		}
+
+		/// <summary>_Title, _SelectSlot, _Intro, _IntroOut, _Card, _Ending (Scenes/AroundBattle.cs).</summary>
+		static partial void AroundBattleScenes();
+		/// <summary>_Stage (Scenes/Stage.cs).</summary>
+		static partial void StageScenes();
+		/// <summary>_InGame0 (Scenes/Battle.cs).</summary>
+		static partial void BattleScenes();
 
 		public static IEnumerable<string> Names { get { return s_list.Keys; } }
 

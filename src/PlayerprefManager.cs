@@ -22,6 +22,8 @@ public class PlayerprefManager
 	private const int maxChapter	= 4;
 	private const int maxWave		= 30;
 
+	private const int giftTexIndex	= 5;
+
 	/// <summary>
 	/// 사운드 재생기 (씬이 바뀌어도 남는다)
 	/// </summary>
@@ -281,16 +283,14 @@ public class PlayerprefManager
 
 		if (xItem == null)
 			return 0;
-		if (xItem.szKind.Equals("weapon"))
-			return GetItemTexIndex(0, xItem.szName);
-		if (xItem.szKind.Equals("cloth"))
-			return GetItemTexIndex(1, xItem.szName);
-		return GetItemTexIndex(2, xItem.szName);
+		if (xItem.szKind.Equals("Gift"))
+			return giftTexIndex;
+		return GetItemTexIndex(GetItemKind(xItem.szKind), xItem.szName);
 	}
 
 	/// <summary>
-	/// 종류(0 무기, 1 갑옷, 2 그 밖의 것)와 이름의 텍스쳐 번호: item_list에서 그 종류의 몇 번째 이름인지.
-	/// 강화 단계("+N")는 같은 텍스쳐를 쓴다.
+	/// 종류(0 무기, 1 갑옷, 2 사냥 아이템)와 이름의 텍스쳐 번호: item_list에서 그 종류의 몇 번째 이름인지.
+	/// 강화 단계("+N")는 같은 텍스쳐를 쓰고, 사냥 아이템 그림의 5번은 선물(보석) 그림이다.
 	/// </summary>
 	public static int GetItemTexIndex(int iKind, string szName)
 	{
@@ -299,16 +299,25 @@ public class PlayerprefManager
 
 		for (int i = 0; i < GameData.g_xItemList.Length; i++)
 		{
-			string szKind = GameData.g_xItemList[i].szKind;
-			int iItemKind = szKind.Equals("weapon") ? 0 : (szKind.Equals("cloth") ? 1 : 2);
 			string szItemBase = GameData.g_xItemList[i].szName.Split('+')[0];
 
-			if (iItemKind != iKind || names.Contains(szItemBase))
+			if (GetItemKind(GameData.g_xItemList[i].szKind) != iKind || names.Contains(szItemBase))
 				continue;
 			if (szItemBase.Equals(szBase))
-				return names.Count;
+				return (iKind == 2 && names.Count >= giftTexIndex) ? names.Count + 1 : names.Count;
 			names.Add(szItemBase);
 		}
 		return 0;
+	}
+
+	private static int GetItemKind(string szKind)
+	{
+		if (szKind.Equals("weapon"))
+			return 0;
+		if (szKind.Equals("cloth"))
+			return 1;
+		if (szKind.Equals("Hunting"))
+			return 2;
+		return -1;
 	}
 }
