@@ -6,7 +6,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test: a fresh engine with the host's scene and prefab lists, and an empty PlayerPrefs file of its own.</summary>
+/// <summary>Each test: a fresh engine with the host's scene and prefab lists, an empty PlayerPrefs file of its own,
+/// and the game's statics as a new start of the program has them.</summary>
 public abstract class GameTest : IDisposable
 {
 	readonly string m_prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -14,6 +15,19 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS", m_prefs);
+		AuiButton.modalActive = false;
+		AuiButton.topWindowNum = 0;
+		SlotSceneManager.bInitModeSelect = false;
+		InGameManager.GameMode = 0;
+		InGameManager.BonusGameRun = false;
+		PlayerprefManager.szChapter = "1";
+		PlayerprefManager.szStage = "1";
+		PlayerprefManager.szSurvivalWave = "1";
+		PlayerprefManager.stageMode = 0;
+		PlayerprefManager.curSelectSlot = 0;
+		DataRegistry.SetSlot(0);
+		StoreLib.AnswerPaid = false;
+		Pay.AnswerPaid = false;
 	}
 
 	/// <summary>Starts the game at a scene, as the host does.</summary>
