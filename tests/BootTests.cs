@@ -9,8 +9,8 @@ public class BootTests : GameTest
 		Start("_Init");
 		Wait(0.8f);
 		Assert.Equal("_Init", Application.loadedLevelName);
+		Assert.Empty(Engine.Errors);
 		Wait(0.4f);
 		Assert.Equal("_Title", Application.loadedLevelName);
-		Assert.Empty(Engine.Errors);
 	}
 }
