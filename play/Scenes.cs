@@ -71,7 +71,10 @@ namespace Play
 		static GameObject Field(GameObject owner, string script, string field)
 		{
 			Component c = owner.GetComponent(Script(script));
-			object value = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
+			string[] parts = field.Split('[', ']');
+			object value = c.GetType().GetField(parts[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
+			if (parts.Length > 1)
+				value = ((System.Array)value).GetValue(int.Parse(parts[1]));
 			return value as GameObject ?? ((Component)value).gameObject;
 		}
 

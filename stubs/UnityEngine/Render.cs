@@ -270,8 +270,10 @@ namespace UnityEngine
 
 		public AnimationClip GetClip(string name) { return this[name].clip; }
 
-		/// <summary>The default clip, which Play() plays.</summary>
-		public AnimationClip clip;
+		AnimationClip m_clip;
+
+		/// <summary>The default clip, which Play() plays; the prefab's own is a blank one too.</summary>
+		public AnimationClip clip { get { return m_clip ?? (m_clip = GetClip("default")); } set { m_clip = value; } }
 
 		public bool Play() { return clip != null && Play(clip.name); }
 
