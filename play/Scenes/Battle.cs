@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -24,8 +25,8 @@ namespace Play
 					("g_SpChangeWeapon", 3), ("m_gObjMoveBG", 3), ("g_matBG", 1), ("g_TexBG0", 4), ("g_TexBG1", 4), ("matSkill", 2),
 					("g_ObjPopupClick", 3), ("g_ObjPopupText", 3), ("m_gObjAuiBt", 1), ("g_ObjUI", 1), ("g_ObjBonusUI", 1), ("g_ObjMoveUI", 1)));
 				// the boards and the menu point at the scene's InGameManager, as the scene set them
-				ClearBoard clear = Window<ClearBoard>(game.g_ObjClearBoard, null);
-				FailedBoard failed = Window<FailedBoard>(game.g_ObjFailedBoard, b => b.scInGameManager = game);
+				ClearBoard clear = Window<ClearBoard>(game.g_ObjClearBoard, b => Sized(b, ("Crown", 3), ("Star", 3), ("ClearTime", 3), ("BtAddShop", 1)));
+				FailedBoard failed = Window<FailedBoard>(game.g_ObjFailedBoard, b => { b.scInGameManager = game; Sized(b, ("BtAddShop", 1)); });
 				// the result boards' buttons work while the board is modal
 				foreach (AuiButton bt in new[] { clear.StageClearBtEquip, clear.StageClearBtNextStage, clear.StageClearBtRetry,
 					failed.StageFailedBtUpgrade, failed.StageFailedBtRetry, failed.EventPopupYes })
@@ -41,13 +42,20 @@ namespace Play
 					levelUp.BtSkillUp[i].isModal = true;
 					levelUp.BtSkillUp[i].thisWindowNum = 4;
 				}
-				Window<SurvivalClearBoard>(game.g_ObjSurvivalBoard, b => b.scInGame = game);
-				Window<OptionManager>(game.g_ObjMenu, b => b.inGameManager = game);
+				Window<SurvivalClearBoard>(game.g_ObjSurvivalBoard, b => { b.scInGame = game; Sized(b, ("ClearTime", 3), ("ObjCrown", 3)); });
+				OptionManager menu = Window<OptionManager>(game.g_ObjMenu, b => b.inGameManager = game);
+				// the pause menu and the popup are modal windows
+				foreach (GameObject bt in menu.g_ObjMenuClick.Concat(menu.g_ObjOptionClick).Concat(game.g_ObjPopupClick))
+					bt.GetComponent<AuiButton>().isModal = true;
 				Window<GemShopManager>(game.g_ObjGemShop, null);
 				Window<HelpWindow>(game.g_ObjHelpWindow, null);
 				Window<Popup>(game.g_ObjPopup, null);
 				On(game.m_ObjItroTxtBox, "IntroTxtBox");
 				On(game.ObjMonsterCam, "CameraMonster");
+				// shown only when the battle calls for them
+				foreach (Component hidden in new Component[] { game.g_ObjTimeOut.transform, game.g_AniGameClear.transform, game.g_AniGameOver.transform,
+					game.m_spCongratulation, game.g_AniHealEf, game.g_AniIceBoltEf, game.g_AniEarthEf, game.g_AniMeteorEf })
+					hidden.gameObject.SetActive(false);
 				game.m_gObjAuiBt[0].name = "BtPause";
 				game.g_BtJump.transform.parent = game.g_ObjBonusUI[0].transform;
 				for (int i = 0; i < BattleTouchAreas.Length; i++)
