@@ -1,4 +1,22 @@
+// The scenes around the battle: _Title, _SelectSlot, _Intro, _IntroOut, _Card, _Ending. Each sets up what the
+// scene file had and the code does not: the components nothing adds, the windows the scene had hidden, the
+// array sizes, the objects' places in windows, the names and tags the code reads by itself, and isModal on the
+// buttons of windows that set AuiButton.modalActive. The names the click handlers compare are left to the user.
+//
+// Where the buttons sit (the user names them before a click):
+//   _Title       g_ObjTitleClick[0..4] the title buttons ([5] is Exit, hidden off Android); the options window
+//                g_ObjOptionClick[0..3] (sound, language, graphics, close), the volume window g_ObjOptionClick[4]
+//                (its close) and g_ObjSoundBt[0..3] (the four volume touches), the language window g_ObjLanClick[0..3],
+//                the graphics window g_ObjGraphicClick[0..2]; the guide TutorialBtArray[0..5] ([0] is page "0").
+//   _SelectSlot  slot i (0..2): g_ObjBtClick[3+i] its main button, [6+i] start, [9+i] delete (shown by the main one);
+//                g_ObjBtClick[0] close, g_ObjBtCampain, g_ObjBtSurvival; the name window g_ObjBtInputWin[0..4];
+//                the popup g_ObjPopupClick[0..2]; g_ObjBtRanking[0] ranking, [1] its window's close.
+//   _Card        BtDown, then the popup's g_ObjPopupClick[2] (yes and no are hidden for a reward).
+//   _IntroOut    BtEventPopupYes in the event popup.
+using System;
+using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Play
 {
@@ -9,13 +27,227 @@ namespace Play
 			s_list["_Title"] = () =>
 			{
 				GameObject title = Root("TitleManager");
+				Size(title, "TitleManager", "g_ObjTitleClick", 6);
+				Hide(Field(title, "TitleManager", "g_ObjRankingWindow"), Field(title, "TitleManager", "g_ObjAchieveWindw"));
+				GameObject about = Field(title, "TitleManager", "gAboutGamePic");
+				Under(about, Field(title, "TitleManager", "buttonExitAboutGamePic"));
+				Hide(about);
+				// the options: OptionManager on the root above the options window that the title opens
 				GameObject option = Field(title, "TitleManager", "g_ObjOption");
-				On(option, "OptionManager");
-				option.SetActive(false);
+				Set(title, "TitleManager", "g_ObjOption", Options(option));
+				Hide(option);
+				// the guide: the tutorial pages, its buttons work while it holds the modal flag
 				GameObject guide = Field(title, "TitleManager", "g_ObjGuide");
 				On(guide, "Tutorial");
-				guide.SetActive(false);
+				GameObject[] pages = Size(guide, "Tutorial", "TutorialBtArray", 6);
+				Modal(pages);
+				pages[0].name = "0";
+				Hide(guide);
 			};
+
+			s_list["_SelectSlot"] = () =>
+			{
+				GameObject slot = Root("SlotSceneManager");
+				const string S = "SlotSceneManager";
+				GameObject[] blocks = Size(slot, S, "g_ObjSlotBlock", 3);
+				GameObject[] subs = Size(slot, S, "g_ObjSlotBlockBtSub", 3);
+				GameObject[] ons = Size(slot, S, "g_ObjSlotOn", 3);
+				GameObject[] clicks = Size(slot, S, "g_ObjBtClick", 12);
+				// the mode buttons are the clicks [1] and [2]
+				clicks[1] = Replace(slot, S, "g_ObjBtClick", 1, Field(slot, S, "g_ObjBtCampain"));
+				clicks[2] = Replace(slot, S, "g_ObjBtClick", 2, Field(slot, S, "g_ObjBtSurvival"));
+				for (int i = 0; i < 3; i++)
+				{
+					string tag = (i + 1).ToString();
+					blocks[i].tag = tag;
+					Under(blocks[i], subs[i], ons[i], clicks[3 + i]);
+					Under(subs[i], clicks[6 + i], clicks[9 + i]);
+					clicks[6 + i].tag = clicks[9 + i].tag = tag;
+					foreach (string n in new[] { "SpSlotNum", "NumLv", "NumGold", "NumGem", "txtHeroName" })
+						ons[i].transform.Find(n);
+				}
+				Hide(clicks[1], clicks[2]);
+				Size(slot, S, "txtPlayerName", 3);
+				GameObject nameWindow = Field(slot, S, "g_ObjInputNameWindw");
+				Under(nameWindow, Size(slot, S, "g_ObjBtInputWin", 5));
+				Hide(nameWindow, Field(slot, S, "g_ObjKeyBoard"));
+				// the popup and the ranking window take touches while they hold the modal flag
+				GameObject popup = Field(slot, S, "g_ObjPopup");
+				GameObject[] popupClicks = Size(slot, S, "g_ObjPopupClick", 3);
+				Under(popup, popupClicks);
+				Under(popup, Size(slot, S, "g_ObjPopupText", 3));
+				Under(popup, Field(slot, S, "g_ObjPopupSimbol"), Field(slot, S, "g_ObjPopupPrice"), Field(slot, S, "g_ObjPopupPriceBG"));
+				Modal(popupClicks);
+				GameObject ranking = Field(slot, S, "g_ObjRankingWindow");
+				GameObject[] rankingClicks = Size(slot, S, "g_ObjBtRanking", 2);
+				Under(ranking, rankingClicks[1]);
+				Modal(rankingClicks[1]);
+				Hide(popup, ranking, Field(slot, S, "g_ObjRankingCam"));
+				// the mode choice: its animations call back by their names
+				Field(slot, S, "g_ObjAniBackBlue").name = "modeBG_blue";
+				Field(slot, S, "g_ObjAniBackRed").name = "modeBG_red";
+				Hide(Field(slot, S, "g_ObjSelectMode"), Field(slot, S, "g_ObjSelectModeTitle"), Field(slot, S, "g_ObjSelectModeTitleInverse"),
+					Field(slot, S, "g_ObjAniBackBlue"), Field(slot, S, "g_ObjAniBackRed"));
+				Hide(Size(slot, S, "g_ObjAniTextBlue", 2));
+				Hide(Size(slot, S, "g_ObjAniTextRed", 2));
+			};
+
+			s_list["_Intro"] = () => Story(Root("IntroManager"), "IntroManager");
+
+			s_list["_Ending"] = () =>
+			{
+				GameObject ending = Story(Root("EndingManager"), "EndingManager");
+				Hide(Field(ending, "EndingManager", "g_ObjEndingBG"), Field(ending, "EndingManager", "g_ObjGoodbye"));
+			};
+
+			s_list["_IntroOut"] = () =>
+			{
+				GameObject outro = Root("IntroOut");
+				Size(outro, "IntroOut", "g_ObjTextInfo", 3);
+				GameObject popup = Field(outro, "IntroOut", "ObjEventPopup");
+				Under(popup, Field(outro, "IntroOut", "BtEventPopupYes"));
+				Hide(popup);
+			};
+
+			s_list["_Card"] = () =>
+			{
+				GameObject scene = Root("CardSceneManager");
+				Size(scene, "CardSceneManager", "g_ObjTextInfo", 3);
+				// the cards: CardManager on ObjCard, shown by the teller's button; their turning animation
+				GameObject card = Field(scene, "CardSceneManager", "ObjCard");
+				card.GetComponent<Animation>().clip = new AnimationClip { name = "card" };
+				On(card, "CardManager");
+				const string C = "CardManager";
+				Size(card, C, "ObjCard", 4);
+				Size(card, C, "ObjAngel", 4);
+				Size(card, C, "ObjDeath", 4);
+				Size(card, C, "g_textInfo", 3);
+				// the reward popup is a window of its own, not part of the cards
+				GameObject popup = Field(card, C, "g_ObjPopup");
+				popup.transform.parent = null;
+				Field(card, C, "g_ObjCamPopup").transform.parent = null;
+				GameObject[] popupClicks = Size(card, C, "g_ObjPopupClick", 3);
+				Under(popup, popupClicks);
+				Under(popup, Size(card, C, "g_ObjPopupText", 3));
+				Under(popup, Field(card, C, "g_ObjPopupSimbol"), Field(card, C, "g_ObjPopupPrice"), Field(card, C, "g_ObjPopupPriceBG"));
+				Modal(popupClicks);
+				Hide(popup, card);
+			};
+		}
+
+		/// <summary>The options root: OptionManager and its windows, hidden, with their buttons in them; returns the options window.</summary>
+		static GameObject Options(GameObject root)
+		{
+			const string O = "OptionManager";
+			On(root, O);
+			// the pause menu sets inGameManager; the title's menu has none
+			GameObject none = Field(root, O, "inGameManager");
+			Set(root, O, "inGameManager", null);
+			Hide(none);
+			Object.Destroy(none);
+			GameObject options = Field(root, O, "g_ObjOptionWindow");
+			GameObject volume = Field(root, O, "g_ObjVolumeWindow");
+			GameObject language = Field(root, O, "g_ObjLanguageWindow");
+			GameObject graphics = Field(root, O, "g_ObjGraphckWindow");
+			GameObject menu = Field(root, O, "g_ObjMenuWindow");
+			GameObject[] optionClicks = Size(root, O, "g_ObjOptionClick", 5);
+			Under(options, optionClicks[0], optionClicks[1], optionClicks[2], optionClicks[3]);
+			Under(volume, optionClicks[4], Field(root, O, "g_ObjMusicBlockParent"), Field(root, O, "g_ObjEffectBlockParent"));
+			Under(volume, Size(root, O, "g_ObjSoundBt", 4));
+			Under(menu, Size(root, O, "g_ObjMenuClick", 4));
+			Under(language, Size(root, O, "g_ObjLanClick", 4));
+			Under(language, Size(root, O, "g_ObjLanSp", 3));
+			Under(language, Size(root, O, "g_ObjLanSpText", 3));
+			Under(graphics, Size(root, O, "g_ObjGraphicClick", 3));
+			Under(graphics, Size(root, O, "g_ObjGraSp", 2));
+			Under(graphics, Size(root, O, "g_ObjGraSpText", 2));
+			foreach (string f in new[] { "g_ObjOptionClick", "g_ObjMenuClick", "g_ObjLanClick", "g_ObjGraphicClick" })
+				Modal((GameObject[])Get(root, O, f));
+			Hide(options, volume, language, graphics, menu);
+			return options;
+		}
+
+		/// <summary>The intro and the ending: five characters with the weapon and armour pieces looked up by name, their speech boxes hidden.</summary>
+		static GameObject Story(GameObject go, string script)
+		{
+			string[][] pieces =
+			{
+				new[] { "msh_cha0_weapon", "msh_cha0_helmet" }, new[] { "msh_cha1_weapon", "msh_cha1_shield" },
+				new[] { "msh_cha2_weapon", "msh_cha2_helmet" }, new[] { "msh_cha3_weapon", "msh_cha3_helmet" }, new[] { "msh_cha4_weapon" },
+			};
+			GameObject[] characters = Size(go, script, "m_ObjCharacter", 5);
+			for (int i = 0; i < 5; i++)
+				foreach (string piece in pieces[i])
+					for (int k = 0; k < (i == 0 ? 9 : 5); k++)
+						characters[i].transform.Find(piece + k);
+			Size(go, script, "m_gObjMoveBG", 3);
+			foreach (GameObject box in Size(go, script, "m_scIntroTxtBox", 5))
+			{
+				Size(box, "IntroTxtBox", "txtMesh", 3);
+				Hide(box);
+			}
+			return go;
+		}
+
+		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		static object Get(GameObject owner, string script, string field)
+		{
+			Component c = owner.GetComponent(Script(script));
+			return c.GetType().GetField(field, Fields).GetValue(c);
+		}
+
+		static void Set(GameObject owner, string script, string field, object value)
+		{
+			Component c = owner.GetComponent(Script(script));
+			c.GetType().GetField(field, Fields).SetValue(c, value);
+		}
+
+		static GameObject Obj(object value) { return value as GameObject ?? ((Component)value).gameObject; }
+
+		/// <summary>Cuts an array field of placeholders to the scene's size; those past it go. Returns its objects.</summary>
+		static GameObject[] Size(GameObject owner, string script, string field, int n)
+		{
+			Array all = (Array)Get(owner, script, field);
+			Array sized = Array.CreateInstance(all.GetType().GetElementType(), n);
+			Array.Copy(all, sized, n);
+			for (int i = n; i < all.Length; i++)
+			{
+				Obj(all.GetValue(i)).SetActive(false);
+				Object.Destroy(Obj(all.GetValue(i)));
+			}
+			Set(owner, script, field, sized);
+			GameObject[] objects = new GameObject[n];
+			for (int i = 0; i < n; i++)
+				objects[i] = Obj(sized.GetValue(i));
+			return objects;
+		}
+
+		/// <summary>Puts another scene object in an array field's place (the scene referred to one object from two fields).</summary>
+		static GameObject Replace(GameObject owner, string script, string field, int index, GameObject go)
+		{
+			Array arr = (Array)Get(owner, script, field);
+			Object.Destroy(Obj(arr.GetValue(index)));
+			arr.SetValue(go, index);
+			return go;
+		}
+
+		static void Under(GameObject parent, params GameObject[] children)
+		{
+			foreach (GameObject child in children)
+				child.transform.parent = parent.transform;
+		}
+
+		static void Hide(params GameObject[] objects)
+		{
+			foreach (GameObject go in objects)
+				go.SetActive(false);
+		}
+
+		static void Modal(params GameObject[] buttons)
+		{
+			foreach (GameObject go in buttons)
+				go.GetComponent<AuiButton>().isModal = true;
 		}
 	}
 }
