@@ -28,6 +28,8 @@ public abstract class GameTest : IDisposable
 		DataRegistry.SetSlot(0);
 		StoreLib.AnswerPaid = false;
 		Pay.AnswerPaid = false;
+		if (GameData.g_bSetup)
+			GameData.SetLanguage(0);
 	}
 
 	/// <summary>Starts the game at a scene, as the host does.</summary>
