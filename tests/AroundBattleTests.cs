@@ -34,7 +34,7 @@ public class AroundBattleTests : GameTest
 
 	static string Text(string path) { return Obj(path).GetComponent<TextMesh>().text; }
 
-	static string Msg(int idx) { return GameData.g_xMessage[idx].szMain; }
+	static string Message(int idx) { return GameData.g_xMessage[idx].szMain; }
 
 	/// <summary>The slot scene with slot i's start and delete buttons shown.</summary>
 	static void OpenSlot(int i)
@@ -96,7 +96,7 @@ public class AroundBattleTests : GameTest
 		Click("g_ObjTitleClick[2]", "BtSetting");
 		Click("g_ObjOptionClick[1]", "BtOptionLanguage");
 		Click("g_ObjLanClick[2]", "LanguageBtJpn");
-		Assert.Equal(GameData.g_xMessageJpn[68].szMain, Msg(68));
+		Assert.Equal(GameData.g_xMessageJpn[68].szMain, Message(68));
 		Click("g_ObjLanClick[1]", "LanguageBtEng");
 		Assert.Equal(1, PlayerPrefs.GetInt("Language"));
 		Assert.Equal(1, Obj("g_ObjLanSp[1]").GetComponent<AuiSprite>().curFrame);
@@ -192,8 +192,8 @@ public class AroundBattleTests : GameTest
 		Assert.Equal(7, Obj("g_ObjSlotBlock[0]/g_ObjSlotOn[0]/NumLv").GetComponent<AuiSpriteNumber>().shownValue);
 		Assert.Equal(120, Obj("g_ObjSlotBlock[0]/g_ObjSlotOn[0]/NumGold").GetComponent<AuiSpriteNumber>().shownValue);
 		Assert.Equal(9, Obj("g_ObjSlotBlock[0]/g_ObjSlotOn[0]/NumGem").GetComponent<AuiSpriteNumber>().shownValue);
-		Assert.Equal(Msg(70), Text("g_ObjSlotBlock[0]/g_ObjSlotOn[0]/txtHeroName"));
-		Assert.Equal(Msg(68), Text("g_ObjSlotBlock[2]/g_ObjSlotOn[2]/txtHeroName"));
+		Assert.Equal(Message(70), Text("g_ObjSlotBlock[0]/g_ObjSlotOn[0]/txtHeroName"));
+		Assert.Equal(Message(68), Text("g_ObjSlotBlock[2]/g_ObjSlotOn[2]/txtHeroName"));
 		Assert.False(Obj("g_ObjSlotBlock[0]/SpEmpty").activeInHierarchy);
 		Assert.True(Obj("g_ObjSlotBlock[1]/SpEmpty").activeInHierarchy);
 		Assert.False(Obj("g_ObjSlotOn[1]").activeInHierarchy);
@@ -216,7 +216,7 @@ public class AroundBattleTests : GameTest
 			if (slot == 0)
 			{
 				Host.Click("PopupYes");
-				Assert.Equal(Msg(global::Msg.minHeronameLength), Text("g_ObjTitleTxt"));
+				Assert.Equal(Message(Msg.minHeronameLength), Text("g_ObjTitleTxt"));
 				Assert.Equal("0", Value(slot, "InfoExist"));
 			}
 			Click("g_ObjBtInputWin[" + (2 + slot / 2) + "]", (slot / 2).ToString());
@@ -226,7 +226,7 @@ public class AroundBattleTests : GameTest
 			Assert.Equal("1", Value(slot, "InfoExist"));
 		}
 		Assert.Equal("0", Value(1, "InfoExist"));
-		Assert.Equal(Msg(69), Text("g_ObjSlotBlock[2]/g_ObjSlotOn[2]/txtHeroName"));
+		Assert.Equal(Message(69), Text("g_ObjSlotBlock[2]/g_ObjSlotOn[2]/txtHeroName"));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -258,7 +258,7 @@ public class AroundBattleTests : GameTest
 		Wait(0.1f);
 		OpenSlot(1);
 		Host.Click("BtDelete");
-		Assert.Equal(Msg(global::Msg.deleteSlotData), Text("g_ObjPopupText[0]"));
+		Assert.Equal(Message(Msg.deleteSlotData), Text("g_ObjPopupText[0]"));
 		Click("g_ObjPopupClick[0]", "PopupYes");
 		Assert.Equal("0", Value(1, "InfoExist"));
 		Assert.Equal("-1", Value(1, "HeroName"));
@@ -281,7 +281,7 @@ public class AroundBattleTests : GameTest
 		Wait(0.1f);
 		Click("g_ObjBtRanking[0]", "BtShowRanking");
 		Click("g_ObjPopupClick[0]", "PopupYes");
-		Assert.Equal(Msg(global::Msg.plzWait), Text("g_ObjPopupText[0]"));
+		Assert.Equal(Message(Msg.plzWait), Text("g_ObjPopupText[0]"));
 		Wait(0.1f);
 		Assert.True(Obj("g_ObjRankingWindow").activeSelf);
 		Assert.Equal("1", Text("m_UserRank"));
@@ -293,7 +293,7 @@ public class AroundBattleTests : GameTest
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Host.Click("BtShowRanking");
 		Host.Click("PopupYes");
-		Assert.Equal(Msg(global::Msg.checkNetwork), Text("g_ObjPopupText[0]"));
+		Assert.Equal(Message(Msg.checkNetwork), Text("g_ObjPopupText[0]"));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -306,7 +306,7 @@ public class AroundBattleTests : GameTest
 	{
 		Start("_Intro");
 		Wait(0.5f);
-		Assert.Equal(Msg(global::Msg.intro1), Text("m_scIntroTxtBox[4]/txtMesh[0]"));
+		Assert.Equal(Message(Msg.intro1), Text("m_scIntroTxtBox[4]/txtMesh[0]"));
 		if (skip)
 			Host.Touch(0f, 0f);
 		else
@@ -365,7 +365,7 @@ public class AroundBattleTests : GameTest
 		PlayerprefManager.szStage = "5";
 		Start("_Card");
 		Wait(0.1f);
-		Assert.Equal(Msg(global::Msg.cardSceneInfo), Text("g_ObjTextInfo[0]"));
+		Assert.Equal(Message(Msg.cardSceneInfo), Text("g_ObjTextInfo[0]"));
 		Host.Click("BtDown");
 		Host.Click("BtDown");
 		Wait(5f);
@@ -385,9 +385,9 @@ public class AroundBattleTests : GameTest
 	{
 		Start("_Ending");
 		Wait(3.3f);
-		Assert.Equal(Msg(global::Msg.ending1), Text("m_scIntroTxtBox[4]/txtMesh[0]"));
+		Assert.Equal(Message(Msg.ending1), Text("m_scIntroTxtBox[4]/txtMesh[0]"));
 		Wait(20f);
-		Assert.Equal(Msg(global::Msg.ending7), Text("g_txtEnding"));
+		Assert.Equal(Message(Msg.ending7), Text("g_txtEnding"));
 		Wait(3f);
 		Assert.True(Obj("g_ObjGoodbye").activeSelf);
 		Assert.Equal("_Ending", Application.loadedLevelName);
