@@ -73,14 +73,7 @@ namespace Play
 			foreach (string name in new[] { "ImgNumGetGold", "ImgNumHeal", "ImgNumMonDam", "ImgNumMonDamCri", "ImgNumkidDam" })
 				s_list["_Prefab/UI/_InGameImgNum/" + name] = () => Prefab(name, typeof(numManager));
 			s_list["_Prefab/UI/DropItemBlock"] = () => Prefab("DropItemBlock", typeof(DropItemBlock));
-			s_list["_Prefab/Public/BgBlock0"] = () => Prefab("BgBlock0", typeof(BgBlock));
-			for (int ch = 1; ch <= 4; ch++)
-				foreach (string kind in new[] { "", "b" })
-					for (int layer = 2; layer <= 4; layer++)
-					{
-						string name = "BG" + ch + kind + "_" + layer;
-						s_list["_Prefab/BG/" + name] = () => Prefab(name);
-					}
+
 		}
 
 		/// <summary>A unit of the party: its script, its animations, the weapon bone its shots start from.</summary>

@@ -203,7 +203,8 @@ namespace Play
 			c.GetType().GetField(field, Fields).SetValue(c, value);
 		}
 
-		static GameObject Obj(object value) { return value as GameObject ?? ((Component)value).gameObject; }
+		/// <summary>The scene object behind a field's value; none for an asset (a material, a texture).</summary>
+		static GameObject Obj(object value) { return value as GameObject ?? (value as Component)?.gameObject; }
 
 		/// <summary>Cuts an array field of placeholders to the scene's size; those past it go. Returns its objects.</summary>
 		static GameObject[] Size(GameObject owner, string script, string field, int n)
@@ -212,10 +213,11 @@ namespace Play
 			Array sized = Array.CreateInstance(all.GetType().GetElementType(), n);
 			Array.Copy(all, sized, n);
 			for (int i = n; i < all.Length; i++)
-			{
-				Obj(all.GetValue(i)).SetActive(false);
-				Object.Destroy(Obj(all.GetValue(i)));
-			}
+				if (Obj(all.GetValue(i)) != null)
+				{
+					Obj(all.GetValue(i)).SetActive(false);
+					Object.Destroy(Obj(all.GetValue(i)));
+				}
 			Set(owner, script, field, sized);
 			GameObject[] objects = new GameObject[n];
 			for (int i = 0; i < n; i++)

@@ -1,6 +1,11 @@
-using System;
-using System.Linq;
-using System.Reflection;
+// The battle, _InGame0: InGameManager on the camera the code finds as "CameraInGame", its boards and windows with
+// their scripts, hidden until the battle opens them; the boards and the pause menu point at the scene's
+// InGameManager; the array sizes, the objects the code finds by name, and the touch areas as the scene laid them out.
+//
+// Where the buttons sit (the user names them before a click): m_gObjAuiBt[0] is BtPause; the pause menu
+// g_ObjMenuClick[0..3]; the clear board StageClearBtEquip, StageClearBtNextStage, StageClearBtRetry; the failed board
+// StageFailedBtRetry, StageFailedBtUpgrade; the level-up board BtSkillUp[0..2] in the columns _Left, _Center, _Right;
+// the survival board's buttons are its fields; the popup g_ObjPopupClick[0..2]; the bonus run's g_BtJump.
 using UnityEngine;
 
 namespace Play
@@ -19,72 +24,97 @@ namespace Play
 		{
 			s_list["_InGame0"] = () =>
 			{
-				GameObject cam = Engine.SceneObject("CameraInGame");
-				InGameManager game = (InGameManager)Engine.AddSceneComponent(cam, typeof(InGameManager), c => Sized(c,
-					("g_BtSkill", 5), ("g_SpSkill", 5), ("g_ObjSkillRegen", 5), ("g_ObjCharResetImg", 5), ("g_ObjCharResetImgOff", 5),
-					("g_SpChangeWeapon", 3), ("m_gObjMoveBG", 3), ("g_matBG", 1), ("g_TexBG0", 4), ("g_TexBG1", 4), ("matSkill", 2),
-					("g_ObjPopupClick", 3), ("g_ObjPopupText", 3), ("m_gObjAuiBt", 1), ("g_ObjUI", 1), ("g_ObjBonusUI", 1), ("g_ObjMoveUI", 1)));
-				// the boards and the menu point at the scene's InGameManager, as the scene set them
-				ClearBoard clear = Window<ClearBoard>(game.g_ObjClearBoard, b => Sized(b, ("Crown", 3), ("Star", 3), ("ClearTime", 3), ("BtAddShop", 1)));
-				FailedBoard failed = Window<FailedBoard>(game.g_ObjFailedBoard, b => { b.scInGameManager = game; Sized(b, ("BtAddShop", 1)); });
-				// the result boards' buttons work while the board is modal
-				foreach (AuiButton bt in new[] { clear.StageClearBtEquip, clear.StageClearBtNextStage, clear.StageClearBtRetry,
-					failed.StageFailedBtUpgrade, failed.StageFailedBtRetry, failed.EventPopupYes })
-					bt.isModal = true;
-				LevelUp levelUp = Window<LevelUp>(game.g_ObjLevelUpBoard, b => { b.inGameManager = game; Sized(b, ("TitleImg", 3), ("SkillImg", 3),
-					("BtSkillUp", 3), ("txtCurLevel", 3), ("txtUpLevel", 3), ("ObjTextBar", 3), ("ObjUpSp", 3)); });
-				// the level-up board's three columns, each skill's button in its own
-				string[] columns = { "_Left", "_Center", "_Right" };
-				for (int i = 0; i < columns.Length; i++)
-				{
-					GameObject column = Engine.Placeholder(columns[i], levelUp.transform).gameObject;
-					levelUp.BtSkillUp[i].transform.parent = column.transform;
-					levelUp.BtSkillUp[i].isModal = true;
-					levelUp.BtSkillUp[i].thisWindowNum = 4;
-				}
-				Window<SurvivalClearBoard>(game.g_ObjSurvivalBoard, b => { b.scInGame = game; Sized(b, ("ClearTime", 3), ("ObjCrown", 3)); });
-				OptionManager menu = Window<OptionManager>(game.g_ObjMenu, b => b.inGameManager = game);
-				// the pause menu and the popup are modal windows
-				foreach (GameObject bt in menu.g_ObjMenuClick.Concat(menu.g_ObjOptionClick).Concat(game.g_ObjPopupClick))
-					bt.GetComponent<AuiButton>().isModal = true;
-				Window<GemShopManager>(game.g_ObjGemShop, null);
-				Window<HelpWindow>(game.g_ObjHelpWindow, null);
-				Window<Popup>(game.g_ObjPopup, null);
-				On(game.m_ObjItroTxtBox, "IntroTxtBox");
-				On(game.ObjMonsterCam, "CameraMonster");
-				// shown only when the battle calls for them
-				foreach (Component hidden in new Component[] { game.g_ObjTimeOut.transform, game.g_AniGameClear.transform, game.g_AniGameOver.transform,
-					game.m_spCongratulation, game.g_AniHealEf, game.g_AniIceBoltEf, game.g_AniEarthEf, game.g_AniMeteorEf })
-					hidden.gameObject.SetActive(false);
-				game.m_gObjAuiBt[0].name = "BtPause";
-				game.g_BtJump.transform.parent = game.g_ObjBonusUI[0].transform;
+				const string G = "InGameManager";
+				GameObject cam = Root(G);
+				cam.name = "CameraInGame";
+				InGameManager game = cam.GetComponent<InGameManager>();
+				Size(cam, G, "g_BtSkill", 5);
+				Size(cam, G, "g_SpSkill", 5);
+				Size(cam, G, "g_ObjSkillRegen", 5);
+				Size(cam, G, "g_ObjCharResetImg", 5);
+				Size(cam, G, "g_ObjCharResetImgOff", 5);
+				Size(cam, G, "g_SpChangeWeapon", 3);
+				Size(cam, G, "m_gObjMoveBG", 3);
+				Size(cam, G, "matSkill", 2);
+				Size(cam, G, "g_TexBG0", 4);
+				Size(cam, G, "g_TexBG1", 4);
+				Size(cam, G, "m_gObjAuiBt", 1)[0].name = "BtPause";
+				// the jump button is part of the bonus run's UI
+				Under(Size(cam, G, "g_ObjBonusUI", 1)[0], game.g_BtJump.gameObject);
+				Size(cam, G, "g_ObjUI", 1);
 				for (int i = 0; i < BattleTouchAreas.Length; i++)
 				{
 					game.transIconPosLT[i].position = new Vector3(BattleTouchAreas[i].xMin, BattleTouchAreas[i].yMax, 0f);
 					game.transIconPosRB[i].position = new Vector3(BattleTouchAreas[i].xMax, BattleTouchAreas[i].yMin, 0f);
 				}
+
+				// the boards and the popup: modal windows with their buttons in them, pointing at this InGameManager
+				ClearBoard clear = Board<ClearBoard>(game.g_ObjClearBoard, null, game);
+				Size(clear.gameObject, "ClearBoard", "Crown", 3);
+				Size(clear.gameObject, "ClearBoard", "Star", 3);
+				Size(clear.gameObject, "ClearBoard", "ClearTime", 3);
+				Size(clear.gameObject, "ClearBoard", "BtAddShop", 1);
+				Modal(clear.StageClearBtEquip.gameObject, clear.StageClearBtNextStage.gameObject, clear.StageClearBtRetry.gameObject);
+				FailedBoard failed = Board<FailedBoard>(game.g_ObjFailedBoard, "scInGameManager", game);
+				Size(failed.gameObject, "FailedBoard", "BtAddShop", 1);
+				Modal(failed.StageFailedBtRetry.gameObject, failed.StageFailedBtUpgrade.gameObject, failed.EventPopupYes.gameObject);
+				SurvivalClearBoard survival = Board<SurvivalClearBoard>(game.g_ObjSurvivalBoard, "scInGame", game);
+				Size(survival.gameObject, "SurvivalClearBoard", "ClearTime", 3);
+				Size(survival.gameObject, "SurvivalClearBoard", "ObjCrown", 3);
+				Modal(survival.SuvivalClearBtNextStage.gameObject, survival.SuvivalFailedContinue.gameObject,
+					survival.SuvivalClearGiveUp.gameObject, survival.SuvivalAllClear.gameObject);
+				LevelUp levelUp = Board<LevelUp>(game.g_ObjLevelUpBoard, "inGameManager", game);
+				foreach (string f in new[] { "TitleImg", "SkillImg", "txtCurLevel", "txtUpLevel", "ObjTextBar", "ObjUpSp" })
+					Size(levelUp.gameObject, "LevelUp", f, 3);
+				GameObject[] skillUp = Size(levelUp.gameObject, "LevelUp", "BtSkillUp", 3);
+				string[] columns = { "_Left", "_Center", "_Right" };
+				for (int i = 0; i < 3; i++)
+				{
+					// each skill's button in its column; the board is window 4
+					Under(levelUp.transform.Find(columns[i]).gameObject, skillUp[i]);
+					skillUp[i].GetComponent<AuiButton>().thisWindowNum = 4;
+				}
+				Modal(skillUp);
+				GameObject[] popupClicks = Size(cam, G, "g_ObjPopupClick", 3);
+				Under(game.g_ObjPopup, popupClicks);
+				Under(game.g_ObjPopup, Size(cam, G, "g_ObjPopupText", 3));
+				Modal(popupClicks);
+				On(game.g_ObjPopup, "Popup");
+				On(game.g_ObjGemShop, "GemShopManager");
+				On(game.g_ObjHelpWindow, "HelpWindow");
+				Hide(game.g_ObjPopup, game.g_ObjGemShop, game.g_ObjHelpWindow);
+
+				// the pause menu: the options root above the menu window that the battle opens
+				GameObject menuRoot = game.g_ObjMenu;
+				Options(menuRoot);
+				Set(menuRoot, "OptionManager", "inGameManager", game);
+				game.g_ObjMenu = Field(menuRoot, "OptionManager", "g_ObjMenuWindow");
+				Hide(menuRoot);
+
+				On(game.m_ObjItroTxtBox, "IntroTxtBox");
+				On(game.ObjMonsterCam, "CameraMonster");
+				// shown only when the battle calls for them
+				Hide(game.g_ObjTimeOut, game.g_AniGameClear, game.g_AniGameOver, game.m_spCongratulation.gameObject,
+					game.g_AniHealEf.gameObject, game.g_AniIceBoltEf.gameObject, game.g_AniEarthEf.gameObject, game.g_AniMeteorEf.gameObject);
+
+				// what the code finds by name
 				new GameObject("EnemyMover");
 				foreach (string txt in new[] { "txtSkillLvHeal", "txtSkillLvIce", "txtSkillLvEarth", "txtSkillLvMeteor" })
 					Engine.SceneObject(txt).AddComponent<TextMesh>();
 			};
 		}
 
-		/// <summary>A window of the scene carrying its script (with the values the scene gave it), hidden until the game opens it.</summary>
-		static T Window<T>(GameObject go, Action<T> setup) where T : Component
+		/// <summary>A result board: its script, pointing at the scene's InGameManager by the named field, hidden until the battle ends.</summary>
+		static T Board<T>(GameObject go, string managerField, InGameManager game) where T : Component
 		{
-			T script = (T)Engine.AddSceneComponent(go, typeof(T), c => setup?.Invoke((T)c));
-			go.SetActive(false);
-			return script;
-		}
-
-		/// <summary>Gives array fields the lengths their scene had; their elements become placeholders.</summary>
-		static void Sized(Component c, params (string field, int length)[] arrays)
-		{
-			foreach (var (field, length) in arrays)
+			On(go, typeof(T).Name);
+			if (managerField != null)
 			{
-				FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), length));
+				Object.Destroy(Field(go, typeof(T).Name, managerField));
+				Set(go, typeof(T).Name, managerField, game);
 			}
+			Hide(go);
+			return go.GetComponent<T>();
 		}
 	}
 }

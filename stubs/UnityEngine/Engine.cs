@@ -131,14 +131,13 @@ namespace UnityEngine
 			return type;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type, bool sceneContent, Action<Component> setup = null)
+		internal static Component AddComponent(GameObject go, Type type, bool sceneContent)
 		{
 			if (type == typeof(Transform))
 				return go.transform;
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_go = go;
 			go.m_components.Add(c);
-			setup?.Invoke(c);
 			if (sceneContent)
 				Fill(c);
 			if (c is MonoBehaviour b && !go.m_asset)
@@ -265,7 +264,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A blank scene object named as the field or child it stands for.</summary>
-		public static Transform Placeholder(string name, Transform parent)
+		internal static Transform Placeholder(string name, Transform parent)
 		{
 			bool asset = AssetMode;
 			AssetMode = parent != null && parent.gameObject.m_asset;
@@ -309,8 +308,8 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Adds a game component to scene content: the values its scene gave it (setup), then placeholders for its empty fields.</summary>
-		public static Component AddSceneComponent(GameObject go, Type type, Action<Component> setup = null) { return AddComponent(go, type, true, setup); }
+		/// <summary>Adds a game component to scene content and gives its empty fields their placeholders.</summary>
+		public static Component AddSceneComponent(GameObject go, Type type) { return AddComponent(go, type, true); }
 
 		/// <summary>Builds a prefab: its objects stay outside the scene until instantiated.</summary>
 		public static GameObject Asset(Func<GameObject> build)
