@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS", m_prefs);
+		Engine.Reset();
 		AuiButton.modalActive = false;
 		AuiButton.topWindowNum = 0;
 		SlotSceneManager.bInitModeSelect = false;
