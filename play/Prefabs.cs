@@ -13,11 +13,14 @@ namespace Play
 		static Prefabs()
 		{
 			UiPrefabs();
+			StagePrefabs();
 			BattlePrefabs();
 		}
 
 		/// <summary>The UI prefabs of the scenes around the battle and of the stage screen (Prefabs/Ui.cs).</summary>
 		static partial void UiPrefabs();
+		/// <summary>The stage screen's shop and inventory cells (Prefabs/Stage.cs).</summary>
+		static partial void StagePrefabs();
 		/// <summary>The battle's prefabs (Prefabs/Battle.cs).</summary>
 		static partial void BattlePrefabs();
 

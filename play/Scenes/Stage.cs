@@ -1,0 +1,149 @@
+// _Stage: the stage screen (chapter map, units, equipment shop, inventory) and its gem shop, as the scene file had them.
+using UnityEngine;
+
+namespace Play
+{
+	public static partial class Scenes
+	{
+		static partial void StageScenes()
+		{
+			s_list["_Stage"] = () =>
+			{
+				StageManager stage = Root("StageManager").GetComponent<StageManager>();
+
+				// 4 chapter pages of 20 stages; CountChildAll counts a page's blocks, so the pages are no placeholders
+				Cut(stage.g_ObjChapterList, 0);
+				stage.g_ObjChapterList = new GameObject[4];
+				for (int ch = 0; ch < 4; ch++)
+				{
+					GameObject page = new GameObject("Chapter_" + (ch + 1));
+					Child(page, "SpChapterTitle").AddComponent<AuiSprite>();
+					for (int st = 1; st <= 20; st++)
+					{
+						ChapterBlock block = (ChapterBlock)Engine.AddSceneComponent(Child(page, "ChapterBlock_" + st), typeof(ChapterBlock));
+						block.Star = Cut(block.Star, 4);
+						block.BlockSp.name = "SpChapter";
+						block.numOn.name = "Num_on";
+						block.numOff.name = "Num_off";
+					}
+					stage.g_ObjChapterList[ch] = page;
+				}
+				stage.g_ChapterCircle = Cut(stage.g_ChapterCircle, 4);
+				// lists the code fills itself
+				stage.m_ObjChapterBlockList = Cut(stage.m_ObjChapterBlockList, 0);
+				stage.g_ObjWeaponListArray = Cut(stage.g_ObjWeaponListArray, 0);
+				stage.g_ObjArmorListArray = Cut(stage.g_ObjArmorListArray, 0);
+				stage.g_ObjHuntingListArray = Cut(stage.g_ObjHuntingListArray, 0);
+
+				// the corners of the map's and the shop list's swipe areas, found by name
+				Engine.SceneObject("ScrollLeftTop").transform.position = new Vector3(-480f, 320f, 0f);
+				Engine.SceneObject("ScrollLeftButtom").transform.position = new Vector3(480f, -120f, 0f);
+				Engine.SceneObject("ShopInvenScrollLT").transform.position = new Vector3(-300f, 100f, 0f);
+				Engine.SceneObject("ShopInvenScrollRB").transform.position = new Vector3(450f, -100f, 0f);
+
+				// Close, Equip, Shop, Unit, Map, chapter left and right, the shop's and the units' close
+				stage.g_ObjBtClick = Cut(stage.g_ObjBtClick, 9);
+				Object.Destroy(stage.btUnitMenu.gameObject);
+				stage.btUnitMenu = stage.g_ObjBtClick[3].GetComponent<AuiButton>();
+				// Sword, Archer, Mage, Book, Upgrade, Start
+				stage.g_ObjBtUpdateClick = Cut(stage.g_ObjBtUpdateClick, 6);
+				Object.Destroy(stage.ObjBtStart);
+				stage.ObjBtStart = stage.g_ObjBtUpdateClick[5];
+				// shop weapon, armor, hunting tabs; buy, equip, sell; inventory normal, fire, ice, armor, item tabs; gem shop
+				stage.g_ObjShopClick = Cut(stage.g_ObjShopClick, 12);
+				// the buttons the code itself hands to its click handlers when the screen opens on the units or the inventory
+				stage.g_ObjBtUpdateClick[0].name = "UnitSwordBt";
+				stage.g_ObjShopClick[6].name = "_BtTabInvenWeaponNor";
+
+				// sword, archer, mage, book, with their equipment meshes by level; the hero with his
+				string[] right = { "msh_cha1_weapon", "msh_cha2_weapon", "msh_cha3_weapon", "msh_cha4_weapon" };
+				string[] left = { "msh_cha1_shield", "msh_cha2_helmet", "msh_cha3_helmet" };
+				stage.g_ObjChar = Cut(stage.g_ObjChar, 4);
+				for (int i = 0; i < 4; i++)
+					for (int k = 0; k < 5; k++)
+					{
+						stage.g_ObjChar[i].transform.Find(right[i] + k);
+						if (i < 3)
+							stage.g_ObjChar[i].transform.Find(left[i] + k);
+					}
+				for (int k = 0; k < 9; k++)
+				{
+					stage.g_ObjCharHero.transform.Find("msh_cha0_weapon" + k);
+					stage.g_ObjCharHero.transform.Find("msh_cha0_helmet" + k);
+				}
+
+				// the message popup (yes, no, close; three lines), hidden, its buttons working over the modal state;
+				// ShowPopup hides the price parts and shows them again only by showing the popup: they are in it
+				stage.g_ObjPopupClick = Cut(stage.g_ObjPopupClick, 3);
+				foreach (GameObject bt in stage.g_ObjPopupClick)
+					bt.GetComponent<AuiButton>().isModal = true;
+				stage.g_ObjPopupText = Cut(stage.g_ObjPopupText, 3);
+				foreach (GameObject part in new[] { stage.g_ObjPopupText[0], stage.g_ObjPopupText[1], stage.g_ObjPopupText[2],
+					stage.g_ObjPopupSimbol, stage.g_ObjPopupPrice, stage.g_ObjPopupPriceBG })
+					part.transform.parent = stage.g_ObjPopup.transform;
+				stage.g_ObjPopup.SetActive(false);
+
+				GemShop(stage.g_ObjGemShop);
+			};
+		}
+
+		/// <summary>The gem shop's blocks as the scenes set them: index, reward, price in dollars and in won.</summary>
+		static readonly (GemShopBlock.PriceType type, int reward, string price, string priceKor)[] s_gemShopBlocks =
+		{
+			(GemShopBlock.PriceType.gem, 30, "0.99", "1100"),
+			(GemShopBlock.PriceType.gem, 100, "2.99", "3300"),
+			(GemShopBlock.PriceType.gem, 350, "9.99", "11000"),
+			(GemShopBlock.PriceType.gold, 10000, "0.99", "1100"),
+			(GemShopBlock.PriceType.gold, 35000, "2.99", "3300"),
+			(GemShopBlock.PriceType.gold, 130000, "9.99", "11000"),
+		};
+
+		/// <summary>The gem shop window (the stage screen's and the battle's): GemShopManager, a GemShopBlock on each
+		/// block with its buy button under it, the close button last; hidden.</summary>
+		internal static GemShopManager GemShop(GameObject window)
+		{
+			GemShopManager shop = (GemShopManager)Engine.AddSceneComponent(window, typeof(GemShopManager));
+			shop.btShop = Cut(shop.btShop, s_gemShopBlocks.Length + 1);
+			shop.g_ObjPopupClick = Cut(shop.g_ObjPopupClick, 3);
+			shop.g_ObjPopupText = Cut(shop.g_ObjPopupText, 3);
+			for (int i = 0; i < s_gemShopBlocks.Length; i++)
+			{
+				GameObject go = window.transform.Find("GemShopBlock_" + i).gameObject;
+				GemShopBlock block = (GemShopBlock)Engine.AddSceneComponent(go, typeof(GemShopBlock));
+				block.Index = i;
+				block.type = s_gemShopBlocks[i].type;
+				block.type2 = GemShopBlock.PriceType.none;
+				block.InputRewardCount = s_gemShopBlocks[i].reward;
+				block.Price = s_gemShopBlocks[i].price;
+				block.PriceKor = s_gemShopBlocks[i].priceKor;
+				block.PriceEng = block.PriceJpn = "";
+				block.PriceTypeSimbol = Cut(block.PriceTypeSimbol, 2);
+				block.Temp = Cut(block.Temp, 4);
+				block.ObjFreeSet = Cut(block.ObjFreeSet, 1);
+				shop.btShop[i].transform.parent = go.transform;
+			}
+			window.SetActive(false);
+			return shop;
+		}
+
+		/// <summary>An array field's placeholders cut to the size its scene had; the others go.</summary>
+		static T[] Cut<T>(T[] placeholders, int size) where T : Object
+		{
+			T[] kept = new T[size];
+			for (int i = 0; i < placeholders.Length; i++)
+				if (i < size)
+					kept[i] = placeholders[i];
+				else
+					Object.Destroy(placeholders[i] is Component c ? c.gameObject : (Object)placeholders[i]);
+			return kept;
+		}
+
+		/// <summary>A plain scene object under another.</summary>
+		static GameObject Child(GameObject parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			return go;
+		}
+	}
+}
