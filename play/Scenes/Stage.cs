@@ -1,4 +1,5 @@
 // _Stage: the stage screen (chapter map, units, equipment shop, inventory) and its gem shop, as the scene file had them.
+using System.Linq;
 using UnityEngine;
 
 namespace Play
@@ -72,14 +73,14 @@ namespace Play
 					stage.g_ObjCharHero.transform.Find("msh_cha0_helmet" + k);
 				}
 
-				// the message popup (yes, no, close; three lines), hidden, its buttons working over the modal state;
-				// ShowPopup hides the price parts and shows them again only by showing the popup: they are in it
+				// the message popup with its buttons (yes, no, close; working over the modal state), three lines and price,
+				// hidden; ShowPopup hides the price parts and shows them again only by showing the popup
 				stage.g_ObjPopupClick = Cut(stage.g_ObjPopupClick, 3);
+				stage.g_ObjPopupText = Cut(stage.g_ObjPopupText, 3);
 				foreach (GameObject bt in stage.g_ObjPopupClick)
 					bt.GetComponent<AuiButton>().isModal = true;
-				stage.g_ObjPopupText = Cut(stage.g_ObjPopupText, 3);
-				foreach (GameObject part in new[] { stage.g_ObjPopupText[0], stage.g_ObjPopupText[1], stage.g_ObjPopupText[2],
-					stage.g_ObjPopupSimbol, stage.g_ObjPopupPrice, stage.g_ObjPopupPriceBG })
+				foreach (GameObject part in stage.g_ObjPopupClick.Concat(stage.g_ObjPopupText)
+					.Concat(new[] { stage.g_ObjPopupSimbol, stage.g_ObjPopupPrice, stage.g_ObjPopupPriceBG }))
 					part.transform.parent = stage.g_ObjPopup.transform;
 				stage.g_ObjPopup.SetActive(false);
 
@@ -122,6 +123,8 @@ namespace Play
 				block.ObjFreeSet = Cut(block.ObjFreeSet, 1);
 				shop.btShop[i].transform.parent = go.transform;
 			}
+			// the close button's parent is the window's frame, which carries no GemShopBlock (BuyResult and OnShopBtClick ask it)
+			shop.btShop[s_gemShopBlocks.Length].transform.parent = Child(window, "GemShopFrame").transform;
 			window.SetActive(false);
 			return shop;
 		}
