@@ -56,7 +56,7 @@ namespace Play
 				stage.g_ObjBtUpdateClick[0].name = "UnitSwordBt";
 				stage.g_ObjShopClick[6].name = "_BtTabInvenWeaponNor";
 
-				// sword, archer, mage, book, with their equipment meshes by level; the hero with his
+				// sword, archer, mage, book, with their equipment meshes by level; the hero with his weapons and helmets
 				string[] right = { "msh_cha1_weapon", "msh_cha2_weapon", "msh_cha3_weapon", "msh_cha4_weapon" };
 				string[] left = { "msh_cha1_shield", "msh_cha2_helmet", "msh_cha3_helmet" };
 				stage.g_ObjChar = Cut(stage.g_ObjChar, 4);
