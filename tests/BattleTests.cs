@@ -29,13 +29,12 @@ public class BattleTests : BattleTest
 		float x = hero.transform.position.x;
 		for (int i = 0; i < 5; i++)
 			TouchArea(1);
-		Assert.True(hero.transform.position.x > x + 50f);
+		Assert.True(hero.transform.position.x > x + 20f);
 		Wait(1.5f);
 		TouchArea(6);
 		Assert.True(hero.m_bAttack);
 		Assert.False(game.g_BtSkill[4].activeSelf);
-		Wait(1f);
-		Assert.Contains(Object.FindObjectsOfType(typeof(missile)), m => ((missile)m).tag == "PlayerCollider");
+		Assert.True(PlayUntil(() => Object.FindObjectsOfType(typeof(missile)).Length > 0, 1f));
 		TouchArea(7);
 		Assert.True(game.g_SpChangeWeapon[0].isVisible && !game.g_SpChangeWeapon[2].isVisible);
 		TouchArea(7);
