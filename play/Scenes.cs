@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Play
 {
@@ -68,17 +69,89 @@ namespace Play
 		}
 
 		/// <summary>The object behind a component's field (a placeholder unless the code set it).</summary>
-		static GameObject Field(GameObject owner, string script, string field)
-		{
-			Component c = owner.GetComponent(Script(script));
-			string[] parts = field.Split('[', ']');
-			object value = c.GetType().GetField(parts[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
-			if (parts.Length > 1)
-				value = ((System.Array)value).GetValue(int.Parse(parts[1]));
-			return value as GameObject ?? ((Component)value).gameObject;
-		}
+		static GameObject Field(GameObject owner, string script, string field) { return Obj(Get(owner, script, field)); }
 
 		/// <summary>Puts a script on a scene object.</summary>
 		static Component On(GameObject go, string script) { return Engine.AddSceneComponent(go, Script(script)); }
+
+		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		static object Get(GameObject owner, string script, string field)
+		{
+			Component c = owner.GetComponent(Script(script));
+			return c.GetType().GetField(field, Fields).GetValue(c);
+		}
+
+		static void Set(GameObject owner, string script, string field, object value)
+		{
+			Component c = owner.GetComponent(Script(script));
+			c.GetType().GetField(field, Fields).SetValue(c, value);
+		}
+
+		/// <summary>The scene object behind a field's value; none for an asset (a material, a texture).</summary>
+		static GameObject Obj(object value) { return value as GameObject ?? (value as Component)?.gameObject; }
+
+		/// <summary>Cuts an array field of placeholders to the scene's size; those past it go. Returns its objects.</summary>
+		static GameObject[] Size(GameObject owner, string script, string field, int n)
+		{
+			Array sized = Cut((Array)Get(owner, script, field), n);
+			Set(owner, script, field, sized);
+			GameObject[] objects = new GameObject[n];
+			for (int i = 0; i < n; i++)
+				objects[i] = Obj(sized.GetValue(i));
+			return objects;
+		}
+
+		static T[] Cut<T>(T[] placeholders, int n) where T : Object { return (T[])Cut((Array)placeholders, n); }
+
+		/// <summary>An array of placeholders cut to the size its scene had; those past it are hidden and go.</summary>
+		static Array Cut(Array all, int n)
+		{
+			Array sized = Array.CreateInstance(all.GetType().GetElementType(), n);
+			Array.Copy(all, sized, Math.Min(n, all.Length));
+			for (int i = n; i < all.Length; i++)
+			{
+				Object extra = (Object)all.GetValue(i);
+				if (Obj(extra) != null)
+					Obj(extra).SetActive(false);
+				Object.Destroy(Obj(extra) ?? extra);
+			}
+			return sized;
+		}
+
+		/// <summary>Puts another scene object in an array field's place (the scene referred to one object from two fields).</summary>
+		static GameObject Replace(GameObject owner, string script, string field, int index, GameObject go)
+		{
+			Array arr = (Array)Get(owner, script, field);
+			Object.Destroy(Obj(arr.GetValue(index)));
+			arr.SetValue(go, index);
+			return go;
+		}
+
+		static void Under(GameObject parent, params GameObject[] children)
+		{
+			foreach (GameObject child in children)
+				child.transform.parent = parent.transform;
+		}
+
+		static void Hide(params GameObject[] objects)
+		{
+			foreach (GameObject go in objects)
+				go.SetActive(false);
+		}
+
+		static void Modal(params GameObject[] buttons)
+		{
+			foreach (GameObject go in buttons)
+				go.GetComponent<AuiButton>().isModal = true;
+		}
+
+		/// <summary>A plain scene object under another.</summary>
+		static GameObject Child(GameObject parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			return go;
+		}
 	}
 }

@@ -14,7 +14,6 @@
 //   _Card        BtDown, then the popup's g_ObjPopupClick[2] (yes and no are hidden for a reward).
 //   _IntroOut    BtEventPopupYes in the event popup.
 using System;
-using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -189,67 +188,5 @@ namespace Play
 			return go;
 		}
 
-		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-		static object Get(GameObject owner, string script, string field)
-		{
-			Component c = owner.GetComponent(Script(script));
-			return c.GetType().GetField(field, Fields).GetValue(c);
-		}
-
-		static void Set(GameObject owner, string script, string field, object value)
-		{
-			Component c = owner.GetComponent(Script(script));
-			c.GetType().GetField(field, Fields).SetValue(c, value);
-		}
-
-		/// <summary>The scene object behind a field's value; none for an asset (a material, a texture).</summary>
-		static GameObject Obj(object value) { return value as GameObject ?? (value as Component)?.gameObject; }
-
-		/// <summary>Cuts an array field of placeholders to the scene's size; those past it go. Returns its objects.</summary>
-		static GameObject[] Size(GameObject owner, string script, string field, int n)
-		{
-			Array all = (Array)Get(owner, script, field);
-			Array sized = Array.CreateInstance(all.GetType().GetElementType(), n);
-			Array.Copy(all, sized, n);
-			for (int i = n; i < all.Length; i++)
-				if (Obj(all.GetValue(i)) != null)
-				{
-					Obj(all.GetValue(i)).SetActive(false);
-					Object.Destroy(Obj(all.GetValue(i)));
-				}
-			Set(owner, script, field, sized);
-			GameObject[] objects = new GameObject[n];
-			for (int i = 0; i < n; i++)
-				objects[i] = Obj(sized.GetValue(i));
-			return objects;
-		}
-
-		/// <summary>Puts another scene object in an array field's place (the scene referred to one object from two fields).</summary>
-		static GameObject Replace(GameObject owner, string script, string field, int index, GameObject go)
-		{
-			Array arr = (Array)Get(owner, script, field);
-			Object.Destroy(Obj(arr.GetValue(index)));
-			arr.SetValue(go, index);
-			return go;
-		}
-
-		static void Under(GameObject parent, params GameObject[] children)
-		{
-			foreach (GameObject child in children)
-				child.transform.parent = parent.transform;
-		}
-
-		static void Hide(params GameObject[] objects)
-		{
-			foreach (GameObject go in objects)
-				go.SetActive(false);
-		}
-
-		static void Modal(params GameObject[] buttons)
-		{
-			foreach (GameObject go in buttons)
-				go.GetComponent<AuiButton>().isModal = true;
-		}
 	}
 }

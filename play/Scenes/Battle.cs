@@ -80,9 +80,9 @@ namespace Play
 				Under(game.g_ObjPopup, Size(cam, G, "g_ObjPopupText", 3));
 				Modal(popupClicks);
 				On(game.g_ObjPopup, "Popup");
-				On(game.g_ObjGemShop, "GemShopManager");
+				GemShop(game.g_ObjGemShop);
 				On(game.g_ObjHelpWindow, "HelpWindow");
-				Hide(game.g_ObjPopup, game.g_ObjGemShop, game.g_ObjHelpWindow);
+				Hide(game.g_ObjPopup, game.g_ObjHelpWindow);
 
 				// the pause menu: the options root above the menu window that the battle opens
 				GameObject menuRoot = game.g_ObjMenu;

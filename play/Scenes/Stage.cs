@@ -128,25 +128,5 @@ namespace Play
 			window.SetActive(false);
 			return shop;
 		}
-
-		/// <summary>An array field's placeholders cut to the size its scene had; the others go.</summary>
-		static T[] Cut<T>(T[] placeholders, int size) where T : Object
-		{
-			T[] kept = new T[size];
-			for (int i = 0; i < placeholders.Length; i++)
-				if (i < size)
-					kept[i] = placeholders[i];
-				else
-					Object.Destroy(placeholders[i] is Component c ? c.gameObject : (Object)placeholders[i]);
-			return kept;
-		}
-
-		/// <summary>A plain scene object under another.</summary>
-		static GameObject Child(GameObject parent, string name)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			return go;
-		}
 	}
 }
