@@ -21,6 +21,8 @@ public abstract class GameTest : IDisposable
 		SlotSceneManager.bInitModeSelect = false;
 		InGameManager.GameMode = 0;
 		InGameManager.BonusGameRun = false;
+		InGameManager.g_bLevelUp = false;
+		InGameManager.m_iSurvivalTotalKills = 0;
 		PlayerprefManager.szChapter = "1";
 		PlayerprefManager.szStage = "1";
 		PlayerprefManager.szSurvivalWave = "1";

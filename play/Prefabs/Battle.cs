@@ -54,8 +54,17 @@ namespace Play
 				With(Child(go, "fireEf", typeof(FireEffect)), typeof(MeshRenderer));
 				return go;
 			};
-			foreach (string path in new[] { "skill_effect/icebolt/prefep/feb_icebolt", "skill_effect/earthquake/prefep/feb_earthquake",
-				"skill_effect/meteor/prefep/feb_meteor", "skill_effect/ice/prefep/feb_ice", "ImgCri" })
+			// the skills: their animation times the hit; the icebolt hits with three of its pieces
+			foreach (string path in new[] { "skill_effect/icebolt/prefep/feb_icebolt", "skill_effect/earthquake/prefep/feb_earthquake", "skill_effect/meteor/prefep/feb_meteor" })
+				s_list[path] = () =>
+				{
+					GameObject go = With(Prefab(path.Substring(path.LastIndexOf('/') + 1)), typeof(Animation));
+					if (go.name == "feb_icebolt")
+						foreach (string piece in new[] { "msh_icebolt3", "msh_icebolt6", "msh_icebolt19" })
+							Child(go, piece);
+					return go;
+				};
+			foreach (string path in new[] { "skill_effect/ice/prefep/feb_ice", "ImgCri" })
 				s_list[path] = () => Prefab(path.Substring(path.LastIndexOf('/') + 1));
 			foreach (string path in new[] { "ui_ani/heal/prefep/feb_ui_heal", "ui_ani/levelup/prefep/feb_levelup" })
 				s_list[path] = () => With(Prefab(path.Substring(path.LastIndexOf('/') + 1)), typeof(Animation));

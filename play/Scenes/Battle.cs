@@ -75,13 +75,19 @@ namespace Play
 					skillUp[i].GetComponent<AuiButton>().thisWindowNum = 4;
 				}
 				Modal(skillUp);
+				// the popup is window 5 (ShowPopup raises the top window to it)
 				GameObject[] popupClicks = Size(cam, G, "g_ObjPopupClick", 3);
 				Under(game.g_ObjPopup, popupClicks);
 				Under(game.g_ObjPopup, Size(cam, G, "g_ObjPopupText", 3));
 				Modal(popupClicks);
+				foreach (GameObject bt in popupClicks)
+					bt.GetComponent<AuiButton>().thisWindowNum = 5;
 				On(game.g_ObjPopup, "Popup");
 				GemShop(game.g_ObjGemShop);
+				// the help window: a page and a close button for each language
 				On(game.g_ObjHelpWindow, "HelpWindow");
+				Size(game.g_ObjHelpWindow, "HelpWindow", "BtClose", 3);
+				Size(game.g_ObjHelpWindow, "HelpWindow", "SpInfo", 3);
 				Hide(game.g_ObjPopup, game.g_ObjHelpWindow);
 
 				// the pause menu: the options root above the menu window that the battle opens

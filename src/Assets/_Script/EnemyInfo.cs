@@ -77,7 +77,7 @@ public class EnemyInfo : MonoBehaviour
 		{
 			for(i = 0; i < GameData.g_xNewBattleTimeSurvival.Length; i++)
 			{
-				if(GameData.g_xNewBattleTimeSurvival[i].szStage.Equals(szVal))
+				if(GameData.g_xNewBattleTimeSurvival[i].szStage.Equals(PlayerprefManager.szSurvivalWave))
 				{
 					iIdx = i;
 					break;
