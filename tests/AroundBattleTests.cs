@@ -406,10 +406,12 @@ public class AroundBattleTests : GameTest
 		Saves();
 		PlayerPrefs.SetInt("Language", language);
 		PlayerPrefs.Save();
-		Engine.Reset();
-		GameObject help = null;
-		Engine.BuildScene(() => help = Engine.SceneObject("g_ObjHelpWindow", typeof(HelpWindow)));
-		Wait(0.1f);
+		PlayerprefManager.szChapter = "4";
+		PlayerprefManager.szStage = "0";
+		Start("_InGame0");
+		Wait(0.5f);
+		GameObject help = GameObject.Find("CameraInGame").GetComponent<InGameManager>().g_ObjHelpWindow;
+		Assert.True(help.activeSelf);
 		Assert.Equal(language, Obj("SpInfo[0]").GetComponent<AuiSprite>().curFrame);
 		Assert.False(Obj("BtClose[" + (2 - language) + "]").activeSelf);
 		Host.Click("BtClose[" + language + "]");
