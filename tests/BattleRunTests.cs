@@ -120,11 +120,13 @@ public class BattleRunTests : BattleTest
 		Assert.True(hero.g_bJump);
 		Wait(0.2f);
 		Assert.True(hero.transform.position.y > ground + 20f);
+		Host.Click("g_BtJump");
+		Assert.Equal(ConstList.SL_hero_Doublejump.ToString(), PlayerprefManager.scSp.m_audioEffect.lastOneShot.name);
 		Assert.True(PlayUntil(() => game.g_ObjClearBoard.activeInHierarchy, 60f));
 		Assert.Equal("1", PlayerprefManager.GetValue("Clear1_3"));
-		int coins = GameData.g_xStageMonCount.Where(r => r.szStage == "1_3" && r.szMonName == "Mon_coin").Sum(r => r.iMonCount);
-		Assert.InRange(int.Parse(PlayerprefManager.GetValue("GoldCount")), GameData.g_xStageReward[2].iGoldReward[0] / 2 + 1, GameData.g_xStageReward[2].iGoldReward[0] + GameData.g_xStageReward[2].iGoldBonus[0] + coins);
-		Assert.True(int.Parse(PlayerprefManager.GetValue("GoldCount")) > GameData.g_xStageReward[2].iGoldReward[0] / 2 + GameData.g_xStageReward[2].iGoldBonus[0]);
+		ClearBoard board = game.g_ObjClearBoard.GetComponent<ClearBoard>();
+		int coinsTaken = int.Parse(PlayerprefManager.GetValue("GoldCount")) - board.ClearGold.shownValue - board.ClearGoldBonus.shownValue;
+		Assert.InRange(coinsTaken, 1, GameData.g_xStageMonCount.Where(r => r.szStage == "1_3" && r.szMonName == "Mon_coin").Sum(r => r.iMonCount));
 	}
 
 	[Fact]
