@@ -96,6 +96,7 @@ public class BattleRunTests : BattleTest
 	[Fact]
 	public void AMaxedSkillIsNotOffered()
 	{
+		GameData.Init();
 		string[] maxed = Enumerable.Range(1, 7).Select(i => PlayerprefManager.SkillName[i] + "=" + GameData.g_xLevelReward[i].iLimiteAddLevel).ToArray();
 		InGameManager game = Battle("1_1", maxed);
 		game.ResetHeroXp(GameData.g_xHeroXp[1].iXp);

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -10,29 +12,22 @@ using Xunit;
 /// and the game's statics as a new start of the program has them.</summary>
 public abstract class GameTest : IDisposable
 {
+	/// <summary>The game's static fields as they were before any test ran.</summary>
+	static readonly (FieldInfo field, object value)[] s_firstStart = typeof(GameData).Assembly.GetTypes()
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly && !f.Name.Contains('<') && !f.DeclaringType.ContainsGenericParameters)
+		.Select(f => (f, Copy(f.GetValue(null)))).ToArray();
+
 	readonly string m_prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+	static object Copy(object value) { return value is Array a ? a.Clone() : value; }
 
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS", m_prefs);
+		foreach (var (field, value) in s_firstStart)
+			field.SetValue(null, Copy(value));
 		Engine.Reset();
-		AuiButton.modalActive = false;
-		AuiButton.topWindowNum = 0;
-		SlotSceneManager.bInitModeSelect = false;
-		InGameManager.GameMode = 0;
-		InGameManager.BonusGameRun = false;
-		InGameManager.g_bLevelUp = false;
-		InGameManager.m_iSurvivalTotalKills = 0;
-		PlayerprefManager.szChapter = "1";
-		PlayerprefManager.szStage = "1";
-		PlayerprefManager.szSurvivalWave = "1";
-		PlayerprefManager.stageMode = 0;
-		PlayerprefManager.curSelectSlot = 0;
-		DataRegistry.SetSlot(0);
-		StoreLib.AnswerPaid = false;
-		Pay.AnswerPaid = false;
-		if (GameData.g_bSetup)
-			GameData.SetLanguage(0);
 	}
 
 	/// <summary>Starts the game at a scene, as the host does.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the player loop that Unity runs and the host steps.
 // Life cycle (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), coroutines,
-// Invoke, Destroy, Instantiate, scene loading, and blank placeholders for missing scene content.
+// Destroy, Instantiate, scene loading, and blank placeholders for missing scene content.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,13 +18,10 @@ namespace UnityEngine
 		static readonly List<GameObject> s_objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
 		static List<MonoBehaviour> s_deferred;
 		static string s_pendingLevel;
 		static int s_loadFrame = -1;
-
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float time; public float repeat; }
 
 		/// <summary>Builds a scene by name (the host's scene list).</summary>
 		public static Action<string> SceneBuilder;
@@ -46,7 +43,6 @@ namespace UnityEngine
 			s_objects.Clear();
 			s_behaviours.Clear();
 			s_coroutines.Clear();
-			s_invokes.Clear();
 			s_destroyQueue.Clear();
 			s_deferred = null;
 			s_pendingLevel = null;
@@ -492,7 +488,6 @@ namespace UnityEngine
 				{
 					Deactivate(b);
 					StopCoroutines(b, null);
-					CancelInvoke(b, null);
 					if (b.m_awoken)
 						Message(b, "OnDestroy");
 					s_behaviours.Remove(b);
@@ -504,7 +499,7 @@ namespace UnityEngine
 				obj.m_destroyed = true;
 		}
 
-		// ---------------------------------------------------------------- coroutines and Invoke
+		// ---------------------------------------------------------------- coroutines
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -554,21 +549,6 @@ namespace UnityEngine
 				}
 		}
 
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			s_invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(e => e.owner == (object)owner && e.method == method);
-		}
-
 		// ---------------------------------------------------------------- the frame
 
 		static bool Running(MonoBehaviour b)
@@ -576,7 +556,7 @@ namespace UnityEngine
 			return !b.m_destroyed && b.enabled && b.gameObject.activeInHierarchy;
 		}
 
-		/// <summary>One frame of game time: Start, Update, Invoke, coroutines, LateUpdate, then destruction and a pending scene load.</summary>
+		/// <summary>One frame of game time: Start, Update, coroutines, LateUpdate, then destruction and a pending scene load.</summary>
 		public static void Frame()
 		{
 			Time.Advance(FrameTime);
@@ -599,17 +579,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (b.m_started && Running(b))
 					CallMessage(b, "Update", null);
-
-			foreach (InvokeEntry e in s_invokes.ToArray())
-				if (e.time <= Time.time && s_invokes.Contains(e))
-				{
-					if (e.repeat > 0f)
-						e.time += e.repeat;
-					else
-						s_invokes.Remove(e);
-					if (!e.owner.m_destroyed)
-						CallMessage(e.owner, e.method, null);
-				}
 
 			foreach (Coroutine co in s_coroutines.ToArray())
 			{
@@ -647,14 +616,6 @@ namespace UnityEngine
 			int frames = (int)Math.Round(seconds / FrameTime);
 			for (int i = 0; i < frames; i++)
 				Frame();
-		}
-
-		/// <summary>Sends OnApplicationPause to every running script, as the device does.</summary>
-		public static void ApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour b in s_behaviours.ToArray())
-				if (Running(b))
-					CallMessage(b, "OnApplicationPause", paused);
 		}
 	}
 }

@@ -106,8 +106,6 @@ namespace UnityEngine
 
 		public void SetActiveRecursively(bool value) { Engine.SetActive(this, value, true); }
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type type) { return Engine.AddComponent(this, type, m_placeholder); }
@@ -122,12 +120,6 @@ namespace UnityEngine
 			if (m_placeholder && !m_destroyed)
 				return Engine.AddComponent(this, Engine.Concrete(type), true);
 			return null;
-		}
-
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
@@ -164,17 +156,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			foreach (Component c in m_components.ToArray())
-				if (c is MonoBehaviour b)
-					Engine.CallMessage(b, methodName, value);
-		}
-
 		public static GameObject Find(string name)
 		{
 			if (name.Contains("/"))
@@ -195,14 +176,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> found = new List<GameObject>();
@@ -212,8 +185,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object
 	{
@@ -232,14 +203,9 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return m_go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_go.GetComponent(type); }
-		public T GetComponentInChildren<T>() where T : Component { return m_go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return m_go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_go.GetComponentsInChildren<T>(includeInactive); }
 		public T[] GetComponents<T>() where T : Component { return m_go.GetComponents<T>(); }
-		public bool CompareTag(string t) { return m_go.tag == t; }
-		public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_go.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -276,21 +242,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
-		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
-
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -35,10 +35,6 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset = Vector2.zero;
 		public Vector2 mainTextureScale = new Vector2(1f, 1f);
-		public int renderQueue = 3000;
-		readonly Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
 
 		public Material(Shader shader) { this.shader = shader; }
 
@@ -50,40 +46,6 @@ namespace UnityEngine
 			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
 			mainTextureScale = source.mainTextureScale;
-			renderQueue = source.renderQueue;
-			foreach (KeyValuePair<string, Texture> kv in source.m_textures) m_textures[kv.Key] = kv.Value;
-			foreach (KeyValuePair<string, Vector2> kv in source.m_offsets) m_offsets[kv.Key] = kv.Value;
-			foreach (KeyValuePair<string, Color> kv in source.m_colors) m_colors[kv.Key] = kv.Value;
-		}
-
-		public void SetTexture(string property, Texture texture)
-		{
-			if (property == "_MainTex") mainTexture = texture; else m_textures[property] = texture;
-		}
-
-		public Texture GetTexture(string property)
-		{
-			return property == "_MainTex" ? mainTexture : (m_textures.TryGetValue(property, out Texture t) ? t : null);
-		}
-
-		public void SetTextureOffset(string property, Vector2 offset)
-		{
-			if (property == "_MainTex") mainTextureOffset = offset; else m_offsets[property] = offset;
-		}
-
-		public Vector2 GetTextureOffset(string property)
-		{
-			return property == "_MainTex" ? mainTextureOffset : (m_offsets.TryGetValue(property, out Vector2 o) ? o : Vector2.zero);
-		}
-
-		public void SetColor(string property, Color c)
-		{
-			if (property == "_Color") color = c; else m_colors[property] = c;
-		}
-
-		public Color GetColor(string property)
-		{
-			return property == "_Color" ? color : (m_colors.TryGetValue(property, out Color c) ? c : Color.white);
 		}
 	}
 
@@ -108,9 +70,6 @@ namespace UnityEngine
 			set { m_shared = value; m_instanced = true; }
 		}
 
-		public Material sharedMaterial { get { return m_shared ?? material; } set { m_shared = value; m_instanced = false; } }
-
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -122,30 +81,13 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 size = Vector3.one;
-		public Vector3 center = Vector3.zero;
-	}
+	public class BoxCollider : Collider { }
 
 	/// <summary>Screen and world are one to one in the stand-in.</summary>
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 320f;
-		public bool orthographic = true;
-		public float fieldOfView = 60f;
 		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
-
-		public static Camera main
-		{
-			get
-			{
-				GameObject go = GameObject.FindWithTag("MainCamera");
-				return go != null ? go.GetComponent<Camera>() : null;
-			}
-		}
 
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(new Vector3(position.x, position.y, -10000f), Vector3.forward); }
 
@@ -158,8 +100,6 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public float characterSize = 1f;
-		public int fontSize;
 	}
 
 	public class TextAsset : Object
@@ -179,10 +119,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		float m_startTime = -1f;
 		/// <summary>The last clip played once through PlayOneShot, and at what volume.</summary>
 		public AudioClip lastOneShot;
@@ -191,10 +128,6 @@ namespace UnityEngine
 		public void Play() { m_startTime = Time.time; }
 
 		public void Stop() { m_startTime = -1f; }
-
-		public void Pause() { m_startTime = -1f; }
-
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
@@ -216,10 +149,6 @@ namespace UnityEngine
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-
 	public class AnimationClip : Object
 	{
 		/// <summary>The clip's art is missing; every clip lasts one game second.</summary>
@@ -233,19 +162,16 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public float speed = 1f;
 		public float time;
-		public float weight = 1f;
 		public bool enabled;
 
 		public WrapMode wrapMode { get { return clip.wrapMode; } set { clip.wrapMode = value; } }
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return time / clip.length; } set { time = value * clip.length; } }
 	}
 
 	/// <summary>Plays named clips in game time; the prefab's clips are blank ones made when first named.</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
 		public WrapMode wrapMode = WrapMode.Default;
-		public bool playAutomatically = true;
 		Dictionary<string, AnimationState> m_states;
 		string m_current;
 		float m_startTime;
@@ -289,17 +215,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool Play(string name, PlayMode mode) { return Play(name); }
-
 		public void CrossFade(string name) { Play(name); }
 
-		public void CrossFade(string name, float fadeLength) { Play(name); }
-
-		public void CrossFadeQueued(string name) { Queue(name); }
-
-		public void PlayQueued(string name) { Queue(name); }
-
-		void Queue(string name)
+		/// <summary>Plays the clip once the one playing has ended.</summary>
+		public void CrossFadeQueued(string name)
 		{
 			Settle();
 			if (m_current == null || !IsPlaying(m_current))
@@ -312,12 +231,6 @@ namespace UnityEngine
 		{
 			m_current = null;
 			m_queued = null;
-		}
-
-		public void Stop(string name)
-		{
-			if (m_current == name)
-				Stop();
 		}
 
 		/// <summary>A queued clip starts when the one before it has ended.</summary>

@@ -41,25 +41,19 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Menu = 319 }
-
 	/// <summary>Input set by the host: a press this frame, its release the next.</summary>
 	public static class Input
 	{
 		static bool s_down, s_held, s_up, s_pressNext, s_releaseNext;
-		static readonly HashSet<KeyCode> s_keysNext = new HashSet<KeyCode>(), s_keys = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition;
 		public static Touch[] touches = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
 		/// <summary>The object the host's touch landed on (stand-in only: the scene has no geometry).</summary>
 		public static GameObject touchObject;
 
 		internal static void Reset()
 		{
 			s_down = s_held = s_up = s_pressNext = s_releaseNext = false;
-			s_keys.Clear();
-			s_keysNext.Clear();
 			mousePosition = Vector3.zero;
 			touches = new Touch[0];
 			touchObject = null;
@@ -75,8 +69,6 @@ namespace UnityEngine
 
 		/// <summary>The host's release: the button goes up in the next frame.</summary>
 		public static void Release() { s_releaseNext = true; }
-
-		public static void PressKey(KeyCode key) { s_keysNext.Add(key); }
 
 		internal static void BeginFrame()
 		{
@@ -94,17 +86,13 @@ namespace UnityEngine
 			}
 			else if (!s_held)
 				touchObject = null;
-			s_keys.Clear();
-			s_keys.UnionWith(s_keysNext);
-			s_keysNext.Clear();
 		}
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
 		public static bool GetMouseButton(int button) { return button == 0 && s_held; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_up; }
-		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
-		public static bool GetKeyDown(string name) { return name == "space" && s_keys.Contains(KeyCode.Space); }
+		/// <summary>The device has no keyboard: the host's commands are touches.</summary>
+		public static bool GetKeyDown(string name) { return false; }
 	}
 
 	public static class Physics
@@ -121,10 +109,6 @@ namespace UnityEngine
 			hit.point = go.transform.position;
 			return true;
 		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { return Raycast(ray, out hit, distance); }
-
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity); }
 
 		static bool HasUiButton(GameObject go)
 		{
@@ -174,8 +158,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine(message); }
 	}
 
 	/// <summary>Settings and saves: in memory, kept in one plain text file (PLAYERPREFS, default playerprefs.txt).</summary>
@@ -211,7 +193,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
 		public static void DeleteKey(string key) { s_values.Remove(key); }
-		public static void DeleteAll() { s_values.Clear(); }
 
 		public static void SetInt(string key, int value) { s_values[key] = value.ToString(CultureInfo.InvariantCulture); }
 		public static void SetFloat(string key, float value) { s_values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
@@ -293,8 +274,6 @@ namespace UnityEngine
 		public AndroidJavaObject(string className) { m_name = className; }
 
 		public void Call(string methodName, params object[] args) { Console.WriteLine("Android " + m_name + "." + methodName + "(" + string.Join(", ", args) + ")"); }
-
-		public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
 
 		public T GetStatic<T>(string fieldName)
 		{

@@ -44,8 +44,6 @@ namespace UnityEngine
 
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 
-		public int childCount { get { return m_children.Count; } }
-
 		public int GetChildCount() { return m_children.Count; }
 
 		public Transform GetChild(int index) { return m_children[index]; }
@@ -77,11 +75,6 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -103,10 +96,6 @@ namespace UnityEngine
 			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
 
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
 		public void Rotate(Vector3 eulers, Space relativeTo)
@@ -120,7 +109,6 @@ namespace UnityEngine
 
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 
 		/// <summary>A child by name or path; a placeholder makes the child it lacks, as its scene object had it.</summary>
 		public Transform Find(string name)
@@ -147,19 +135,5 @@ namespace UnityEngine
 		}
 
 		public Transform FindChild(string name) { return Find(name); }
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-				if (t == parent)
-					return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_children.ToArray())
-				child.parent = null;
-		}
 	}
 }
