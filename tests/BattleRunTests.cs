@@ -125,6 +125,8 @@ public class BattleRunTests : BattleTest
 		Assert.Equal(ConstList.SL_hero_Doublejump.ToString(), PlayerprefManager.scSp.m_audioEffect.lastOneShot.name);
 		Assert.True(PlayUntil(() => game.g_ObjClearBoard.activeInHierarchy, 60f));
 		Assert.Equal("1", PlayerprefManager.GetValue("Clear1_3"));
+		// the rolling stones on the way hit the hero
+		Assert.True(hero.m_iHp < hero.m_iMaxHp);
 		ClearBoard board = game.g_ObjClearBoard.GetComponent<ClearBoard>();
 		int coinsTaken = int.Parse(PlayerprefManager.GetValue("GoldCount")) - board.ClearGold.shownValue - board.ClearGoldBonus.shownValue;
 		Assert.InRange(coinsTaken, 1, GameData.g_xStageMonCount.Where(r => r.szStage == "1_3" && r.szMonName == "Mon_coin").Sum(r => r.iMonCount));

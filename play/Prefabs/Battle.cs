@@ -1,3 +1,6 @@
+// The battle's prefabs: the party (0_Player .. 4_Book), the monsters under _Prefab/EnemySave/ with their coin, stone and
+// shots, the hero's and archer's shots, the skills' and units' effects and the floating numbers; each root with the game
+// components it carries and the named children the code looks up.
 using System;
 using UnityEngine;
 
