@@ -275,7 +275,7 @@ namespace UnityEngine
 		// ---------------------------------------------------------------- scenes and assets
 
 		/// <summary>Runs a builder of scene content: Awake and OnEnable come once everything in it exists, as at a scene load.</summary>
-		public static void BuildScene(Action build)
+		internal static void BuildScene(Action build)
 		{
 			List<MonoBehaviour> outer = s_deferred;
 			s_deferred = new List<MonoBehaviour>();
@@ -327,7 +327,7 @@ namespace UnityEngine
 			s_pendingLevel = name;
 		}
 
-		public static bool IsLoadingLevel { get { return s_pendingLevel != null || s_loadFrame == Time.frameCount + 1 || s_loadFrame == Time.frameCount; } }
+		internal static bool IsLoadingLevel { get { return s_pendingLevel != null || s_loadFrame == Time.frameCount + 1 || s_loadFrame == Time.frameCount; } }
 
 		static void LoadPendingLevel()
 		{
