@@ -145,13 +145,5 @@ namespace Play
 			foreach (GameObject go in buttons)
 				go.GetComponent<AuiButton>().isModal = true;
 		}
-
-		/// <summary>A plain scene object under another.</summary>
-		static GameObject Child(GameObject parent, string name)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			return go;
-		}
 	}
 }

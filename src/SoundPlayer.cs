@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// 배경음과 효과음을 재생한다. PlayerprefManager.Init()이 한 번 만들고 씬이 바뀌어도 남겨둔다.
@@ -17,8 +16,6 @@ public class SoundPlayer : MonoBehaviour
 	/// </summary>
 	public AudioSource	m_audioEffect;
 
-	private Dictionary<int, AudioClip> m_clipList = new Dictionary<int, AudioClip>();
-
 	void Awake()
 	{
 		m_audioMusic = gameObject.AddComponent<AudioSource>();
@@ -30,10 +27,7 @@ public class SoundPlayer : MonoBehaviour
 		if (iIndex < 0)
 			return null;
 
-		if (!m_clipList.ContainsKey(iIndex))
-			m_clipList[iIndex] = Resources.Load("Sound/" + iIndex, typeof(AudioClip)) as AudioClip;
-
-		return m_clipList[iIndex];
+		return Resources.Load("Sound/" + iIndex, typeof(AudioClip)) as AudioClip;
 	}
 
 	/// <summary>

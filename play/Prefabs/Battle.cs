@@ -113,29 +113,5 @@ namespace Play
 			enemy.g_fHeight = 160f;
 			return go;
 		}
-
-		/// <summary>A prefab root carrying the game's scripts, their empty fields given placeholders.</summary>
-		static GameObject Prefab(string name, params Type[] scripts)
-		{
-			GameObject go = new GameObject(name);
-			foreach (Type t in scripts)
-				Engine.AddSceneComponent(go, t);
-			return go;
-		}
-
-		static GameObject Child(GameObject parent, string name, params Type[] scripts)
-		{
-			GameObject go = Prefab(name, scripts);
-			go.transform.parent = parent.transform;
-			return go;
-		}
-
-		/// <summary>Adds the engine components a prefab carries (animations, renderers, text).</summary>
-		static GameObject With(GameObject go, params Type[] components)
-		{
-			foreach (Type t in components)
-				go.AddComponent(t);
-			return go;
-		}
 	}
 }

@@ -19,19 +19,12 @@ namespace Play
 			GameObject root = new GameObject("ItemBlock");
 			ItemBlock block = root.AddComponent<ItemBlock>();
 			block.Name = block.Kind = block.szAddNumber = block.szDetailType = "";
-			Part(root, "ItemBlockImg").AddComponent<AuiSprite>();
-			Part(root, "ItemBlockBG").AddComponent<AuiSprite>();
-			Part(root, "ItemEquipped").AddComponent<AuiSprite>();
-			Part(root, "textAddNum").AddComponent<TextMesh>();
-			block.m_ObjItemBt = Part(root, "ItemBt").AddComponent<AuiButton>();
+			Child(root, "ItemBlockImg").AddComponent<AuiSprite>();
+			Child(root, "ItemBlockBG").AddComponent<AuiSprite>();
+			Child(root, "ItemEquipped").AddComponent<AuiSprite>();
+			Child(root, "textAddNum").AddComponent<TextMesh>();
+			block.m_ObjItemBt = Child(root, "ItemBt").AddComponent<AuiButton>();
 			return root;
-		}
-
-		static GameObject Part(GameObject parent, string name)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			return go;
 		}
 	}
 }

@@ -13,12 +13,7 @@ namespace Play
 			// rows of the title's unused achievement window: nothing is looked up in them
 			s_list["_Prefab/UI/AchievementBar"] = () => new GameObject("AchievementBar");
 			// the nearest background layer of the intro, the ending and the battle
-			s_list["_Prefab/Public/BgBlock0"] = () =>
-			{
-				GameObject go = new GameObject("BgBlock0");
-				go.AddComponent(Scenes.Script("BgBlock"));
-				return go;
-			};
+			s_list["_Prefab/Public/BgBlock0"] = () => Prefab("BgBlock0", typeof(BgBlock));
 			// the far background layers, by chapter and variant ("" or "b"): placed and scaled only
 			for (int ch = 1; ch <= 4; ch++)
 				foreach (string v in new[] { "", "b" })
@@ -32,11 +27,7 @@ namespace Play
 		static GameObject Texts(GameObject root, params string[] names)
 		{
 			foreach (string n in names)
-			{
-				GameObject child = new GameObject(n);
-				child.AddComponent<TextMesh>();
-				child.transform.parent = root.transform;
-			}
+				With(Child(root, n), typeof(TextMesh));
 			return root;
 		}
 	}

@@ -18,10 +18,10 @@ namespace Play
 				for (int ch = 0; ch < 4; ch++)
 				{
 					GameObject page = new GameObject("Chapter_" + (ch + 1));
-					Child(page, "SpChapterTitle").AddComponent<AuiSprite>();
+					Prefabs.Child(page, "SpChapterTitle").AddComponent<AuiSprite>();
 					for (int st = 1; st <= 20; st++)
 					{
-						ChapterBlock block = (ChapterBlock)Engine.AddSceneComponent(Child(page, "ChapterBlock_" + st), typeof(ChapterBlock));
+						ChapterBlock block = (ChapterBlock)Engine.AddSceneComponent(Prefabs.Child(page, "ChapterBlock_" + st), typeof(ChapterBlock));
 						block.Star = Cut(block.Star, 4);
 						block.BlockSp.name = "SpChapter";
 						block.numOn.name = "Num_on";
@@ -124,7 +124,7 @@ namespace Play
 				shop.btShop[i].transform.parent = go.transform;
 			}
 			// the close button's parent is the window's frame, which carries no GemShopBlock (BuyResult and OnShopBtClick ask it)
-			shop.btShop[s_gemShopBlocks.Length].transform.parent = Child(window, "GemShopFrame").transform;
+			shop.btShop[s_gemShopBlocks.Length].transform.parent = Prefabs.Child(window, "GemShopFrame").transform;
 			window.SetActive(false);
 			return shop;
 		}
