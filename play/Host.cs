@@ -43,12 +43,6 @@ namespace Play
 					case "touch":
 						Touch(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
 						break;
-					case "name":
-						Name(words[1], words[2], words.Length > 3 ? words[3] : null);
-						break;
-					case "parent":
-						Parent(words[1], words[2]);
-						break;
 					case "show":
 						Console.WriteLine(Show(words[1]));
 						break;
@@ -59,7 +53,7 @@ namespace Play
 					case "quit":
 						return false;
 					default:
-						Console.WriteLine("commands: wait S, click NAME, touch X Y, name PATH NEWNAME [TAG], parent PATH PARENT|-, show NAME, prefs, quit");
+						Console.WriteLine("commands: wait S, click NAME, touch X Y, show NAME, prefs, quit");
 						break;
 				}
 			}
@@ -70,7 +64,7 @@ namespace Play
 			return true;
 		}
 
-		/// <summary>An object by name, or by a path from a root object; the first made wins.</summary>
+		/// <summary>An object by name, or by a path that begins at any object; the first made wins.</summary>
 		public static GameObject Find(string nameOrPath, bool activeOnly)
 		{
 			foreach (GameObject go in Engine.Objects)
@@ -85,7 +79,7 @@ namespace Play
 			for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
 				if (t == null || t.name != parts[i])
 					return false;
-			return parts.Length == 1 || t == null;
+			return true;
 		}
 
 		/// <summary>A touch on an object: down this frame, up the next.</summary>
@@ -114,39 +108,13 @@ namespace Play
 			Engine.Frame();
 		}
 
-		/// <summary>Gives a placeholder the name (and tag) that its scene object has.</summary>
-		public static GameObject Name(string path, string newName, string tag)
-		{
-			GameObject go = Find(path, false);
-			if (go == null)
-			{
-				Console.WriteLine("no object " + path);
-				return null;
-			}
-			go.name = newName;
-			if (tag != null)
-				go.tag = tag;
-			return go;
-		}
-
-		/// <summary>Puts a placeholder under the parent its scene object has ("-" for none).</summary>
-		public static void Parent(string path, string parentPath)
-		{
-			GameObject go = Find(path, false);
-			GameObject parent = parentPath == "-" ? null : Find(parentPath, false);
-			if (go == null || (parent == null && parentPath != "-"))
-				Console.WriteLine("no object " + (go == null ? path : parentPath));
-			else
-				go.transform.parent = parent == null ? null : parent.transform;
-		}
-
-		/// <summary>An object's active state and what it shows: its text, number or frame.</summary>
+		/// <summary>An object's active state, position and what it shows or plays: its text, number or frame, its texture, its sounds.</summary>
 		public static string Show(string nameOrPath)
 		{
 			GameObject go = Find(nameOrPath, false);
 			if (go == null)
 				return nameOrPath + ": none";
-			string s = nameOrPath + ": " + (go.activeInHierarchy ? "active" : "inactive");
+			string s = nameOrPath + ": " + (go.activeInHierarchy ? "active" : "inactive") + " at " + go.transform.position;
 			TextMesh text = go.GetComponents<TextMesh>().FirstOrDefault();
 			if (text != null)
 				s += " text \"" + text.text + "\"";
@@ -156,6 +124,11 @@ namespace Play
 				s += " number " + number.shownValue;
 			else if (sprite != null)
 				s += " frame " + sprite.curFrame + (sprite.visible ? "" : " hidden");
+			Texture texture = go.GetComponents<Renderer>().FirstOrDefault()?.material.mainTexture;
+			if (texture != null)
+				s += " texture " + texture.name;
+			foreach (AudioSource audio in go.GetComponents<AudioSource>())
+				s += " sound " + (audio.clip != null ? audio.clip.name : "none") + " volume " + audio.volume.ToString("0.###", CultureInfo.InvariantCulture);
 			return s;
 		}
 	}

@@ -134,6 +134,14 @@ namespace Play
 				child.transform.parent = parent.transform;
 		}
 
+		/// <summary>Gives scene objects, in order, the names the scene file gave them and the code compares; null keeps the field's name.</summary>
+		static GameObject[] Named(GameObject[] objects, params string[] names)
+		{
+			for (int i = 0; i < names.Length; i++)
+				objects[i].name = names[i] ?? objects[i].name;
+			return objects;
+		}
+
 		static void Hide(params GameObject[] objects)
 		{
 			foreach (GameObject go in objects)

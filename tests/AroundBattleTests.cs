@@ -2,7 +2,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the scenes around the battle, driven as the host does: name what the handler compares, touch, wait.</summary>
+/// <summary>The jobs of the scenes around the battle, driven as the host does: touch the names the scenes give, wait.</summary>
 public class AroundBattleTests : GameTest
 {
 	// ------------------------------------------------------------ helpers
@@ -27,9 +27,6 @@ public class AroundBattleTests : GameTest
 		return PlayerprefManager.GetValue(key);
 	}
 
-	/// <summary>The host's "name PATH NAME" then a click on that object.</summary>
-	static void Click(string path, string name) { Host.Click(Host.Name(path, name, null)); }
-
 	static GameObject Obj(string path) { return Host.Find(path, false); }
 
 	static string Text(string path) { return Obj(path).GetComponent<TextMesh>().text; }
@@ -37,12 +34,7 @@ public class AroundBattleTests : GameTest
 	static string Message(int idx) { return GameData.g_xMessage[idx].szMain; }
 
 	/// <summary>The slot scene with slot i's start and delete buttons shown.</summary>
-	static void OpenSlot(int i)
-	{
-		Click("g_ObjBtClick[" + (3 + i) + "]", "BtSlotMain");
-		Host.Name("g_ObjBtClick[" + (6 + i) + "]", "BtStart", null);
-		Host.Name("g_ObjBtClick[" + (9 + i) + "]", "BtDelete", null);
-	}
+	static void OpenSlot(int i) { Host.Click("g_ObjSlotBlock[" + i + "]/BtSlotMain"); }
 
 	/// <summary>The title, its background faded so that its buttons answer.</summary>
 	static void Title()
@@ -58,9 +50,9 @@ public class AroundBattleTests : GameTest
 	{
 		Start("_Init");
 		Wait(3f);
-		Assert.False(Obj("g_BtStart").activeInHierarchy);
+		Assert.False(Obj("BtStart").activeInHierarchy);
 		Wait(1f);
-		Click("g_BtStart", "BtStart");
+		Host.Click("BtStart");
 		Assert.Equal("_SelectSlot", Application.loadedLevelName);
 		Assert.True(GameData.g_bSetup);
 		Assert.Empty(Engine.Errors);
@@ -70,11 +62,9 @@ public class AroundBattleTests : GameTest
 	public void J3_J40_VolumesChangeSaveAndReachSoundPlayer()
 	{
 		Title();
-		Click("g_ObjTitleClick[2]", "BtSetting");
+		Host.Click("BtSetting");
 		Assert.Equal(0f, Time.timeScale);
-		Click("g_ObjOptionClick[0]", "BtOptionSound");
-		Host.Name("g_ObjSoundBt[1]", "SoundControl_MusicPlus", null);
-		Host.Name("g_ObjSoundBt[2]", "SoundControl_EffectMinus", null);
+		Host.Click("BtOptionSound");
 		Host.Click("SoundControl_MusicPlus");
 		Host.Click("SoundControl_MusicPlus");
 		Host.Click("SoundControl_EffectMinus");
@@ -82,7 +72,7 @@ public class AroundBattleTests : GameTest
 		Assert.Equal(1f, PlayerprefManager.scSp.m_audioMusic.volume);
 		Assert.Equal(0.834f, PlayerPrefs.GetFloat("EffectVolume"), 3);
 		Assert.Equal(0.834f, PlayerprefManager.EffectVolume, 3);
-		Click("g_ObjOptionClick[4]", "BtOptionSoundClose");
+		Host.Click("BtOptionSoundClose");
 		Assert.False(Obj("g_ObjOption").activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(AuiButton.modalActive);
@@ -93,16 +83,16 @@ public class AroundBattleTests : GameTest
 	public void J41_LanguageSwitchesMessagesAndIsSaved()
 	{
 		Title();
-		Click("g_ObjTitleClick[2]", "BtSetting");
-		Click("g_ObjOptionClick[1]", "BtOptionLanguage");
-		Click("g_ObjLanClick[2]", "LanguageBtJpn");
+		Host.Click("BtSetting");
+		Host.Click("BtOptionLanguage");
+		Host.Click("LanguageBtJpn");
 		Assert.Equal(GameData.g_xMessageJpn[68].szMain, Message(68));
-		Click("g_ObjLanClick[1]", "LanguageBtEng");
+		Host.Click("LanguageBtEng");
 		Assert.Equal(1, PlayerPrefs.GetInt("Language"));
 		Assert.Equal(1, Obj("g_ObjLanSp[1]").GetComponent<AuiSprite>().curFrame);
-		Click("g_ObjLanClick[3]", "BtLanClose");
+		Host.Click("BtLanClose");
 		Wait(2f);
-		Click("g_BtStart", "BtStart");
+		Host.Click("BtStart");
 		Wait(0.1f);
 		Assert.Equal(GameData.g_xMessageEng[68].szMain, Text("txtPlayerName[0]"));
 		Assert.NotEqual(GameData.g_xMessageKor[68].szMain, GameData.g_xMessageEng[68].szMain);
@@ -113,15 +103,15 @@ public class AroundBattleTests : GameTest
 	public void J42_GraphicsLowAndHighSetLowLevelRender()
 	{
 		Title();
-		Click("g_ObjTitleClick[2]", "BtSetting");
-		Click("g_ObjOptionClick[2]", "BtOptionHelp");
-		Click("g_ObjGraphicClick[1]", "GraLow");
+		Host.Click("BtSetting");
+		Host.Click("BtOptionHelp");
+		Host.Click("GraLow");
 		Assert.Equal(1, PlayerPrefs.GetInt("LowLevelRender"));
 		Assert.True(PlayerprefManager.bLowLevelRender);
-		Click("g_ObjGraphicClick[0]", "GraHigh");
+		Host.Click("GraHigh");
 		Assert.Equal(0, PlayerPrefs.GetInt("LowLevelRender"));
 		Assert.False(PlayerprefManager.bLowLevelRender);
-		Click("g_ObjGraphicClick[2]", "BtGraClose");
+		Host.Click("BtGraClose");
 		Assert.False(Obj("g_ObjOption").activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
@@ -133,13 +123,13 @@ public class AroundBattleTests : GameTest
 		PlayerPrefs.SetInt("Language", 1);
 		PlayerPrefs.Save();
 		Title();
-		Click("g_ObjTitleClick[0]", "BtAchievements");
+		Host.Click("BtAchievements");
 		GameObject guide = Obj("g_ObjGuide");
 		Assert.True(guide.activeSelf);
 		Assert.Equal("bgi_toto_1_eng", guide.renderer.material.mainTexture.name);
-		Click("TutorialBtArray[3]", "3");
+		Host.Click("3");
 		Assert.Equal("bgi_toto_4_eng", guide.renderer.material.mainTexture.name);
-		Click("TutorialBtArray[5]", "BtTutorialClose");
+		Host.Click("BtTutorialClose");
 		Assert.False(guide.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Empty(Engine.Errors);
@@ -151,7 +141,7 @@ public class AroundBattleTests : GameTest
 		Title();
 		Host.Click("buttonAboutGame");
 		Assert.True(Obj("gAboutGamePic").activeSelf);
-		Click("g_ObjTitleClick[2]", "BtSetting");
+		Host.Click("BtSetting");
 		Assert.False(Obj("g_ObjOption").activeSelf);
 		Host.Click("buttonExitAboutGamePic");
 		Assert.False(Obj("gAboutGamePic").activeSelf);
@@ -166,10 +156,10 @@ public class AroundBattleTests : GameTest
 	public void AuiButtonAnswersOnlyInModalWindowAndTopWindow()
 	{
 		Title();
-		Click("g_ObjTitleClick[0]", "BtAchievements");
-		Click("g_ObjTitleClick[2]", "BtSetting");
+		Host.Click("BtAchievements");
+		Host.Click("BtSetting");
 		Assert.False(Obj("g_ObjOption").activeSelf);
-		Click("TutorialBtArray[5]", "BtTutorialClose");
+		Host.Click("BtTutorialClose");
 		AuiButton.topWindowNum = 10;
 		Host.Click("BtSetting");
 		Assert.False(Obj("g_ObjOption").activeSelf);
@@ -177,7 +167,7 @@ public class AroundBattleTests : GameTest
 		Host.Click("BtSetting");
 		Assert.True(Obj("g_ObjOption").activeSelf);
 		Assert.True(AuiButton.modalActive);
-		Click("g_ObjOptionClick[1]", "BtOptionLanguage");
+		Host.Click("BtOptionLanguage");
 		Assert.True(Obj("g_ObjLanguageWindow").activeSelf);
 	}
 
@@ -197,7 +187,7 @@ public class AroundBattleTests : GameTest
 		Assert.False(Obj("g_ObjSlotBlock[0]/SpEmpty").activeInHierarchy);
 		Assert.True(Obj("g_ObjSlotBlock[1]/SpEmpty").activeInHierarchy);
 		Assert.False(Obj("g_ObjSlotOn[1]").activeInHierarchy);
-		Click("g_ObjBtClick[0]", "BtSlotClose");
+		Host.Click("BtSlotClose");
 		Assert.Equal("_Title", Application.loadedLevelName);
 		Assert.Empty(Engine.Errors);
 	}
@@ -207,7 +197,6 @@ public class AroundBattleTests : GameTest
 	{
 		Start("_SelectSlot");
 		Wait(0.1f);
-		Host.Name("g_ObjBtInputWin[1]", "PopupYes", null);
 		foreach (int slot in new[] { 0, 2 })
 		{
 			OpenSlot(slot);
@@ -219,7 +208,7 @@ public class AroundBattleTests : GameTest
 				Assert.Equal(Message(Msg.minHeronameLength), Text("g_ObjTitleTxt"));
 				Assert.Equal("0", Value(slot, "InfoExist"));
 			}
-			Click("g_ObjBtInputWin[" + (2 + slot / 2) + "]", (slot / 2).ToString());
+			Host.Click((slot / 2).ToString());
 			Host.Click("PopupYes");
 			Assert.False(Obj("g_ObjInputNameWindw").activeSelf);
 			Assert.Equal((slot / 2).ToString(), Value(slot, "HeroName"));
@@ -244,7 +233,7 @@ public class AroundBattleTests : GameTest
 		Assert.True(Obj("g_ObjSelectMode").activeSelf);
 		Assert.Equal(1, PlayerprefManager.curSelectSlot);
 		Wait(4f);
-		Click(button == "BtCampain" ? "g_ObjBtCampain" : "g_ObjBtSurvival", button);
+		Host.Click(button);
 		Assert.Equal(scene, Application.loadedLevelName);
 		Assert.Equal(button == "BtSurvival" ? 1 : 0, InGameManager.GameMode);
 		Assert.Empty(Engine.Errors);
@@ -259,7 +248,7 @@ public class AroundBattleTests : GameTest
 		OpenSlot(1);
 		Host.Click("BtDelete");
 		Assert.Equal(Message(Msg.deleteSlotData), Text("g_ObjPopupText[0]"));
-		Click("g_ObjPopupClick[0]", "PopupYes");
+		Host.Click("PopupYes");
 		Assert.Equal("0", Value(1, "InfoExist"));
 		Assert.Equal("-1", Value(1, "HeroName"));
 		Assert.Equal("0", Value(1, "GoldCount"));
@@ -279,8 +268,8 @@ public class AroundBattleTests : GameTest
 		Saves("", "", "HeroName=1 InfoExist=1 SurvivalTotalKills=40 SurvivalWave=3 SurvivalPlayTime=125");
 		Start("_SelectSlot");
 		Wait(0.1f);
-		Click("g_ObjBtRanking[0]", "BtShowRanking");
-		Click("g_ObjPopupClick[0]", "PopupYes");
+		Host.Click("BtShowRanking");
+		Host.Click("PopupYes");
 		Assert.Equal(Message(Msg.plzWait), Text("g_ObjPopupText[0]"));
 		Wait(0.1f);
 		Assert.True(Obj("g_ObjRankingWindow").activeSelf);
@@ -288,7 +277,7 @@ public class AroundBattleTests : GameTest
 		Assert.Equal("40", Text("m_UserKill"));
 		Assert.Equal("00:02:05", Text("m_UserTime"));
 		Assert.Equal("40", Text("txtKill"));
-		Click("g_ObjBtRanking[1]", "BtRankingClose");
+		Host.Click("BtRankingClose");
 		Assert.False(Obj("g_ObjRankingWindow").activeSelf);
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Host.Click("BtShowRanking");
@@ -332,7 +321,7 @@ public class AroundBattleTests : GameTest
 		Assert.Equal("10000", Value(0, "GoldCount"));
 		Assert.Equal("25", Value(0, "GemCount"));
 		Assert.Equal("1", Value(0, "SeeIntro"));
-		Click("BtEventPopupYes", "PopupYes");
+		Host.Click("PopupYes");
 		Assert.False(Obj("ObjEventPopup").activeSelf);
 		Wait(2f);
 		Assert.Equal("_IntroOut", Application.loadedLevelName);
@@ -372,7 +361,7 @@ public class AroundBattleTests : GameTest
 		int price = Obj("g_ObjPopupPrice").GetComponent<AuiSpriteNumber>().shownValue;
 		Assert.True(price > 0);
 		Assert.Equal(price, int.Parse(Value(0, "GoldCount")) - 100 + int.Parse(Value(0, "GemCount")) - 5);
-		Host.Click("g_ObjPopupClick[2]");
+		Host.Click("PopupClose");
 		Assert.Equal(scene, Application.loadedLevelName);
 		Assert.Equal(closeAction == 0 ? 3 : 0, PlayerprefManager.stageMode);
 		Assert.Equal(closeAction == 2 ? "6" : "5", PlayerprefManager.szStage);

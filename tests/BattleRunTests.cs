@@ -140,7 +140,7 @@ public class BattleRunTests : BattleTest
 		int kills = GameData.g_xSurvivalMonCount.Where(r => r.szStage == "1" && r.szMonName != "Mon_coin").Sum(r => r.iMonCount);
 		Assert.Equal(("1", kills.ToString()), (PlayerprefManager.GetValue("SurvivalWave"), PlayerprefManager.GetValue("SurvivalTotalKills")));
 		Assert.NotEqual("0", PlayerprefManager.GetValue("SurvivalPlayTime"));
-		Click(game.g_ObjSurvivalBoard.GetComponent<SurvivalClearBoard>().SuvivalClearBtNextStage.gameObject, "_BtSurvivalResultNextBattle");
+		Click("_BtSurvivalResultNextBattle");
 		Assert.Equal("2", PlayerprefManager.szSurvivalWave);
 		Assert.Equal(1, InGameManager.GameMode);
 		Assert.NotSame(game, Game);
@@ -176,7 +176,7 @@ public class BattleRunTests : BattleTest
 		SurvivalClearBoard board = game.g_ObjSurvivalBoard.GetComponent<SurvivalClearBoard>();
 		Assert.True(board.SuvivalAllClear.gameObject.activeInHierarchy && board.SuvivalAllClear.isVisible);
 		Assert.False(board.SuvivalClearBtNextStage.gameObject.activeInHierarchy);
-		Click(board.SuvivalAllClear.gameObject, "_BtSurvivalResultAllClear");
+		Click("_BtSurvivalResultAllClear");
 		Assert.Equal("_SelectSlot", Application.loadedLevelName);
 		Assert.True(SlotSceneManager.bInitModeSelect);
 	}
@@ -189,12 +189,12 @@ public class BattleRunTests : BattleTest
 			InGameManager game = Survival("4", "GemCount=" + gems);
 			Unit(0).SetDamage(100000);
 			Assert.True(PlayUntil(() => game.g_ObjSurvivalBoard.activeInHierarchy, 15f));
-			Click(game.g_ObjSurvivalBoard.GetComponent<SurvivalClearBoard>().SuvivalFailedContinue.gameObject, "_BtSurvivalResultContinue");
+			Click("_BtSurvivalResultContinue");
 			if (gems < PlayerprefManager.survivalContinueGem)
 			{
 				Assert.True(game.g_ObjPopup.activeInHierarchy);
 				Assert.Equal(gems.ToString(), PlayerprefManager.GetValue("GemCount"));
-				Click(game.g_ObjPopupClick[0], "PopupYes");
+				Click("PopupYes");
 				Assert.True(game.g_ObjGemShop.activeInHierarchy);
 			}
 			else

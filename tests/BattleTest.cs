@@ -55,11 +55,10 @@ public abstract class BattleTest : GameTest
 		return (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
 	}
 
-	/// <summary>Names a placeholder as its scene object is named and touches it, a moment after it shows.</summary>
-	protected static void Click(GameObject button, string sceneName)
+	/// <summary>Touches a button by the name its scene gives it, a moment after it shows.</summary>
+	protected static void Click(string sceneName)
 	{
 		Wait(0.5f);
-		button.name = sceneName;
 		Host.Click(sceneName);
 	}
 }

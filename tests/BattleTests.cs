@@ -120,7 +120,7 @@ public class BattleTests : BattleTest
 		Assert.Equal("1", PlayerprefManager.GetValue("Clear1_1"));
 		Assert.Equal(5 + 120 + 20, int.Parse(PlayerprefManager.GetValue("GoldCount")));
 		Assert.All(game.g_ObjClearBoard.GetComponent<ClearBoard>().Crown, c => Assert.Equal(1, c.curFrame));
-		Click(game.g_ObjClearBoard.GetComponent<ClearBoard>().StageClearBtNextStage.gameObject, "StageClearBtNextStage");
+		Click("StageClearBtNextStage");
 		Assert.Equal(("1", "2"), (PlayerprefManager.szChapter, PlayerprefManager.szStage));
 		Assert.NotSame(game, Game);
 		Assert.Empty(Engine.Errors);
@@ -150,8 +150,7 @@ public class BattleTests : BattleTest
 		{
 			InGameManager game = Battle(stage);
 			typeof(InGameManager).GetMethod("StageClear", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
-			ClearBoard board = game.g_ObjClearBoard.GetComponent<ClearBoard>();
-			Click(button == "StageClearBtRetry" ? board.StageClearBtRetry.gameObject : board.StageClearBtEquip.gameObject, button);
+			Click(button);
 			Assert.Equal(scene, Application.loadedLevelName);
 			Assert.Equal(action, PlayerPrefs.GetInt("CloseAction"));
 		}
@@ -162,7 +161,7 @@ public class BattleTests : BattleTest
 	{
 		InGameManager game = Battle("1_2", "Clear1_2=1", "GameLevel=1");
 		typeof(InGameManager).GetMethod("StageClear", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
-		Click(game.g_ObjClearBoard.GetComponent<ClearBoard>().StageClearBtRetry.gameObject, "StageClearBtRetry");
+		Click("StageClearBtRetry");
 		Assert.Equal("2", PlayerprefManager.GetValue("Clear1_2"));
 		Assert.Equal(("1", "2"), (PlayerprefManager.szChapter, PlayerprefManager.szStage));
 		Wait(1f);
@@ -176,7 +175,7 @@ public class BattleTests : BattleTest
 		Assert.True(PlayUntil(() => game.g_ObjFailedBoard.activeInHierarchy, 130f));
 		Assert.True(game.g_ObjTimeOut.activeInHierarchy);
 		Assert.Equal("0", PlayerprefManager.GetValue("Clear1_6"));
-		Click(game.g_ObjFailedBoard.GetComponent<FailedBoard>().StageFailedBtRetry.gameObject, "_BtFailedRetry");
+		Click("_BtFailedRetry");
 		Assert.Equal("_InGame0", Application.loadedLevelName);
 		Assert.NotSame(game, Game);
 		Assert.Equal(("1", "6"), (PlayerprefManager.szChapter, PlayerprefManager.szStage));
@@ -189,7 +188,7 @@ public class BattleTests : BattleTest
 		Unit(0).SetDamage(100000);
 		Assert.True(PlayUntil(() => game.g_ObjFailedBoard.activeInHierarchy, 15f));
 		Assert.False(game.g_ObjTimeOut.activeInHierarchy);
-		Click(game.g_ObjFailedBoard.GetComponent<FailedBoard>().StageFailedBtUpgrade.gameObject, "_BtFailedUpgrade");
+		Click("_BtFailedUpgrade");
 		Assert.Equal("_Stage", Application.loadedLevelName);
 		Assert.Equal(1, PlayerprefManager.stageMode);
 	}
@@ -198,19 +197,18 @@ public class BattleTests : BattleTest
 	public void ThePauseMenuResumesRestartsAndGivesUp()
 	{
 		InGameManager game = Battle("1_1");
-		GameObject[] menu = game.g_ObjMenu.transform.root.GetComponent<OptionManager>().g_ObjMenuClick;
 		Host.Click("BtPause");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(game.g_ObjMenu.activeInHierarchy);
-		Click(menu[0], "BtResume");
+		Click("BtResume");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(game.g_ObjMenu.activeInHierarchy);
 		Host.Click("BtPause");
-		Click(menu[1], "BtReStart");
+		Click("BtReStart");
 		Assert.NotSame(game, Game);
 		Wait(1f);
 		Host.Click("BtPause");
-		Click(Game.g_ObjMenu.transform.root.GetComponent<OptionManager>().g_ObjMenuClick[2], "BtGiveUp");
+		Click("BtGiveUp");
 		Assert.Equal("_Stage", Application.loadedLevelName);
 	}
 }

@@ -6,29 +6,13 @@ using Xunit;
 /// <summary>The stage screen and its gem shop (J14-J21, J37-J39), driven through the scene as the host builds it.</summary>
 public class StageTests : GameTest
 {
-	// the scene names the click handlers compare, as a user gives them with "name"
-	static readonly string[] s_names =
-	{
-		"g_ObjChapterListParent=ChapterListParent", "g_ObjBtClick[0]=BtClose", "g_ObjBtClick[1]=BtEquip", "g_ObjBtClick[2]=BtShop",
-		"g_ObjBtClick[3]=BtUnit", "g_ObjBtClick[4]=BtMap", "g_ObjBtClick[5]=ChapterMoveLeft", "g_ObjBtClick[6]=ChapterMoveRight",
-		"g_ObjBtClick[7]=BtCloseShopInven", "g_ObjBtClick[8]=BtCloseUpgrade", "g_ObjBtUpdateClick[1]=UnitArcherBt",
-		"g_ObjBtUpdateClick[2]=UnitMageBt", "g_ObjBtUpdateClick[3]=UnitBookBt", "g_ObjBtUpdateClick[4]=UpgradeBt",
-		"g_ObjBtUpdateClick[5]=BtStart", "g_ObjShopClick[0]=_BtTabShopWeapon", "g_ObjShopClick[1]=_BtTabShopArmor",
-		"g_ObjShopClick[3]=BtItemBuy", "g_ObjShopClick[4]=BtItemEquip", "g_ObjShopClick[5]=BtItemSell",
-		"g_ObjShopClick[7]=_BtTabInvenWeaponFire", "g_ObjShopClick[8]=_BtTabInvenWeaponIce", "g_ObjShopClick[9]=_BtTabInvenArmor",
-		"g_ObjShopClick[10]=_BtTabInvenItem", "g_ObjShopClick[11]=ShopBtGemShop", "g_ObjPopupClick[0]=PopupYes",
-		"g_ObjPopupClick[2]=PopupClose", "btShop[6]=GemShopClose",
-	};
-
-	/// <summary>The stage screen on a save of slot 0 ("Key=Value"), its buttons named, after the loading screen.</summary>
+	/// <summary>The stage screen on a save of slot 0 ("Key=Value"), after the loading screen.</summary>
 	static void Open(params string[] save)
 	{
 		Start("_Stage");
 		DataRegistry.SetSlot(0);
 		foreach (string kv in save)
 			PlayerprefManager.SetValue(kv.Split('=')[0], kv.Split('=')[1]);
-		foreach (string n in s_names)
-			Host.Name(n.Split('=')[0], n.Split('=')[1], null);
 		Wait(1f);
 	}
 

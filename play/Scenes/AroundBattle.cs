@@ -26,7 +26,12 @@ namespace Play
 			s_list["_Title"] = () =>
 			{
 				GameObject title = Root("TitleManager");
-				Size(title, "TitleManager", "g_ObjTitleClick", 6);
+				Field(title, "TitleManager", "g_BtStart").name = "BtStart";
+				GameObject[] clicks = Named(Size(title, "TitleManager", "g_ObjTitleClick", 6),
+					"BtAchievements", "BtFaceBook", "BtSetting", "BtRankingClose", "BtAchieveClose", "BtExit");
+				// the ranking and achievement windows, each with its close button, hidden
+				Under(Field(title, "TitleManager", "g_ObjRankingWindow"), clicks[3]);
+				Under(Field(title, "TitleManager", "g_ObjAchieveWindw"), clicks[4]);
 				Hide(Field(title, "TitleManager", "g_ObjRankingWindow"), Field(title, "TitleManager", "g_ObjAchieveWindw"));
 				GameObject about = Field(title, "TitleManager", "gAboutGamePic");
 				Under(about, Field(title, "TitleManager", "buttonExitAboutGamePic"));
@@ -38,9 +43,7 @@ namespace Play
 				// the guide: the tutorial pages, its buttons work while it holds the modal flag
 				GameObject guide = Field(title, "TitleManager", "g_ObjGuide");
 				On(guide, "Tutorial");
-				GameObject[] pages = Size(guide, "Tutorial", "TutorialBtArray", 6);
-				Modal(pages);
-				pages[0].name = "0";
+				Modal(Named(Size(guide, "Tutorial", "TutorialBtArray", 6), "0", "1", "2", "3", "4", "BtTutorialClose"));
 				Hide(guide);
 			};
 
@@ -62,23 +65,25 @@ namespace Play
 					Under(blocks[i], subs[i], ons[i], clicks[3 + i]);
 					Under(subs[i], clicks[6 + i], clicks[9 + i]);
 					clicks[6 + i].tag = clicks[9 + i].tag = tag;
+					Named(new[] { clicks[3 + i], clicks[6 + i], clicks[9 + i] }, "BtSlotMain", "BtStart", "BtDelete");
 					foreach (string n in new[] { "SpSlotNum", "NumLv", "NumGold", "NumGem", "txtHeroName" })
 						ons[i].transform.Find(n);
 				}
+				Named(clicks, "BtSlotClose", "BtCampain", "BtSurvival");
 				Hide(clicks[1], clicks[2]);
 				Size(slot, S, "txtPlayerName", 3);
 				GameObject nameWindow = Field(slot, S, "g_ObjInputNameWindw");
-				Under(nameWindow, Size(slot, S, "g_ObjBtInputWin", 5));
+				Under(nameWindow, Named(Size(slot, S, "g_ObjBtInputWin", 5), "PopupClose", "PopupYes", "0", "1", "2"));
 				Hide(nameWindow, Field(slot, S, "g_ObjKeyBoard"));
 				// the popup and the ranking window take touches while they hold the modal flag
 				GameObject popup = Field(slot, S, "g_ObjPopup");
-				GameObject[] popupClicks = Size(slot, S, "g_ObjPopupClick", 3);
+				GameObject[] popupClicks = Named(Size(slot, S, "g_ObjPopupClick", 3), "PopupYes", "PopupNo", "PopupClose");
 				Under(popup, popupClicks);
 				Under(popup, Size(slot, S, "g_ObjPopupText", 3));
 				Under(popup, Field(slot, S, "g_ObjPopupSimbol"), Field(slot, S, "g_ObjPopupPrice"), Field(slot, S, "g_ObjPopupPriceBG"));
 				Modal(popupClicks);
 				GameObject ranking = Field(slot, S, "g_ObjRankingWindow");
-				GameObject[] rankingClicks = Size(slot, S, "g_ObjBtRanking", 2);
+				GameObject[] rankingClicks = Named(Size(slot, S, "g_ObjBtRanking", 2), "BtShowRanking", "BtRankingClose");
 				Under(ranking, rankingClicks[1]);
 				Modal(rankingClicks[1]);
 				Hide(popup, ranking, Field(slot, S, "g_ObjRankingCam"));
@@ -96,6 +101,8 @@ namespace Play
 			s_list["_Ending"] = () =>
 			{
 				GameObject ending = Story(Root("EndingManager"), "EndingManager");
+				// the last line is written on the ending picture
+				Under(Field(ending, "EndingManager", "g_ObjEndingBG"), Field(ending, "EndingManager", "g_txtEnding"));
 				Hide(Field(ending, "EndingManager", "g_ObjEndingBG"), Field(ending, "EndingManager", "g_ObjGoodbye"));
 			};
 
@@ -104,7 +111,9 @@ namespace Play
 				GameObject outro = Root("IntroOut");
 				Size(outro, "IntroOut", "g_ObjTextInfo", 3);
 				GameObject popup = Field(outro, "IntroOut", "ObjEventPopup");
-				Under(popup, Field(outro, "IntroOut", "BtEventPopupYes"));
+				GameObject yes = Field(outro, "IntroOut", "BtEventPopupYes");
+				yes.name = "PopupYes";
+				Under(popup, yes);
 				Hide(popup);
 			};
 
@@ -125,7 +134,7 @@ namespace Play
 				GameObject popup = Field(card, C, "g_ObjPopup");
 				popup.transform.parent = null;
 				Field(card, C, "g_ObjCamPopup").transform.parent = null;
-				GameObject[] popupClicks = Size(card, C, "g_ObjPopupClick", 3);
+				GameObject[] popupClicks = Named(Size(card, C, "g_ObjPopupClick", 3), "PopupYes", "PopupNo", "PopupClose");
 				Under(popup, popupClicks);
 				Under(popup, Size(card, C, "g_ObjPopupText", 3));
 				Under(popup, Field(card, C, "g_ObjPopupSimbol"), Field(card, C, "g_ObjPopupPrice"), Field(card, C, "g_ObjPopupPriceBG"));
@@ -149,15 +158,18 @@ namespace Play
 			GameObject language = Field(root, O, "g_ObjLanguageWindow");
 			GameObject graphics = Field(root, O, "g_ObjGraphckWindow");
 			GameObject menu = Field(root, O, "g_ObjMenuWindow");
-			GameObject[] optionClicks = Size(root, O, "g_ObjOptionClick", 5);
+			GameObject[] optionClicks = Named(Size(root, O, "g_ObjOptionClick", 5),
+				"BtOptionSound", "BtOptionLanguage", "BtOptionHelp", "BtOptionClose", "BtOptionSoundClose");
 			Under(options, optionClicks[0], optionClicks[1], optionClicks[2], optionClicks[3]);
 			Under(volume, optionClicks[4], Field(root, O, "g_ObjMusicBlockParent"), Field(root, O, "g_ObjEffectBlockParent"));
-			Under(volume, Size(root, O, "g_ObjSoundBt", 4));
-			Under(menu, Size(root, O, "g_ObjMenuClick", 4));
-			Under(language, Size(root, O, "g_ObjLanClick", 4));
+			Under(volume, Named(Size(root, O, "g_ObjSoundBt", 4),
+				"SoundControl_MusicMinus", "SoundControl_MusicPlus", "SoundControl_EffectMinus", "SoundControl_EffectPlus"));
+			// four buttons for the five names MenuClick compares; BtMenuClose does nothing there
+			Under(menu, Named(Size(root, O, "g_ObjMenuClick", 4), "BtOption", "BtResume", "BtGiveUp", "BtReStart"));
+			Under(language, Named(Size(root, O, "g_ObjLanClick", 4), "LanguageBtKor", "LanguageBtEng", "LanguageBtJpn", "BtLanClose"));
 			Under(language, Size(root, O, "g_ObjLanSp", 3));
 			Under(language, Size(root, O, "g_ObjLanSpText", 3));
-			Under(graphics, Size(root, O, "g_ObjGraphicClick", 3));
+			Under(graphics, Named(Size(root, O, "g_ObjGraphicClick", 3), "GraHigh", "GraLow", "BtGraClose"));
 			Under(graphics, Size(root, O, "g_ObjGraSp", 2));
 			Under(graphics, Size(root, O, "g_ObjGraSpText", 2));
 			foreach (string f in new[] { "g_ObjOptionClick", "g_ObjMenuClick", "g_ObjLanClick", "g_ObjGraphicClick" })

@@ -53,16 +53,19 @@ namespace Play
 				Size(clear.gameObject, "ClearBoard", "Crown", 3);
 				Size(clear.gameObject, "ClearBoard", "Star", 3);
 				Size(clear.gameObject, "ClearBoard", "ClearTime", 3);
-				Size(clear.gameObject, "ClearBoard", "BtAddShop", 1);
+				Named(Size(clear.gameObject, "ClearBoard", "BtAddShop", 1), "_BtShop");
 				Modal(clear.StageClearBtEquip.gameObject, clear.StageClearBtNextStage.gameObject, clear.StageClearBtRetry.gameObject);
 				FailedBoard failed = Board<FailedBoard>(game.g_ObjFailedBoard, "scInGameManager", game);
-				Size(failed.gameObject, "FailedBoard", "BtAddShop", 1);
+				Named(Size(failed.gameObject, "FailedBoard", "BtAddShop", 1), "_BtShop");
+				failed.StageFailedBtRetry.name = "_BtFailedRetry";
+				failed.StageFailedBtUpgrade.name = "_BtFailedUpgrade";
 				Modal(failed.StageFailedBtRetry.gameObject, failed.StageFailedBtUpgrade.gameObject, failed.EventPopupYes.gameObject);
 				SurvivalClearBoard survival = Board<SurvivalClearBoard>(game.g_ObjSurvivalBoard, "scInGame", game);
 				Size(survival.gameObject, "SurvivalClearBoard", "ClearTime", 3);
 				Size(survival.gameObject, "SurvivalClearBoard", "ObjCrown", 3);
-				Modal(survival.SuvivalClearBtNextStage.gameObject, survival.SuvivalFailedContinue.gameObject,
-					survival.SuvivalClearGiveUp.gameObject, survival.SuvivalAllClear.gameObject);
+				Modal(Named(new[] { survival.SuvivalClearBtNextStage.gameObject, survival.SuvivalFailedContinue.gameObject,
+					survival.SuvivalClearGiveUp.gameObject, survival.SuvivalAllClear.gameObject },
+					"_BtSurvivalResultNextBattle", "_BtSurvivalResultContinue", "_BtSurvivalResultGiveUp", "_BtSurvivalResultAllClear"));
 				LevelUp levelUp = Board<LevelUp>(game.g_ObjLevelUpBoard, "inGameManager", game);
 				foreach (string f in new[] { "TitleImg", "SkillImg", "txtCurLevel", "txtUpLevel", "ObjTextBar", "ObjUpSp" })
 					Size(levelUp.gameObject, "LevelUp", f, 3);
@@ -76,7 +79,7 @@ namespace Play
 				}
 				Modal(skillUp);
 				// the popup is window 5 (ShowPopup raises the top window to it)
-				GameObject[] popupClicks = Size(cam, G, "g_ObjPopupClick", 3);
+				GameObject[] popupClicks = Named(Size(cam, G, "g_ObjPopupClick", 3), "PopupYes", "PopupNo", "PopupClose");
 				Under(game.g_ObjPopup, popupClicks);
 				Under(game.g_ObjPopup, Size(cam, G, "g_ObjPopupText", 3));
 				Modal(popupClicks);

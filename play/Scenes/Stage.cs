@@ -11,6 +11,8 @@ namespace Play
 			s_list["_Stage"] = () =>
 			{
 				StageManager stage = Root("StageManager").GetComponent<StageManager>();
+				// the map's root, which the touch on a stage block asks for
+				stage.g_ObjChapterListParent.name = "ChapterListParent";
 
 				// 4 chapter pages of 20 stages; CountChildAll counts a page's blocks, so the pages are no placeholders
 				Cut(stage.g_ObjChapterList, 0);
@@ -43,18 +45,18 @@ namespace Play
 				Engine.SceneObject("ShopInvenScrollRB").transform.position = new Vector3(450f, -100f, 0f);
 
 				// Close, Equip, Shop, Unit, Map, chapter left and right, the shop's and the units' close
-				stage.g_ObjBtClick = Cut(stage.g_ObjBtClick, 9);
+				stage.g_ObjBtClick = Named(Cut(stage.g_ObjBtClick, 9), "BtClose", "BtEquip", "BtShop", "BtUnit", "BtMap",
+					"ChapterMoveLeft", "ChapterMoveRight", "BtCloseShopInven", "BtCloseUpgrade");
 				Object.Destroy(stage.btUnitMenu.gameObject);
 				stage.btUnitMenu = stage.g_ObjBtClick[3].GetComponent<AuiButton>();
-				// Sword, Archer, Mage, Book, Upgrade, Start
-				stage.g_ObjBtUpdateClick = Cut(stage.g_ObjBtUpdateClick, 6);
+				// Sword, Archer, Mage, Book, Start, Upgrade
+				stage.g_ObjBtUpdateClick = Named(Cut(stage.g_ObjBtUpdateClick, 6), "UnitSwordBt", "UnitArcherBt", "UnitMageBt", "UnitBookBt", "BtStart", "UpgradeBt");
 				Object.Destroy(stage.ObjBtStart);
-				stage.ObjBtStart = stage.g_ObjBtUpdateClick[5];
-				// shop weapon, armor, hunting tabs; buy, equip, sell; inventory normal, fire, ice, armor, item tabs; gem shop
-				stage.g_ObjShopClick = Cut(stage.g_ObjShopClick, 12);
-				// the buttons the code itself hands to its click handlers when the screen opens on the units or the inventory
-				stage.g_ObjBtUpdateClick[0].name = "UnitSwordBt";
-				stage.g_ObjShopClick[6].name = "_BtTabInvenWeaponNor";
+				stage.ObjBtStart = stage.g_ObjBtUpdateClick[4];
+				// shop weapon, armor, hunting tabs (the hunting tab's name is never read); buy, equip, sell; inventory normal,
+				// fire, ice, armor, item tabs; gem shop
+				stage.g_ObjShopClick = Named(Cut(stage.g_ObjShopClick, 12), "_BtTabShopWeapon", "_BtTabShopArmor", null, "BtItemBuy", "BtItemEquip",
+					"BtItemSell", "_BtTabInvenWeaponNor", "_BtTabInvenWeaponFire", "_BtTabInvenWeaponIce", "_BtTabInvenArmor", "_BtTabInvenItem", "ShopBtGemShop");
 
 				// sword, archer, mage, book, with their equipment meshes by level; the hero with his weapons and helmets
 				string[] right = { "msh_cha1_weapon", "msh_cha2_weapon", "msh_cha3_weapon", "msh_cha4_weapon" };
@@ -75,7 +77,7 @@ namespace Play
 
 				// the message popup with its buttons (yes, no, close; working over the modal state), three lines and price,
 				// hidden; ShowPopup hides the price parts and shows them again only by showing the popup
-				stage.g_ObjPopupClick = Cut(stage.g_ObjPopupClick, 3);
+				stage.g_ObjPopupClick = Named(Cut(stage.g_ObjPopupClick, 3), "PopupYes", "PopupNo", "PopupClose");
 				stage.g_ObjPopupText = Cut(stage.g_ObjPopupText, 3);
 				foreach (GameObject bt in stage.g_ObjPopupClick)
 					bt.GetComponent<AuiButton>().isModal = true;
@@ -105,7 +107,9 @@ namespace Play
 		{
 			GemShopManager shop = (GemShopManager)Engine.AddSceneComponent(window, typeof(GemShopManager));
 			shop.btShop = Cut(shop.btShop, s_gemShopBlocks.Length + 1);
-			shop.g_ObjPopupClick = Cut(shop.g_ObjPopupClick, 3);
+			shop.btShop[s_gemShopBlocks.Length].name = "GemShopClose";
+			shop.g_ObjPopupClick = Named(Cut(shop.g_ObjPopupClick, 3), "PopupYes", "PopupNo", "PopupClose");
+			Under(shop.g_ObjPopup, shop.g_ObjPopupClick);
 			shop.g_ObjPopupText = Cut(shop.g_ObjPopupText, 3);
 			for (int i = 0; i < s_gemShopBlocks.Length; i++)
 			{
