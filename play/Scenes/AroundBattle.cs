@@ -1,18 +1,24 @@
 // The scenes around the battle: _Title, _SelectSlot, _Intro, _IntroOut, _Card, _Ending. Each sets up what the
 // scene file had and the code does not: the components nothing adds, the windows the scene had hidden, the
-// array sizes, the objects' places in windows, the names and tags the code reads by itself, and isModal on the
-// buttons of windows that set AuiButton.modalActive. The names the click handlers compare are left to the user.
+// array sizes, the objects' places in windows, the names and tags the code reads (the names its click handlers
+// compare among them), and isModal on the buttons of windows that set AuiButton.modalActive.
 //
-// Where the buttons sit (the user names them before a click):
-//   _Title       g_ObjTitleClick[0..4] the title buttons ([5] is Exit, hidden off Android); the options window
-//                g_ObjOptionClick[0..3] (sound, language, graphics, close), the volume window g_ObjOptionClick[4]
-//                (its close) and g_ObjSoundBt[0..3] (the four volume touches), the language window g_ObjLanClick[0..3],
-//                the graphics window g_ObjGraphicClick[0..2]; the guide TutorialBtArray[0..5] ([0] is page "0").
-//   _SelectSlot  slot i (0..2): g_ObjBtClick[3+i] its main button, [6+i] start, [9+i] delete (shown by the main one);
-//                g_ObjBtClick[0] close, g_ObjBtCampain, g_ObjBtSurvival; the name window g_ObjBtInputWin[0..4];
-//                the popup g_ObjPopupClick[0..2]; g_ObjBtRanking[0] ranking, [1] its window's close.
-//   _Card        BtDown, then the popup's g_ObjPopupClick[2] (yes and no are hidden for a reward).
-//   _IntroOut    BtEventPopupYes in the event popup.
+// The names a user clicks, window by window:
+//   _Title       BtStart (once it shows), BtAchievements (the guide), BtSetting (the options), BtFaceBook, buttonAboutGame,
+//                buttonMoreGame (BtExit is hidden off Android); the about picture: buttonExitAboutGamePic;
+//                the options window: BtOptionSound, BtOptionLanguage, BtOptionHelp (the graphics window), BtOptionClose;
+//                the volume window: SoundControl_MusicMinus, SoundControl_MusicPlus, SoundControl_EffectMinus,
+//                SoundControl_EffectPlus, BtOptionSoundClose; the language window: LanguageBtKor, LanguageBtEng,
+//                LanguageBtJpn, BtLanClose; the graphics window: GraHigh, GraLow, BtGraClose;
+//                the guide: 0, 1, 2, 3, 4 (its pages), BtTutorialClose.
+//   _SelectSlot  each slot g_ObjSlotBlock[0..2]: BtSlotMain, which shows that slot's BtStart and BtDelete (a path picks the
+//                slot: g_ObjSlotBlock[2]/BtSlotMain); BtShowRanking, BtSlotClose; the name window: 0, 1, 2 (the preset
+//                names), PopupYes, PopupClose; the popup: PopupYes, PopupNo, PopupClose; the mode choice: BtCampain,
+//                BtSurvival; the ranking window: BtRankingClose.
+//   _Intro       a touch anywhere skips (touch X Y).
+//   _IntroOut    the event popup: PopupYes; then a touch anywhere.
+//   _Card        BtDown, then the popup's PopupClose (PopupYes and PopupNo are hidden for a reward).
+//   _Ending      nothing; it goes on to _Card.
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -2,10 +2,13 @@
 // their scripts, hidden until the battle opens them; the boards and the pause menu point at the scene's
 // InGameManager; the array sizes, the objects the code finds by name, and the touch areas as the scene laid them out.
 //
-// Where the buttons sit (the user names them before a click): m_gObjAuiBt[0] is BtPause; the pause menu
-// g_ObjMenuClick[0..3]; the clear board StageClearBtEquip, StageClearBtNextStage, StageClearBtRetry; the failed board
-// StageFailedBtRetry, StageFailedBtUpgrade; the level-up board BtSkillUp[0..2] in the columns _Left, _Center, _Right;
-// the survival board's buttons are its fields; the popup g_ObjPopupClick[0..2]; the bonus run's g_BtJump.
+// The names a user clicks: BtPause; the pause menu: BtResume, BtReStart, BtGiveUp, BtOption (the options window, as on
+// the title); the clear board: StageClearBtEquip, StageClearBtNextStage, StageClearBtRetry; the failed board:
+// _BtFailedRetry, _BtFailedUpgrade (each board's _BtShop buys through the carrier, Android only); the survival board:
+// _BtSurvivalResultNextBattle, _BtSurvivalResultContinue, _BtSurvivalResultGiveUp, _BtSurvivalResultAllClear; the
+// level-up board: BtSkillUp[0..2] in its columns _Left, _Center, _Right; the popup: PopupYes, PopupNo, PopupClose; the
+// help window: the BtClose[0..2] of the language; the bonus run: g_BtJump; the gem shop as on _Stage. The rest is
+// touched at screen points (BattleTouchAreas).
 using UnityEngine;
 
 namespace Play

@@ -1,4 +1,12 @@
 // _Stage: the stage screen (chapter map, units, equipment shop, inventory) and its gem shop, as the scene file had them.
+//
+// The names a user clicks: the tabs BtMap, BtUnit, BtShop, BtEquip and BtClose (back to the slots, from the map);
+// the map: a stage block Chapter_C/ChapterBlock_S (C 1..4, S 1..20), then the units' BtStart; ChapterMoveLeft,
+// ChapterMoveRight; the units: UnitSwordBt, UnitArcherBt, UnitMageBt, UnitBookBt, UpgradeBt, BtCloseUpgrade;
+// the shop: _BtTabShopWeapon, _BtTabShopArmor, an item by its name (WoodSword+2/ItemBt), BtItemBuy, ShopBtGemShop,
+// BtCloseShopInven; the inventory: _BtTabInvenWeaponNor, _BtTabInvenWeaponFire, _BtTabInvenWeaponIce, _BtTabInvenArmor,
+// _BtTabInvenItem, an item, BtItemEquip, BtItemSell; the popup: PopupYes, PopupNo, PopupClose; the gem shop: each
+// block's buy button GemShopBlock_0..5/btShop[0..5], GemShopClose.
 using System.Linq;
 using UnityEngine;
 
