@@ -94,10 +94,10 @@ public class BattleRunTests : BattleTest
 	}
 
 	[Fact]
-	public void AMaxedSkillIsNotOffered()
+	public void AMaxedSkillIsNotOfferedAndXpGoesOnOnceAllAre()
 	{
 		GameData.Init();
-		string[] maxed = Enumerable.Range(1, 7).Select(i => PlayerprefManager.SkillName[i] + "=" + GameData.g_xLevelReward[i].iLimiteAddLevel).ToArray();
+		string[] maxed = Enumerable.Range(0, 8).Select(i => PlayerprefManager.SkillName[i] + "=" + (GameData.g_xLevelReward[i].iLimiteAddLevel - (i == 0 ? 1 : 0))).ToArray();
 		InGameManager game = Battle("1_1", maxed);
 		game.ResetHeroXp(GameData.g_xHeroXp[1].iXp);
 		Wait(1.2f);
@@ -105,7 +105,14 @@ public class BattleRunTests : BattleTest
 		Assert.Equal(new[] { 0, -1, -1 }, Private<int[]>(board, "selectResult"));
 		Assert.Equal(1, board.BtSkillUp.Count(b => b.gameObject.activeInHierarchy));
 		Host.Click(board.BtSkillUp[0].gameObject);
-		Assert.Equal("1", PlayerprefManager.GetValue(PlayerprefManager.SkillName[0]));
+		Assert.Equal(GameData.g_xLevelReward[0].iLimiteAddLevel.ToString(), PlayerprefManager.GetValue(PlayerprefManager.SkillName[0]));
+		// every skill is maxed: the next board closes at once, and later kills still count
+		game.ResetHeroXp(GameData.g_xHeroXp[2].iXp - GameData.g_xHeroXp[1].iXp);
+		Wait(1.2f);
+		Assert.Equal(("3", 1f), (PlayerprefManager.GetValue("HeroLevel"), Time.timeScale));
+		Assert.False(board.gameObject.activeInHierarchy);
+		game.ResetHeroXp(5);
+		Assert.Equal((GameData.g_xHeroXp[2].iXp + 5).ToString(), PlayerprefManager.GetValue("HeroXp"));
 	}
 
 	[Fact]

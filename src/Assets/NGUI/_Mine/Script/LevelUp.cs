@@ -100,6 +100,7 @@ public class LevelUp : MonoBehaviour {
 
 		if(iLvRemainSkillCount == 0)
 		{
+			InGameManager.g_bLevelUp = false;
 			gameObject.SetActiveRecursively(false);
 			AuiButton.modalActive = false;
 			AuiButton.topWindowNum = 0;
