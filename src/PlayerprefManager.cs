@@ -23,6 +23,12 @@ public class PlayerprefManager
 	private const int maxWave		= 30;
 
 	private const int giftTexIndex	= 5;
+	private const int maxHelmetTex	= 9;
+
+	/// <summary>
+	/// 공격 종류(불, 얼음, 물리)별 무기 메쉬 번호 (CharacterManager.SetCurAttackKind)
+	/// </summary>
+	private static readonly int[][] weaponTexIndex = { new int[] { 2, 5, 7 }, new int[] { 3, 6, 8 }, new int[] { 0, 1, 4 } };
 
 	/// <summary>
 	/// 사운드 재생기 (씬이 바뀌어도 남는다)
@@ -289,25 +295,42 @@ public class PlayerprefManager
 	}
 
 	/// <summary>
-	/// 종류(0 무기, 1 갑옷, 2 사냥 아이템)와 이름의 텍스쳐 번호: item_list에서 그 종류의 몇 번째 이름인지.
-	/// 강화 단계("+N")는 같은 텍스쳐를 쓰고, 사냥 아이템 그림의 5번은 선물(보석) 그림이다.
+	/// 종류(0 무기, 1 갑옷, 2 사냥 아이템)와 이름의 텍스쳐 번호. 강화 단계("+N")는 같은 텍스쳐를 쓴다.
+	/// 무기는 item_list에서 같은 공격 종류의 몇 번째 이름인지를 그 종류의 무기 메쉬 셋(msh_cha0_weapon0..8) 중 하나로,
+	/// 갑옷은 몇 번째 이름인지를 투구 메쉬 아홉(msh_cha0_helmet0..8) 중 하나로 나눈다.
+	/// 사냥 아이템은 몇 번째 이름인지이고, 그림의 5번은 선물(보석) 그림이다.
 	/// </summary>
 	public static int GetItemTexIndex(int iKind, string szName)
 	{
 		string szBase = szName.Split('+')[0];
+		GameData.ItemList xItem = null;
 		System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+
+		for (int i = 0; i < GameData.g_xItemList.Length; i++)
+		{
+			if (GetItemKind(GameData.g_xItemList[i].szKind) == iKind && GameData.g_xItemList[i].szName.Split('+')[0].Equals(szBase))
+				xItem = GameData.g_xItemList[i];
+		}
+		if (xItem == null)
+			return 0;
 
 		for (int i = 0; i < GameData.g_xItemList.Length; i++)
 		{
 			string szItemBase = GameData.g_xItemList[i].szName.Split('+')[0];
 
-			if (GetItemKind(GameData.g_xItemList[i].szKind) != iKind || names.Contains(szItemBase))
+			if (GetItemKind(GameData.g_xItemList[i].szKind) != iKind || names.Contains(szItemBase)
+				|| (iKind == 0 && !GameData.g_xItemList[i].szDetailType.Equals(xItem.szDetailType)))
 				continue;
-			if (szItemBase.Equals(szBase))
-				return (iKind == 2 && names.Count >= giftTexIndex) ? names.Count + 1 : names.Count;
 			names.Add(szItemBase);
 		}
-		return 0;
+
+		int iIndex = names.IndexOf(szBase);
+
+		if (iKind == 0)
+			return weaponTexIndex[GetItemAtkType(xItem.iCode)][iIndex * weaponTexIndex[0].Length / names.Count];
+		if (iKind == 1)
+			return iIndex * maxHelmetTex / names.Count;
+		return (iIndex >= giftTexIndex) ? iIndex + 1 : iIndex;
 	}
 
 	private static int GetItemKind(string szKind)

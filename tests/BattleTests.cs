@@ -23,7 +23,7 @@ public class BattleTests : BattleTest
 	[Fact]
 	public void TheHeroMovesAttacksAndCyclesWeaponsByTouch()
 	{
-		InGameManager game = Battle("1_1");
+		InGameManager game = Battle("1_1", "HeroWeaponFireIdx=2011", "HeroWeaponIceIdx=3011");
 		Assert.True(PlayUntil(() => Private<int>(game, "m_iCurActionFlag") == 1, 10f));
 		CharacterManager hero = Unit(0);
 		float x = hero.transform.position.x;
@@ -35,10 +35,13 @@ public class BattleTests : BattleTest
 		Assert.True(hero.m_bAttack);
 		Assert.False(game.g_BtSkill[4].activeSelf);
 		Assert.True(PlayUntil(() => Object.FindObjectsOfType(typeof(missile)).Length > 0, 1f));
+		// the fire wand throws fire, the ice wand ice (CharacterManager's atkKindFire 0, atkKindIce 1)
 		TouchArea(7);
 		Assert.True(game.g_SpChangeWeapon[0].isVisible && !game.g_SpChangeWeapon[2].isVisible);
+		Assert.True(PlayUntil(() => Private<int>(hero, "m_iAttackKind") == 0, 2f));
 		TouchArea(7);
 		Assert.True(game.g_SpChangeWeapon[1].isVisible);
+		Assert.True(PlayUntil(() => Private<int>(hero, "m_iAttackKind") == 1, 2f));
 	}
 
 	[Fact]
