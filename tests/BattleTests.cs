@@ -68,7 +68,8 @@ public class BattleTests : BattleTest
 		Assert.True(PlayUntil(() => first.gameObject.activeSelf, 10f));
 		float x = first.transform.position.x;
 		Assert.True(PlayUntil(() => first.tag == "Die", 30f));
-		Assert.True(first.transform.position.x < x);
+		// it walked on (its walk and run loop) until the party was in its reach
+		Assert.True(first.transform.position.x < x - 300f);
 		Assert.True(sword.m_iHp < sword.m_iMaxHp);
 		Assert.True(EnemyInfo.g_iEnemyCount < 5);
 	}

@@ -100,10 +100,12 @@ namespace Play
 			return go;
 		}
 
-		/// <summary>A monster: its script, its animations, its centre and the hit box its area attacks use.</summary>
+		/// <summary>A monster: its script, its animations (walk and run loop), its centre and the hit box its area attacks use.</summary>
 		static GameObject Enemy(string name)
 		{
 			GameObject go = With(Prefab(name, typeof(EnemyManager)), typeof(Animation));
+			Animation clips = go.GetComponent<Animation>();
+			clips["walk0"].wrapMode = clips["run0"].wrapMode = WrapMode.Loop;
 			Child(go, "center").transform.localPosition = new Vector3(0f, 80f, 0f);
 			Child(go, "hit");
 			EnemyManager enemy = go.GetComponent<EnemyManager>();

@@ -440,6 +440,8 @@ namespace UnityEngine
 					if (copy)
 						f.SetValue(to, Remap(f.GetValue(from), map));
 				}
+			if (from is Animation clips)
+				((Animation)to).CopyClips(clips);
 		}
 
 		static object Remap(object value, Dictionary<Object, Object> map)

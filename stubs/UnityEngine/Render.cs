@@ -196,6 +196,13 @@ namespace UnityEngine
 
 		public AnimationClip GetClip(string name) { return this[name].clip; }
 
+		/// <summary>An instance starts with its original's clips (their length and wrap mode), as Unity copies them.</summary>
+		internal void CopyClips(Animation from)
+		{
+			foreach (AnimationState s in from.States.Values)
+				States[s.name] = new AnimationState { name = s.name, clip = s.clip };
+		}
+
 		AnimationClip m_clip;
 
 		/// <summary>The default clip, which Play() plays; the prefab's own is a blank one too.</summary>
