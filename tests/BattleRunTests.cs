@@ -26,20 +26,22 @@ public class BattleRunTests : BattleTest
 	{
 		InGameManager game = Battle("1_1");
 		Assert.True(PlayUntil(() => Private<int>(game, "m_iCurActionFlag") == 1, 10f));
+		// the icebolt's and the meteor's hit boxes come on after a second: an enemy takes each one's own damage
+		EnemyManager[] enemies = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<EnemyManager>()).ToArray();
+		foreach ((int area, int damage) in new[] { (4, GameData.g_xSkillList[0].iBlizzardDamage), (2, GameData.g_xSkillList[0].iMeteorDamage) })
+		{
+			TouchArea(area);
+			Assert.True(PlayUntil(() => enemies.Any(e => Private<int>(e, "m_fBefDamage") == damage - Private<int>(e, "m_iDef")), 2f));
+		}
+		TouchArea(3);
+		Assert.True(game.g_ObjSkill[1].activeSelf);
+		Assert.False(game.g_BtSkill[1].activeSelf || game.g_BtSkill[2].activeSelf || game.g_BtSkill[3].activeSelf);
 		CharacterManager sword = Unit(1);
 		sword.SetDamage(150);
 		int hurt = sword.m_iHp;
 		TouchArea(5);
 		Assert.Equal(System.Math.Min(sword.m_iMaxHp, hurt + GameData.g_xSkillList[0].iHealDamage), sword.m_iHp);
 		Assert.False(game.g_BtSkill[0].activeSelf);
-		EnemyManager[] enemies = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<EnemyManager>()).ToArray();
-		int hp = enemies.Sum(e => Private<int>(e, "m_iHp"));
-		TouchArea(4);
-		TouchArea(3);
-		Assert.True(game.g_ObjSkill[0].activeSelf && game.g_ObjSkill[1].activeSelf);
-		Assert.False(game.g_BtSkill[1].activeSelf || game.g_BtSkill[2].activeSelf);
-		Wait(1.5f);
-		Assert.True(enemies.Sum(e => Private<int>(e, "m_iHp")) < hp);
 		float charge = GameData.g_xSkillList[0].iHealMp / 4f * 2f;
 		Assert.False(PlayUntil(() => game.g_BtSkill[0].activeSelf, charge - 3f));
 		Assert.True(PlayUntil(() => game.g_BtSkill[0].activeSelf, 5f));

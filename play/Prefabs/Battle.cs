@@ -57,11 +57,13 @@ namespace Play
 				With(Child(go, "fireEf", typeof(FireEffect)), typeof(MeshRenderer));
 				return go;
 			};
-			// the skills: their animation times the hit; the icebolt hits with three of its pieces
+			// the skills: their animation times the hit and lasts past the moment the hit box comes on (1.0 s for the
+			// icebolt and the meteor); the icebolt hits with three of its pieces
 			foreach (string path in new[] { "skill_effect/icebolt/prefep/feb_icebolt", "skill_effect/earthquake/prefep/feb_earthquake", "skill_effect/meteor/prefep/feb_meteor" })
 				s_list[path] = () =>
 				{
 					GameObject go = With(Prefab(path.Substring(path.LastIndexOf('/') + 1)), typeof(Animation));
+					go.GetComponent<Animation>().clip = new AnimationClip { name = go.name, length = 1.5f };
 					if (go.name == "feb_icebolt")
 						foreach (string piece in new[] { "msh_icebolt3", "msh_icebolt6", "msh_icebolt19" })
 							Child(go, piece);
