@@ -109,7 +109,7 @@ namespace Play
 			Animation clips = go.GetComponent<Animation>();
 			clips["walk0"].wrapMode = clips["run0"].wrapMode = WrapMode.Loop;
 			Child(go, "center").transform.localPosition = new Vector3(0f, 80f, 0f);
-			Child(go, "hit");
+			With(Child(go, "hit"), typeof(MeshRenderer));
 			EnemyManager enemy = go.GetComponent<EnemyManager>();
 			enemy.m_gObjEnemy = null;
 			enemy.g_szHitPositionName = new[] { "hit" };
