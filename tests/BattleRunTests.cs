@@ -26,20 +26,22 @@ public class BattleRunTests : BattleTest
 	{
 		InGameManager game = Battle("1_1");
 		Assert.True(PlayUntil(() => Private<int>(game, "m_iCurActionFlag") == 1, 10f));
+		// the icebolt's and the meteor's hit boxes come on after a second: an enemy takes each one's own damage
+		EnemyManager[] enemies = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<EnemyManager>()).ToArray();
+		foreach ((int area, int damage) in new[] { (4, GameData.g_xSkillList[0].iBlizzardDamage), (2, GameData.g_xSkillList[0].iMeteorDamage) })
+		{
+			TouchArea(area);
+			Assert.True(PlayUntil(() => enemies.Any(e => Private<int>(e, "m_fBefDamage") == damage - Private<int>(e, "m_iDef")), 2f));
+		}
+		TouchArea(3);
+		Assert.True(game.g_ObjSkill[1].activeSelf);
+		Assert.False(game.g_BtSkill[1].activeSelf || game.g_BtSkill[2].activeSelf || game.g_BtSkill[3].activeSelf);
 		CharacterManager sword = Unit(1);
 		sword.SetDamage(150);
 		int hurt = sword.m_iHp;
 		TouchArea(5);
 		Assert.Equal(System.Math.Min(sword.m_iMaxHp, hurt + GameData.g_xSkillList[0].iHealDamage), sword.m_iHp);
 		Assert.False(game.g_BtSkill[0].activeSelf);
-		EnemyManager[] enemies = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<EnemyManager>()).ToArray();
-		int hp = enemies.Sum(e => Private<int>(e, "m_iHp"));
-		TouchArea(4);
-		TouchArea(3);
-		Assert.True(game.g_ObjSkill[0].activeSelf && game.g_ObjSkill[1].activeSelf);
-		Assert.False(game.g_BtSkill[1].activeSelf || game.g_BtSkill[2].activeSelf);
-		Wait(1.5f);
-		Assert.True(enemies.Sum(e => Private<int>(e, "m_iHp")) < hp);
 		float charge = GameData.g_xSkillList[0].iHealMp / 4f * 2f;
 		Assert.False(PlayUntil(() => game.g_BtSkill[0].activeSelf, charge - 3f));
 		Assert.True(PlayUntil(() => game.g_BtSkill[0].activeSelf, 5f));
@@ -94,10 +96,10 @@ public class BattleRunTests : BattleTest
 	}
 
 	[Fact]
-	public void AMaxedSkillIsNotOffered()
+	public void AMaxedSkillIsNotOfferedAndXpGoesOnOnceAllAre()
 	{
 		GameData.Init();
-		string[] maxed = Enumerable.Range(1, 7).Select(i => PlayerprefManager.SkillName[i] + "=" + GameData.g_xLevelReward[i].iLimiteAddLevel).ToArray();
+		string[] maxed = Enumerable.Range(0, 8).Select(i => PlayerprefManager.SkillName[i] + "=" + (GameData.g_xLevelReward[i].iLimiteAddLevel - (i == 0 ? 1 : 0))).ToArray();
 		InGameManager game = Battle("1_1", maxed);
 		game.ResetHeroXp(GameData.g_xHeroXp[1].iXp);
 		Wait(1.2f);
@@ -105,7 +107,14 @@ public class BattleRunTests : BattleTest
 		Assert.Equal(new[] { 0, -1, -1 }, Private<int[]>(board, "selectResult"));
 		Assert.Equal(1, board.BtSkillUp.Count(b => b.gameObject.activeInHierarchy));
 		Host.Click(board.BtSkillUp[0].gameObject);
-		Assert.Equal("1", PlayerprefManager.GetValue(PlayerprefManager.SkillName[0]));
+		Assert.Equal(GameData.g_xLevelReward[0].iLimiteAddLevel.ToString(), PlayerprefManager.GetValue(PlayerprefManager.SkillName[0]));
+		// every skill is maxed: the next board closes at once, and later kills still count
+		game.ResetHeroXp(GameData.g_xHeroXp[2].iXp - GameData.g_xHeroXp[1].iXp);
+		Wait(1.2f);
+		Assert.Equal(("3", 1f), (PlayerprefManager.GetValue("HeroLevel"), Time.timeScale));
+		Assert.False(board.gameObject.activeInHierarchy);
+		game.ResetHeroXp(5);
+		Assert.Equal((GameData.g_xHeroXp[2].iXp + 5).ToString(), PlayerprefManager.GetValue("HeroXp"));
 	}
 
 	[Fact]
