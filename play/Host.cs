@@ -108,12 +108,16 @@ namespace Play
 			Engine.Frame();
 		}
 
-		/// <summary>An object's active state, position and what it shows or plays: its text, number or frame, its texture, its sounds.</summary>
+		/// <summary>One line for each object the name or path reaches, in the order they were made: its active state,
+		/// position and what it shows or plays: its text, number or frame, its texture, its sounds.</summary>
 		public static string Show(string nameOrPath)
 		{
-			GameObject go = Find(nameOrPath, false);
-			if (go == null)
-				return nameOrPath + ": none";
+			string[] lines = Engine.Objects.Where(go => Matches(go.transform, nameOrPath)).Select(go => Show(go, nameOrPath)).ToArray();
+			return lines.Length == 0 ? nameOrPath + ": none" : string.Join(Environment.NewLine, lines);
+		}
+
+		static string Show(GameObject go, string nameOrPath)
+		{
 			string s = nameOrPath + ": " + (go.activeInHierarchy ? "active" : "inactive") + " at " + go.transform.position;
 			TextMesh text = go.GetComponents<TextMesh>().FirstOrDefault();
 			if (text != null)

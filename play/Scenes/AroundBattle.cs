@@ -19,6 +19,19 @@
 //   _IntroOut    the event popup: PopupYes; then a touch anywhere.
 //   _Card        BtDown, then the popup's PopupClose (PopupYes and PopupNo are hidden for a reward).
 //   _Ending      nothing; it goes on to _Card.
+//
+// The names whose show reads a window's result (show prints each object a name reaches, in the order they were made):
+//   _Title       the guide: g_ObjGuide (its page's texture); the volume: SoundPlayer (music, then effects); the
+//                language and graphics are read by prefs (Language, LowLevelRender).
+//   _SelectSlot  each slot g_ObjSlotOn[0..2] (inactive for an empty slot): txtHeroName, NumLv, NumGold, NumGem; the popup:
+//                g_ObjPopupText[0..2], g_ObjPopupPrice; the ranking window: the player's own row m_UserRank, m_UserName,
+//                m_UserKill, m_UserWave, m_UserTime, and the ten rows from the top, RankingBar(Clone)/txtRankingNum,
+//                txtNickName, txtKill, txtWave, txtTime (show RankingBar(Clone)/txtKill prints the ten rows in order).
+//   _Intro       the speech boxes m_scIntroTxtBox[0..4]/txtMesh[0..2] (show txtMesh[1] reads every box).
+//   _IntroOut    g_ObjTextInfo[0..2].
+//   _Card        the teller: g_ObjTextInfo[0..2]; the cards turned: g_textInfo[0..2]; the reward popup: g_ObjPopupSimbol
+//                (its kind), g_ObjPopupPrice (how much).
+//   _Ending      the speech boxes as in _Intro; the last line g_txtEnding, on its picture g_ObjEndingBG.
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -9,6 +9,13 @@
 // level-up board: BtSkillUp[0..2] in its columns _Left, _Center, _Right; the popup: PopupYes, PopupNo, PopupClose; the
 // help window: the BtClose[0..2] of the language; the bonus run: g_BtJump; the gem shop as on _Stage. The rest is
 // touched at screen points (BattleTouchAreas).
+//
+// The names whose show reads a window's result: the clock Limite_m (minutes), Limite_s and Limite_s2 (the seconds' two
+// digits); the hero 0_Player and his weapons 0_Player/m_gObjItemListRight[0..8] (the held one active); the level-up board
+// g_ObjLevelUpBoard; the clear board: Crown[0..2], ClearGold, ClearGoldBonus; the survival board:
+// g_ObjSurvivalBoard/numWave, numKills, Title, clearGold, continueGem; the popup: g_ObjPopupText[0..2],
+// g_ObjPopupPrice; a drop: its block, named by the item's code (5001/g_txtName); the rising damage and heal numbers
+// TextDamage(Clone) with graphics Low.
 using UnityEngine;
 
 namespace Play

@@ -7,6 +7,11 @@
 // BtCloseShopInven; the inventory: _BtTabInvenWeaponNor, _BtTabInvenWeaponFire, _BtTabInvenWeaponIce, _BtTabInvenArmor,
 // _BtTabInvenItem, an item, BtItemEquip, BtItemSell; the popup: PopupYes, PopupNo, PopupClose; the gem shop: each
 // block's buy button GemShopBlock_0..5/btShop[0..5], GemShopClose.
+//
+// The names whose show reads a window's result: the gold and gems GoldNumber, GemNumber (the stage's first, then the
+// gem shop's: g_ObjGemShop/GoldNumber); the units: UnitLevelNum, UnitCurAtk, UnitCurDef, UnitCurHp, UnitUpdateCost;
+// the shop and inventory: ShopInvenItemName, ShopInvenItemCount, g_ObjRequireLv, ShopInvenCurItemValue; the popup:
+// g_ObjPopupText[0..2], g_ObjPopupPrice; the gem shop: GemShopBlock_0..5/CountNum, GetMoney1.
 using System.Linq;
 using UnityEngine;
 
