@@ -14,7 +14,8 @@
 //   _SelectSlot  each slot g_ObjSlotBlock[0..2]: BtSlotMain, which shows that slot's BtStart and BtDelete (a path picks the
 //                slot: g_ObjSlotBlock[2]/BtSlotMain); BtShowRanking, BtSlotClose; the name window: 0, 1, 2 (the preset
 //                names), PopupYes, PopupClose; the popup: PopupYes, PopupNo, PopupClose; the mode choice: BtCampain,
-//                BtSurvival; the ranking window: BtRankingClose.
+//                BtSurvival; the ranking window: BtRankingClose. BtShowRanking sends the survival record of the slot
+//                that BtStart picked; before one is picked, of the last slot.
 //   _Intro       a touch anywhere skips (touch X Y).
 //   _IntroOut    the event popup: PopupYes; then a touch anywhere.
 //   _Card        BtDown, then the popup's PopupClose (PopupYes and PopupNo are hidden for a reward).
