@@ -973,7 +973,7 @@ public class GameData : MonoBehaviour {
 		int iMaxCount = 0;
 		while ((text = stringReader.ReadLine()) != null) {
 			if (text.Trim().Length == 0){
-				return;
+				break;
 			}
 			iMaxCount = iMaxCount+1;
 			iCount++;
@@ -1018,7 +1018,7 @@ public class GameData : MonoBehaviour {
 		int iMaxCount = 0;
 		while ((text = stringReader.ReadLine()) != null) {
 			if (text.Trim().Length == 0){
-				return;
+				break;
 			}
 			iMaxCount = iMaxCount+1;
 			iCount++;

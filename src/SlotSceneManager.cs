@@ -109,6 +109,7 @@ public class SlotSceneManager : MonoBehaviour
 	void OnUpdateRankingResult(bool isError)
 	{
 		if (isError) {
+			ShowPopup(true,Msg.rcvTimeout, payNone, false, 0);
 			return;
 		}
 
@@ -152,6 +153,9 @@ public class SlotSceneManager : MonoBehaviour
 		}
 		
 		ShowPopup(false, 0, 0, false, 0);
+		for (index = 0; index < maxRankingBlock; index++) {
+			m_txtRanking[index].text = m_txtRankName[index].text = m_txtRankKill[index].text = m_txtRankWave[index].text = m_txtRankTime[index].text = string.Empty;
+		}
 		for (index = 0; index < row.Length; index++) {
 	
 			if (index == 0) {
@@ -164,7 +168,7 @@ public class SlotSceneManager : MonoBehaviour
 				if (m_UserName.text.Equals("0")) { m_UserName.text = "-";}
 				if (m_UserKill.text.Equals("0")) { m_UserKill.text = "-";}
 				if (m_UserWave.text.Equals("0")) { m_UserWave.text = "-";}
-				if (m_UserTime.text.Equals("0")) { m_UserTime.text = "-";}
+				if (playtime[index] == 0) { m_UserTime.text = "-";}
 			}
 			else {
 				m_txtRanking[index-1].text = rank[index].ToString();

@@ -283,6 +283,18 @@ public class AroundBattleTests : GameTest
 		Host.Click("BtShowRanking");
 		Host.Click("PopupYes");
 		Assert.Equal(Message(Msg.checkNetwork), Text("g_ObjPopupText[0]"));
+		// the network drops before the server answers the record's upload: the wait gives way to the timeout message
+		Host.Click("PopupClose");
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		AppRankingSystem server = (AppRankingSystem)Object.FindObjectsOfType(typeof(AppRankingSystem))[0];
+		server.enabled = false;
+		Host.Click("BtShowRanking");
+		Host.Click("PopupYes");
+		Assert.Equal(Message(Msg.plzWait), Text("g_ObjPopupText[0]"));
+		Application.internetReachability = NetworkReachability.NotReachable;
+		server.enabled = true;
+		Wait(0.1f);
+		Assert.Equal(Message(Msg.rcvTimeout), Text("g_ObjPopupText[0]"));
 		Assert.Empty(Engine.Errors);
 	}
 

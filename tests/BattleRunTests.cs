@@ -227,4 +227,25 @@ public class BattleRunTests : BattleTest
 		Assert.Equal("_InGame0", Application.loadedLevelName);
 		Assert.True(PlayUntil(() => Application.loadedLevelName == "_IntroOut", 10f));
 	}
+
+	[Fact]
+	public void ThePrologueLostBeforeItsBossShowsEndsWithoutError()
+	{
+		Battle("4_0");
+		Assert.False(EnemyInfo.m_EnemyArray.First(e => e.name == "EnemyKind_39").activeSelf);
+		Unit(0).SetDamage(100000);
+		Wait(1f);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ASurvivalStoneStartsAtItsSpotAsInTheCampaign()
+	{
+		GameData.Init();
+		int stone = GameData.GetMonIndex("Mon_r");
+		GameData.g_xSurvivalMonCount = GameData.g_xSurvivalMonCount.Append(new GameData.StageMonCount { szStage = "1", iSpot = 2, szMonName = "Mon_r", iMonCount = 1, iIndex = stone }).ToArray();
+		Survival("1");
+		Assert.Equal(138f, EnemyInfo.m_scEnemy.First(s => s.name == "EnemyKind_" + stone).g_vInitPos.y);
+		Assert.Empty(Engine.Errors);
+	}
 }

@@ -45,6 +45,14 @@ public class BattleTests : BattleTest
 	}
 
 	[Fact]
+	public void AUnitsSpeechBubbleShowsWhileThePartyWalksAndHidesAgain()
+	{
+		Battle("1_1");
+		Assert.True(PlayUntil(() => GameObject.Find("ChaMsgBoard(Clone)") != null && GameObject.Find("ChaMsgImgText(Clone)") != null, 20f));
+		Assert.True(PlayUntil(() => GameObject.Find("ChaMsgBoard(Clone)") == null, 2f));
+	}
+
+	[Fact]
 	public void AlliesFollowFightAndReviveAfterTheirResetTime()
 	{
 		Battle("1_1");

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,26 @@ public class SaveDataTests : GameTest
 		for (int wave = 1; wave <= 30; wave++)
 			Assert.Contains(GameData.g_xSurvivalMonCount, r => r.szStage == wave.ToString());
 		Assert.Contains(GameData.g_xStageMonCount, r => r.szStage == "4_0" && r.iIndex == 39);
+	}
+
+	[Fact]
+	public void TheSpotTablesKeepTheirRowsBeforeABlankLine()
+	{
+		string[] files = { Path.Combine(Resources.Folder, "GameData", "StageMonSpot.txt"), Path.Combine(Resources.Folder, "GameData", "Survival_StageMon.txt") };
+		string[] texts = files.Select(File.ReadAllText).ToArray();
+		try
+		{
+			foreach (string file in files)
+				File.AppendAllText(file, "\n");
+			GameData.Init();
+			Assert.Equal(texts[0].Trim().Split('\n').Length, GameData.g_xStageMonCount.Length);
+			Assert.Equal(texts[1].Trim().Split('\n').Length, GameData.g_xSurvivalMonCount.Length);
+		}
+		finally
+		{
+			for (int i = 0; i < files.Length; i++)
+				File.WriteAllText(files[i], texts[i]);
+		}
 	}
 
 	[Fact]

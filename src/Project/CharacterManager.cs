@@ -200,6 +200,7 @@ public class CharacterManager : MonoBehaviour {
 	private int g_iCharacterMsgWidth = 50;
 	private int g_iCharacterMsgHeight = 150;
 	private float m_fCharacterMsgTime;
+	private bool m_bScaled = false;
 	
 	private int m_iLanguage = 0;
 
@@ -676,7 +677,7 @@ public class CharacterManager : MonoBehaviour {
 			
 			if (g_bKeepInitSpace)
 			{
-				CharacterInfo.g_gObjTopEnemy = null;
+				CharacterInfo.g_gObjTopEnemy = FindEnemy();
 				if (CharacterInfo.g_gObjTopEnemy != null)
 				{
 					m_iActionFlag = actionAttack;
@@ -945,7 +946,7 @@ public class CharacterManager : MonoBehaviour {
 			}
 		}
 		
-		if (szAniName.Equals("clear0"))
+		if (szAniName.Equals("clear"))
 		{
 			for (i = 0; i < g_ObjEfClear.Length; i++)
 			{
@@ -1031,7 +1032,11 @@ public class CharacterManager : MonoBehaviour {
 		}
 		m_scChaManagerHero = m_gObjHero.GetComponent<CharacterManager>();
 
-		transform.localScale *= GameData.g_xCharacterInfo[m_iIndex].fScale;
+		if (!m_bScaled)
+		{
+			m_bScaled = true;
+			transform.localScale *= GameData.g_xCharacterInfo[m_iIndex].fScale;
+		}
 		
 		if (!g_bKeepInitSpace)
 		{
@@ -1816,6 +1821,8 @@ public class CharacterManager : MonoBehaviour {
 				m_ObjMsgBoard.GetComponent<AuiSprite>().SetFrame(1);
 			}
 			
+			m_ObjMsgBoard.gameObject.SetActiveRecursively(true);
+			m_ObjMsgText.gameObject.SetActiveRecursively(true);
 			m_fCharacterMsgTime = 1f;
 			if (iPlaySndIdx > 0)	PlayerprefManager.scSp.SoundPlayOneshot(iPlaySndIdx + i, fVolume);
 		}

@@ -70,6 +70,9 @@ namespace UnityEngine
 			set { m_shared = value; m_instanced = true; }
 		}
 
+		/// <summary>The material the renderer shares with others, not copied.</summary>
+		public Material sharedMaterial { get { return m_shared ?? (m_shared = new Material(Shader.Find("Blank"))); } }
+
 	}
 
 	public class MeshRenderer : Renderer { }

@@ -281,7 +281,7 @@ public class OptionManager : MonoBehaviour
 		{
             fEffVol = 0.0f;
 		}
-		if (fEffVol > 1.0f)
+		if (fEffVol > 0.965f)
 		{
             fEffVol = 1.0f;
 		}
@@ -371,7 +371,7 @@ public class OptionManager : MonoBehaviour
 		}
         for (int i = 0; i <= iPiece; i++)
         {
-            if (fVolume < fPos * (float)i)
+            if (fVolume < fPos * ((float)i + 0.5f))
             {
                 index = i;
                 break;

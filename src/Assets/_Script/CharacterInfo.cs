@@ -123,10 +123,8 @@ public class CharacterInfo : MonoBehaviour
                 iRet = chaArcher;
             else
             {
-                if (g_bExist[chaArcher])
+                if (g_bExist[chaArcher] != g_bExist[chaWizard])
                     iRet = chaWizard;
-                if (g_bExist[chaWizard])
-                    iRet = chaArcher;
             }
             break;
         }

@@ -326,7 +326,8 @@ public class EnemyInfo : MonoBehaviour
 			{
 				fPosX = GameData.g_xSurvivalMonCount[i].iSpot * 700 + Random.Range(-250, 250 + 1) + 200;
 				
-				if(GameData.g_xMonsterInfo[iMonIdx].szLoadName.Equals("feb_coin"))
+				if(GameData.g_xMonsterInfo[iMonIdx].szLoadName.Equals("feb_coin") || 
+				   GameData.g_xMonsterInfo[iMonIdx].szLoadName.Equals("Enemy_r"))
 				{
 					vTemp = new Vector3(fPosX, 138, fPosZ + 3*j);
 				}

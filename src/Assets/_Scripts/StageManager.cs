@@ -889,6 +889,7 @@ public  class StageManager : MonoBehaviour {
 			ShopInvenCurChoiceValue.numberValue = Mathf.Abs(iGab);
 			ShopInvenCurChoiceValue.Start();
 			
+			ShopInvenCurChoiceSimbol.gameObject.SetActiveRecursively(true);
 			ShopInvenCurChoiceSimbol.SetFrame(iAtkKind);
 			
 			if(iGab == 0)
@@ -2559,7 +2560,7 @@ public  class StageManager : MonoBehaviour {
 		curDef = GameData.g_xUnitLevelTable[CurLevel-1].iDef[iIdx_Data];
 		curHp  = GameData.g_xUnitLevelTable[CurLevel-1].iHp[iIdx_Data];
 		
-		if(NextLevel < GameData.g_xUnitLevelTable.Length - 1)
+		if(NextLevel < GameData.g_xUnitLevelTable.Length)
 		{
 			nextAtk = GameData.g_xUnitLevelTable[NextLevel].iAtk[iIdx_Data];
 			nextDef = GameData.g_xUnitLevelTable[NextLevel].iDef[iIdx_Data];

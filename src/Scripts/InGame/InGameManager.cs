@@ -2401,7 +2401,7 @@ public class InGameManager : MonoBehaviour
 		{
 			if(m_ObjBoss == null)
 			{
-				m_ObjBoss = GameObject.Find("EnemyKind_39").gameObject;
+				m_ObjBoss = GameObject.Find("EnemyKind_39");
 			}
 
 			if(m_ObjBoss == null)

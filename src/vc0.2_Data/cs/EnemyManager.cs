@@ -1302,6 +1302,10 @@ public class EnemyManager : MonoBehaviour {
 		Destroy(gameObject);		
 	}
 	
+	void OnDestroy(){
+		Destroy(m_matDie);
+	}
+	
 	private void SetDefaultAni(){
 		sndCurIndex = -1;
 		int i = 0;

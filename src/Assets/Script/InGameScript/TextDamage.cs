@@ -13,7 +13,7 @@ public class TextDamage : MonoBehaviour
 	void OnEnable()
 	{
 		m_matThis		= new Material(Shader.Find("GUI/Text Shader"));
-		m_matThis.mainTexture	= renderer.material.mainTexture;
+		m_matThis.mainTexture	= renderer.sharedMaterial.mainTexture;
 		renderer.material		= m_matThis;
 		// 마테리얼 색상 적용
 		renderer.material.color	= new Color(1, 0, 0, 1);
@@ -35,6 +35,11 @@ public class TextDamage : MonoBehaviour
 		{
 			Destroy(gameObject);
 		}
+	}
+
+	void OnDestroy()
+	{
+		Destroy(m_matThis);
 	}
 
 	// 상승상 시작 위치를 기준으로하여 Y좌표 랜덤

@@ -10,7 +10,7 @@ public class FireEffect : MonoBehaviour
 	void OnEnable()
 	{
 		m_matThis = new Material( Shader.Find( "TransparentSprite" ) );
-		m_matThis.mainTexture = renderer.material.mainTexture;
+		m_matThis.mainTexture = renderer.sharedMaterial.mainTexture;
 		renderer.material = m_matThis;
 		
 		StartCoroutine( SetFireAlpha( Random.Range( 1, 3 ) ) );
@@ -50,5 +50,10 @@ public class FireEffect : MonoBehaviour
 			if( renderer.material.color.a <= 0f )
 				Destroy( transform.parent.gameObject );
 		}
+	}
+	
+	void OnDestroy()
+	{
+		Destroy( m_matThis );
 	}
 }

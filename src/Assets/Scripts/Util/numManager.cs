@@ -90,6 +90,15 @@ public class numManager : MonoBehaviour {
         }
     }
 
+    void OnDestroy()
+    {
+        if (m_matNumArray == null) return;
+        for (int i = 0; i < m_matNumArray.Length; i++)
+        {
+            Destroy(m_matNumArray[i]);
+        }
+    }
+
 	void SetPlane()
 	{
         int i = 0;

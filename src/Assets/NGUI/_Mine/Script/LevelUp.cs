@@ -171,8 +171,8 @@ public class LevelUp : MonoBehaviour {
 		
 		TitleImg[Idx].SetFrame(iValue);
 		SkillImg[Idx].SetFrame(iValue);
-		txtCurLevel[Idx].text = m_iSkillMaxLevel[iValue].ToString();
-		txtUpLevel[Idx].text = m_iSkillCurLevel[iValue].ToString();
+		txtCurLevel[Idx].text = m_iSkillCurLevel[iValue].ToString();
+		txtUpLevel[Idx].text = m_iSkillMaxLevel[iValue].ToString();
 
         TitleImg[Idx].gameObject.SetActiveRecursively(true);
         SkillImg[Idx].gameObject.SetActiveRecursively(true);
