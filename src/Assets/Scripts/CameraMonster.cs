@@ -18,7 +18,7 @@ public class CameraMonster : MonoBehaviour
     
     IEnumerator ResetPos(float fWait)
     {
-        float fMinY = 1000000f;
+        float fMinX = 1000000f;
         int iIndex = -1;
 
         GameObject[] ObjArray = null;
@@ -27,7 +27,7 @@ public class CameraMonster : MonoBehaviour
         {
             yield return new WaitForSeconds(fWait);
 
-            fMinY = 10000000;
+            fMinX = 10000000;
 
             iIndex = -1;
 
@@ -37,10 +37,10 @@ public class CameraMonster : MonoBehaviour
             {
                 for (int i = 0; i < ObjArray.Length; ++i)
                 {
-                    if (ObjArray[i].transform.position.x < fMinY)
+                    if (ObjArray[i].transform.position.x < fMinX)
                     {
                         iIndex = i;
-                        fMinY = ObjArray[i].transform.position.x;
+                        fMinX = ObjArray[i].transform.position.x;
                     }
                 }
             }
@@ -50,9 +50,9 @@ public class CameraMonster : MonoBehaviour
                 thisTrans.position = ObjArray[iIndex].transform.position + new Vector3(0f, 0f, -1000f);
             }
 
-            fMinY = GetLengthX(thisTrans.position.x, mainCam.position.x);
+            fMinX = GetLengthX(thisTrans.position.x, mainCam.position.x);
 
-            if (fMinY < 1000f)
+            if (fMinX < 1000f)
             {
                 thisTrans.position = new Vector3(mainCam.position.x + 1000f, thisTrans.position.y, thisTrans.position.z);
             }
