@@ -707,7 +707,7 @@ public class InGameManager : MonoBehaviour
 		m_fPlayTime = m_fInitTimeLimite - m_fCurTimeLimite;
 
 		int iPlayTotalTime = (int)m_fPlayTime;
-		int x = 0;
+		int iCrownCount = 0;
 		int iGoldRate = 100;
 
 		int level = m_iGameLevel;
@@ -843,23 +843,23 @@ public class InGameManager : MonoBehaviour
 
 		if( iUserTime >= iTimeLimite1Survival )
 		{
-			x = 3;
+			iCrownCount = 3;
 			iGoldRate = iAddGoldRate3;
 		}
 		else if( iUserTime >= iTimeLimite2Survival )
 		{
-			x = 2;
+			iCrownCount = 2;
 			iGoldRate = iAddGoldRate2;
 		}
 		else
 		{
-			x = 1;
+			iCrownCount = 1;
 			iGoldRate = iAddGoldRate1;
 		}
 
 		for(int i = 0; i < scComp.ObjCrown.Length; i++)
 		{
-			if(i < x)
+			if(i < iCrownCount)
 			{
 				scComp.ObjCrown[i].gameObject.active = true;
 			}
@@ -912,7 +912,7 @@ public class InGameManager : MonoBehaviour
 		m_fPlayTime = m_fInitTimeLimite - m_fCurTimeLimite;
 
 		int iPlayTotalTime = (int)m_fPlayTime;
-		int x = 0;
+		int iCrownCount = 0;
 		int iGoldRate = 100;
 
 		int level = m_iGameLevel;
@@ -981,17 +981,17 @@ public class InGameManager : MonoBehaviour
 
 		if( iUserTime >= iTimeLimite1 )
 		{
-			x = 3;
+			iCrownCount = 3;
 			iGoldRate = iAddGoldRate3;
 		}
 		else if( iUserTime >= iTimeLimite2 )
 		{
-			x = 2;
+			iCrownCount = 2;
 			iGoldRate = iAddGoldRate2;
 		}
 		else
 		{
-			x = 1;
+			iCrownCount = 1;
 			iGoldRate = iAddGoldRate1;
 		}
 
@@ -999,7 +999,7 @@ public class InGameManager : MonoBehaviour
 		// 1 -> star flaw, 0 -> empty
 		for(int i = 0; i < scComp.Crown.Length; i++)
 		{
-			if(i < x)
+			if(i < iCrownCount)
 			{
 				scComp.Crown[i].SetFrame( 1 );
 			}
