@@ -1888,7 +1888,7 @@ public class InGameManager : MonoBehaviour
 		}
 	}
 
-	public void ScrollMove(float fTemp)
+	public void ScrollMove(float fMoveX)
 	{
 		if(m_gObjCharacter[CamTarget].transform.position.x > -1200f)
 		{
@@ -1896,9 +1896,9 @@ public class InGameManager : MonoBehaviour
 			{
 				m_vCamTargetPos = new Vector3(m_gObjCharacter[CamTarget].transform.position.x + m_fStartPlayerPosX + m_fCamPosAddX, thisTrans.position.y , thisTrans.position.z);
 
-				m_gObjMoveBG[1].transform.position += new Vector3(fTemp * 0.3f, 0f, 0f);
-				m_gObjMoveBG[2].transform.position += new Vector3(fTemp * 0.6f, 0f, 0f);
-				m_gObjMoveBG[0].transform.position += new Vector3(fTemp * 0.9f, 0f, 0f);
+				m_gObjMoveBG[1].transform.position += new Vector3(fMoveX * 0.3f, 0f, 0f);
+				m_gObjMoveBG[2].transform.position += new Vector3(fMoveX * 0.6f, 0f, 0f);
+				m_gObjMoveBG[0].transform.position += new Vector3(fMoveX * 0.9f, 0f, 0f);
 			}
 		}
 	}
@@ -2339,7 +2339,7 @@ public class InGameManager : MonoBehaviour
 		camera.orthographicSize += fAddValue;
 		g_ObjEffectCamera.camera.orthographicSize = camera.orthographicSize;
 
-		float fTemp = camera.orthographicSize;
+		float fCamSize = camera.orthographicSize;
 
 		if(camera.orthographicSize > 640)
 		{
@@ -2351,12 +2351,12 @@ public class InGameManager : MonoBehaviour
 			camera.orthographicSize = 320;
 		}
 		
-		float temp1 = (fTemp - 320) * 0.57f;
+		float fCamAddY = (fCamSize - 320) * 0.57f;
 		
 		
 		
 		thisTrans.position = new Vector3(thisTrans.position.x,
-			320 + temp1,
+			320 + fCamAddY,
 			thisTrans.position.z);
 	}
 	
@@ -2459,7 +2459,7 @@ public class InGameManager : MonoBehaviour
 		int i;
 		int iChapterIdx = int.Parse( PlayerprefManager.szChapter ) - 1;
 
-		float fTemp;
+		float fStartX;
 		float fWidth = 1440f;
 
 		m_gObjMoveBG[0].transform.position = new Vector3(0f, 320f, 0f);
@@ -2468,25 +2468,25 @@ public class InGameManager : MonoBehaviour
 
 		for(i = 0; i <= m_iCurStagePieceCount; i++)
 		{
-			fTemp = -50000f;
-			Temp = Instantiate(Resources.Load("_Prefab/Public/BgBlock0"), new Vector3(fTemp + 1440 * i, 320f, 0f), Quaternion.identity) as GameObject;
+			fStartX = -50000f;
+			Temp = Instantiate(Resources.Load("_Prefab/Public/BgBlock0"), new Vector3(fStartX + 1440 * i, 320f, 0f), Quaternion.identity) as GameObject;
 			Temp.transform.parent = m_gObjMoveBG[0].transform;
 			Temp.name = iChapterIdx.ToString();
 
 			Temp = Instantiate(Resources.Load("_Prefab/BG/BG" + int.Parse( PlayerprefManager.szChapter ).ToString() + szTexIdx + "_4"), 
-			                   new Vector3(fTemp + fWidth * i, 138f, 2000f), 
+			                   new Vector3(fStartX + fWidth * i, 138f, 2000f), 
 			                   Quaternion.Euler(270f, 180f, 0f)) as GameObject;
 			Temp.transform.localScale = new Vector3(100f, 1f, 110f);
 			
 			Temp = Instantiate(Resources.Load("_Prefab/BG/BG" + int.Parse( PlayerprefManager.szChapter ).ToString() + szTexIdx + "_3"), 
-			                   new Vector3(fTemp + fWidth * i, 0f, 0f), 
+			                   new Vector3(fStartX + fWidth * i, 0f, 0f), 
 			                   Quaternion.Euler(270f, 180f, 0f)) as GameObject;
 			Temp.transform.parent = m_gObjMoveBG[1].transform;
 			Temp.transform.localPosition = new Vector3(Temp.transform.localPosition.x, -282f, Temp.transform.localPosition.z);
 			Temp.transform.localScale = new Vector3(100f, 1f, 100f);
 			
 			Temp = Instantiate(Resources.Load("_Prefab/BG/BG" + int.Parse( PlayerprefManager.szChapter ).ToString() + szTexIdx + "_2"), 
-			                   new Vector3(fTemp + fWidth * i, 0f, 0f), 
+			                   new Vector3(fStartX + fWidth * i, 0f, 0f), 
 			                   Quaternion.Euler(270f, 180f, 0f)) as GameObject;
 			Temp.transform.parent = m_gObjMoveBG[2].transform;
 			Temp.transform.localPosition = new Vector3(Temp.transform.localPosition.x, -282f, Temp.transform.localPosition.z);
