@@ -2149,9 +2149,7 @@ public class InGameManager : MonoBehaviour
 		float fper = 0f;
 		int iAddValue = (int)GetLengthX( m_iHeroStartX , m_scChaManager[chaPlayer].transform.position.x);
 
-		float x = iAddValue;
-
-		fper = x / m_fRunTotalLength;
+		fper = iAddValue / m_fRunTotalLength;
 
 		if(fper < 0f)
 		{
