@@ -2248,7 +2248,7 @@ public class InGameManager : MonoBehaviour
 
 			if(!InGameManager.BonusGameRun)
 			{
-				if(m_iCurActionFlag == 0)
+				if(m_iCurActionFlag == actionMove)
 				{
 					g_ObjBtLeft.gameObject.SetActiveRecursively( false );
 					g_ObjBtRight.gameObject.SetActiveRecursively( false );
