@@ -28,7 +28,7 @@ public class DropItemBlock : MonoBehaviour {
 		int iIndex = 0;
 		System.String Name = System.String.Empty;
 		System.String Kind = System.String.Empty;
-		int i = 0;
+		int iKind = 0;
 		int iTemp = 0;
 		
 		m_iCode = int.Parse(this.name);
@@ -41,8 +41,8 @@ public class DropItemBlock : MonoBehaviour {
 		}
 		
 		if(Kind.Equals("weapon")){
-			i = siWeapon;
-			m_iTexIndex = PlayerprefManager.GetItemTexIndex( i, Name );
+			iKind = siWeapon;
+			m_iTexIndex = PlayerprefManager.GetItemTexIndex( iKind, Name );
 			g_spWeapon.SetFrame(m_iTexIndex);
 			g_spArmor.visible = false;
 			g_spHunting.visible = false;
@@ -51,8 +51,8 @@ public class DropItemBlock : MonoBehaviour {
 		}
 		
 		if(Kind.Equals("cloth")){
-			i = siArmor;
-			m_iTexIndex = PlayerprefManager.GetItemTexIndex( i, Name );
+			iKind = siArmor;
+			m_iTexIndex = PlayerprefManager.GetItemTexIndex( iKind, Name );
 			g_spArmor.SetFrame(m_iTexIndex);
 			g_spWeapon.visible = false;
 			g_spHunting.visible = false;
@@ -61,8 +61,8 @@ public class DropItemBlock : MonoBehaviour {
 		}
 		
 		if(Kind.Equals("Hunting")){
-			i = siHunting;
-			m_iTexIndex = PlayerprefManager.GetItemTexIndex( i, Name );
+			iKind = siHunting;
+			m_iTexIndex = PlayerprefManager.GetItemTexIndex( iKind, Name );
 			g_spHunting.SetFrame(m_iTexIndex);
 			g_spWeapon.visible = false;
 			g_spArmor.visible = false;
@@ -71,7 +71,7 @@ public class DropItemBlock : MonoBehaviour {
 		}
 		
 		if(Kind.Equals("Gift")){
-			i = siHunting;
+			iKind = siHunting;
 			m_iTexIndex = 5;
 			g_spHunting.SetFrame(m_iTexIndex);
 			g_spWeapon.visible = false;
