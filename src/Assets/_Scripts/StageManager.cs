@@ -1856,8 +1856,8 @@ public  class StageManager : MonoBehaviour {
 	 * */
 	private void SetCurEquippedItem(int iRight, int iLeft)
 	{
-		GameObject obj 	= null;
-		GameObject obj2 = null;
+		GameObject objRight	= null;
+		GameObject objLeft	= null;
 		
 		bool bVisible = false;
 		int iIdx = 0;
@@ -1866,9 +1866,9 @@ public  class StageManager : MonoBehaviour {
 		{
 			for(iIdx = 0; iIdx < 9; iIdx++)
 			{
-				obj = FindChildAll(g_ObjCharHero.transform, "msh_cha0_weapon"+iIdx.ToString());
+				objRight = FindChildAll(g_ObjCharHero.transform, "msh_cha0_weapon"+iIdx.ToString());
 				bVisible = (iIdx == iRight) ? true : false;
-				obj.renderer.enabled = bVisible;
+				objRight.renderer.enabled = bVisible;
 			}
 		}
 		
@@ -1876,11 +1876,11 @@ public  class StageManager : MonoBehaviour {
 		{
 			for(iIdx = 0; iIdx < 9; iIdx++)
 			{
-				obj2 = FindChildAll(g_ObjCharHero.transform, "msh_cha0_helmet"+iIdx.ToString());
+				objLeft = FindChildAll(g_ObjCharHero.transform, "msh_cha0_helmet"+iIdx.ToString());
 				bVisible = (iIdx == iLeft) ? true : false;
-				if(obj2 != null)
+				if(objLeft != null)
 				{
-					obj2.renderer.enabled = bVisible;
+					objLeft.renderer.enabled = bVisible;
 				}
 			}
 		}
@@ -1893,29 +1893,29 @@ public  class StageManager : MonoBehaviour {
 		//child만 visible 시킨다. 
 		
 		int iCurSelectedItem 		= m_iCurSelectItem;
-		GameObject obj 			= null;
-		GameObject obj2			= null;
+		GameObject objRight		= null;
+		GameObject objLeft		= null;
 		bool bVisible  			= false;
 		int iCycle				= 0;
 		
 		iCurSelectedItem  = m_iCurEquippedRight;
 		for(iCycle = 0; iCycle < 5; iCycle++)
 		{
-			obj = FindChildAll(parent, m_szCharRightItemName[iIndex]+iCycle.ToString());
+			objRight = FindChildAll(parent, m_szCharRightItemName[iIndex]+iCycle.ToString());
 			bVisible = (iCycle == iCurSelectedItem) ? true : false;
-			obj.renderer.enabled = bVisible;
+			objRight.renderer.enabled = bVisible;
 		}
 
 		iCurSelectedItem  = m_iCurEquippedLeft;
 		for(iCycle = 0; iCycle < 5; iCycle++)
 		{
-			obj2 = FindChildAll(parent, m_szCharLeftItemName[iIndex]+iCycle.ToString());
+			objLeft = FindChildAll(parent, m_szCharLeftItemName[iIndex]+iCycle.ToString());
 			bVisible = (iCycle == iCurSelectedItem) ? true : false;
 			if(iIndex == 3)
 			{
 				continue;
 			}//마법사는 Left없으니깐 무시
-			obj2.renderer.enabled = bVisible;
+			objLeft.renderer.enabled = bVisible;
 		}
 	}
 	
