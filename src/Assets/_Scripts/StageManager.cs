@@ -1585,7 +1585,7 @@ public  class StageManager : MonoBehaviour {
 			
 				SetItemPos(siWeapon);
 				ResetEquippedItemBlock(siWeapon);
-				g_ObjShopClick[btEquip].gameObject.SetActiveRecursively( m_iCurMode == 3 ? true : false);
+				g_ObjShopClick[btEquip].gameObject.SetActiveRecursively( m_iCurMode == modeInven ? true : false);
 				break;
 			}
 			case siArmor:
@@ -1601,7 +1601,7 @@ public  class StageManager : MonoBehaviour {
 			
 				SetItemPos(siArmor);
 				ResetEquippedItemBlock(siArmor);
-				g_ObjShopClick[btEquip].gameObject.SetActiveRecursively(m_iCurMode == 3 ? true:false);
+				g_ObjShopClick[btEquip].gameObject.SetActiveRecursively(m_iCurMode == modeInven ? true:false);
 				break;
 			}
 			case siHunting:
