@@ -50,7 +50,7 @@ public class PrivateAnimation : MonoBehaviour {
 
 	    renderer.material.mainTextureScale=new Vector2(1.0f/m_iWidthCount,1.0f/m_iHeightCount);
 	    m_vAniOffset.x=((m_iCurIndex)%m_iWidthCount)*(1.0f/m_iWidthCount);
-	    m_vAniOffset.y=((int)(m_iCurIndex/m_iWidthCount))*(-(1.0f/m_iHeightCount))+1.0f-(1.0f/m_iHeightCount);
+	    m_vAniOffset.y=(m_iCurIndex/m_iWidthCount)*(-(1.0f/m_iHeightCount))+1.0f-(1.0f/m_iHeightCount);
 	    renderer.material.mainTextureOffset=m_vAniOffset;
 	}
 	
@@ -76,7 +76,7 @@ public class PrivateAnimation : MonoBehaviour {
 		}		
 		
 	    m_vAniOffset.x=((m_iCurIndex)%m_iWidthCount)*(1.0f/m_iWidthCount);
-	    m_vAniOffset.y=((int)(m_iCurIndex/m_iWidthCount))*(-(1.0f/m_iHeightCount))+1.0f-(1.0f/m_iHeightCount);
+	    m_vAniOffset.y=(m_iCurIndex/m_iWidthCount)*(-(1.0f/m_iHeightCount))+1.0f-(1.0f/m_iHeightCount);
 	    renderer.material.mainTextureOffset=m_vAniOffset;
 
 	}
