@@ -332,7 +332,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadCardEventValue(){
 		g_xCardEvent = new CardEvent[MAX_CARDEVENTSTAGE];
 
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/CardEventValue") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/CardEventValue");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -367,7 +367,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadGiftList(){
 		g_xGiftList = new GiftList[MAX_GIFTLIST];
 
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/gift_list") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/gift_list");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -400,7 +400,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadItemList(){
 		g_xItemList = new ItemList[MAX_ITEM_COUNT];
 
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/item_list") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/item_list");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -439,7 +439,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadReadMessage(string szLan){
 		g_xMessage = new Message[MAX_MESSAGE_COUNT];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/"+szLan) as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/"+szLan);
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -523,7 +523,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadLevelupReward(){
 		g_xLevelReward = new LevelupReward[MAX_LEVELUP_REWARD];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/levelup_reward") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/levelup_reward");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -552,7 +552,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadStageDifficulty(){
 		g_xStageDifficulty = new StageDifficulty();		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/stage_difficulty") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/stage_difficulty");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -588,7 +588,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadStageReward(){
 		g_xStageReward = new StageReward[MAX_STAGE_REWARD];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/stage_reward") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/stage_reward");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -629,7 +629,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadStageRewardSurvival(){
 		g_xStageRewardSurvival = new StageRewardSurvival[MAX_STAGE_REWARD_SURVIVAL];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/stage_reward_survival") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/stage_reward_survival");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -659,7 +659,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadUnitLevelTable(){
 		g_xUnitLevelTable = new UnitLevelTable[MAX_UNIT_LEVELTABLE];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/Unit_leveltable") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/Unit_leveltable");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -709,7 +709,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadHeroXp(){
 		g_xHeroXp = new HeroXp[MAX_HERO_LEVEL];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/hero_xp") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/hero_xp");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -736,7 +736,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadBattleTime(){
 		g_xBattleTime = new BattleTime[MAX_BATTLETIME];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/battle_time") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/battle_time");
 		System.IO.StringReader stringReader = new System.IO.StringReader(textAsset.text);
 		
 		string text;
@@ -763,7 +763,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadNewBattleTime(){
 		g_xNewBattleTime = new NewBattleTime[MAX_NEW_BATTLETIME];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/battle_time_Campaign") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/battle_time_Campaign");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -803,7 +803,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadNewBattleTimeSurvival(){
 		g_xNewBattleTimeSurvival = new NewBattleTime[MAX_NEW_BATTLETIME_SURVIVAL];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/battle_time_survival") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/battle_time_survival");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -843,7 +843,7 @@ public class GameData : MonoBehaviour {
 	public static void ReadSkillInfo(){
 		g_xSkillList = new SkillList[MAX_SKILLINFO];		
 		
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/skill_list") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/skill_list");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -879,7 +879,7 @@ public class GameData : MonoBehaviour {
 		g_xCharacterInfo		= new CharacterInfo[MAX_CHARACTERCOUNT];		
 		g_xMonsterInfo			= new MonsterInfo[MAX_MONSTERKIND];
 
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/Unit_default") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/Unit_default");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 
@@ -964,7 +964,7 @@ public class GameData : MonoBehaviour {
 	}
 	
 	public static void ReadStageMonCount(){
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/StageMonSpot") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/StageMonSpot");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 
@@ -983,7 +983,7 @@ public class GameData : MonoBehaviour {
 		g_xStageMonCount = new StageMonCount[iMaxCount];
 		
 		iCount = 0;
-		textAsset = (TextAsset)Resources.Load("GameData/StageMonSpot") as TextAsset;
+		textAsset = (TextAsset)Resources.Load("GameData/StageMonSpot");
 		szTemp = CryptoDecode(textAsset.text);
 		stringReader = new System.IO.StringReader(szTemp);	
 		while ((text = stringReader.ReadLine()) != null) {
@@ -1009,7 +1009,7 @@ public class GameData : MonoBehaviour {
 	}
 	
 	public static void ReadSurvivalMonCount(){
-		TextAsset textAsset = (TextAsset)Resources.Load("GameData/Survival_StageMon") as TextAsset;
+		TextAsset textAsset = (TextAsset)Resources.Load("GameData/Survival_StageMon");
 		string szTemp = CryptoDecode(textAsset.text);
 		System.IO.StringReader stringReader = new System.IO.StringReader(szTemp);
 		
@@ -1027,7 +1027,7 @@ public class GameData : MonoBehaviour {
 		g_xSurvivalMonCount = new StageMonCount[iMaxCount];
 		
 		iCount = 0;
-		textAsset = (TextAsset)Resources.Load("GameData/Survival_StageMon") as TextAsset;
+		textAsset = (TextAsset)Resources.Load("GameData/Survival_StageMon");
 		szTemp = CryptoDecode(textAsset.text);
 		stringReader = new System.IO.StringReader(szTemp);    
 		while ((text = stringReader.ReadLine()) != null) {
