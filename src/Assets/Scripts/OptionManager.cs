@@ -186,7 +186,7 @@ public class OptionManager : MonoBehaviour
             if (m_fSoundMusicBtAlpha[i] > 0.0f)
             {
                 m_fSoundMusicBtAlpha[i] -= delta;
-                objTemp = (GameObject)(g_ObjMusicBlockParent.transform.FindChild("SpSoundLight" + i.ToString() as string).gameObject);
+                objTemp = g_ObjMusicBlockParent.transform.FindChild("SpSoundLight" + i.ToString()).gameObject;
                 objTemp.GetComponent<AuiSprite>().SetAlpha(m_fSoundMusicBtAlpha[i]);
                 objTemp.GetComponent<AuiSprite>().SetFrame(0);
                 if (m_fSoundMusicBtAlpha[i] < 0.0f)
@@ -198,7 +198,7 @@ public class OptionManager : MonoBehaviour
             if (m_fSoundEffectBtAlpha[i] > 0.0f)
             {
                 m_fSoundEffectBtAlpha[i] -= delta;
-                objTemp = (GameObject)(g_ObjEffectBlockParent.transform.FindChild("SpSoundLight" + i.ToString() as string).gameObject);
+                objTemp = g_ObjEffectBlockParent.transform.FindChild("SpSoundLight" + i.ToString()).gameObject;
                 objTemp.GetComponent<AuiSprite>().SetAlpha(m_fSoundEffectBtAlpha[i]);
                 objTemp.GetComponent<AuiSprite>().SetFrame(0);
                 if (m_fSoundEffectBtAlpha[i] < 0.0f)
@@ -241,22 +241,18 @@ public class OptionManager : MonoBehaviour
 		{
 			if( fAddValue == 0)
 			{
-				((GameObject)g_ObjMusicBlockParent.transform.FindChild("SpSoundLight"+i.ToString()
-																		  as string).gameObject).SetActiveRecursively(false);
+				g_ObjMusicBlockParent.transform.FindChild("SpSoundLight"+i.ToString()).gameObject.SetActiveRecursively(false);
 			}
-            ((GameObject)g_ObjMusicBlockParent.transform.FindChild("SpSoundOnOFF_" + i.ToString()
-                                                                      as string).gameObject).GetComponent<AuiSprite>().SetFrame(0);
+            g_ObjMusicBlockParent.transform.FindChild("SpSoundOnOFF_" + i.ToString()).gameObject.GetComponent<AuiSprite>().SetFrame(0);
 		}
         for (i = 0; i < iOnCount; i++)
         {
-            ((GameObject)g_ObjMusicBlockParent.transform.FindChild("SpSoundOnOFF_" + i.ToString()
-                                                                        as string).gameObject).GetComponent<AuiSprite>().SetFrame(1);
+            g_ObjMusicBlockParent.transform.FindChild("SpSoundOnOFF_" + i.ToString()).gameObject.GetComponent<AuiSprite>().SetFrame(1);
         }
 
 		if(fAddValue > 0)
 		{
-			objtemp = (GameObject)(g_ObjMusicBlockParent.transform.FindChild("SpSoundLight"+(iOnCount-1).ToString() 
-																															as string).gameObject);
+			objtemp = g_ObjMusicBlockParent.transform.FindChild("SpSoundLight"+(iOnCount-1).ToString()).gameObject;
 			objtemp.gameObject.SetActiveRecursively(true);
 			objtemp.GetComponent<AuiSprite>().SetAlpha(1.0f);
 			objtemp.GetComponent<AuiSprite>().SetFrame(0);
@@ -293,22 +289,18 @@ public class OptionManager : MonoBehaviour
 
 		for( i = 0; i < 6; i++)
 		{
-			((GameObject)g_ObjEffectBlockParent.transform.FindChild("SpSoundLight"+i.ToString()
-																	  as string).gameObject).SetActiveRecursively(false);
-            ((GameObject)g_ObjEffectBlockParent.transform.FindChild("SpSoundOnOFF_" + i.ToString()
-                                                                        as string).gameObject).GetComponent<AuiSprite>().SetFrame(0);
+			g_ObjEffectBlockParent.transform.FindChild("SpSoundLight"+i.ToString()).gameObject.SetActiveRecursively(false);
+            g_ObjEffectBlockParent.transform.FindChild("SpSoundOnOFF_" + i.ToString()).gameObject.GetComponent<AuiSprite>().SetFrame(0);
 		}
 
         for (i = 0; i < iMinCount; i++)
         {
-            ((GameObject)g_ObjEffectBlockParent.transform.FindChild("SpSoundOnOFF_" + i.ToString()
-                                                                        as string).gameObject).GetComponent<AuiSprite>().SetFrame(1);
+            g_ObjEffectBlockParent.transform.FindChild("SpSoundOnOFF_" + i.ToString()).gameObject.GetComponent<AuiSprite>().SetFrame(1);
         }
 
 		if(fAddValue>0)
 		{
-			objtemp = (GameObject)(g_ObjEffectBlockParent.transform.FindChild("SpSoundLight"+(iOnCount-1).ToString()
-                                                                                                                     as string).gameObject);
+			objtemp = g_ObjEffectBlockParent.transform.FindChild("SpSoundLight"+(iOnCount-1).ToString()).gameObject;
 			objtemp.gameObject.SetActiveRecursively(true);
 			objtemp.GetComponent<AuiSprite>().SetAlpha(1.0f);
 			objtemp.GetComponent<AuiSprite>().SetFrame(0);
@@ -329,12 +321,9 @@ public class OptionManager : MonoBehaviour
 				{	
 					continue;
 				}
-				((GameObject)g_ObjSoundBt[i].transform.FindChild("SpSoundBtBG"
-				                                                                    as string).gameObject).GetComponent<AuiSprite>().SetFrame(iSetFrame);
-				((GameObject)g_ObjSoundBt[i].transform.FindChild("SpSoundOutLine" 
-				                                                                    as string).gameObject).GetComponent<AuiSprite>().SetFrame(iSetFrame);
-				((GameObject)g_ObjSoundBt[i].transform.FindChild("SpSoundSimbol"
-				                                                                    as string).gameObject).GetComponent<AuiSprite>().SetFrame(iSetFrame);
+				g_ObjSoundBt[i].transform.FindChild("SpSoundBtBG").gameObject.GetComponent<AuiSprite>().SetFrame(iSetFrame);
+				g_ObjSoundBt[i].transform.FindChild("SpSoundOutLine").gameObject.GetComponent<AuiSprite>().SetFrame(iSetFrame);
+				g_ObjSoundBt[i].transform.FindChild("SpSoundSimbol").gameObject.GetComponent<AuiSprite>().SetFrame(iSetFrame);
 			}
 		}
 		else
@@ -347,12 +336,9 @@ public class OptionManager : MonoBehaviour
 					{	
 						continue;
 					}
-					((GameObject)g_ObjSoundBt[i].transform.FindChild("SpSoundBtBG"
-					                                                                    as string).gameObject).GetComponent<AuiSprite>().SetFrame(iSetFrame);
-					((GameObject)g_ObjSoundBt[i].transform.FindChild("SpSoundOutLine" 
-					                                                                    as string).gameObject).GetComponent<AuiSprite>().SetFrame(iSetFrame);
-					((GameObject)g_ObjSoundBt[i].transform.FindChild("SpSoundSimbol"
-					                                                                    as string).gameObject).GetComponent<AuiSprite>().SetFrame(iSetFrame);
+					g_ObjSoundBt[i].transform.FindChild("SpSoundBtBG").gameObject.GetComponent<AuiSprite>().SetFrame(iSetFrame);
+					g_ObjSoundBt[i].transform.FindChild("SpSoundOutLine").gameObject.GetComponent<AuiSprite>().SetFrame(iSetFrame);
+					g_ObjSoundBt[i].transform.FindChild("SpSoundSimbol").gameObject.GetComponent<AuiSprite>().SetFrame(iSetFrame);
 				}
 			}
 		}
