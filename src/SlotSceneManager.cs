@@ -900,11 +900,11 @@ public class SlotSceneManager : MonoBehaviour
 		for (i = 0; i < m_ObjRankingArray.Length; i++) {
 			m_ObjRankingArray[i] = Instantiate(Resources.Load("_Prefab/UI/RankingBar") as GameObject, new Vector3(-2,125 + i * -62,0), Quaternion.identity) as GameObject;
 			m_ObjRankingArray[i].transform.parent = m_ObjRankingParent.transform;
-			m_txtRanking[i] = m_ObjRankingArray[i].transform.FindChild("txtRankingNum").GetComponent<TextMesh>() as TextMesh;
-			m_txtRankName[i] = m_ObjRankingArray[i].transform.FindChild("txtNickName").GetComponent<TextMesh>() as TextMesh;
-			m_txtRankKill[i] = m_ObjRankingArray[i].transform.FindChild("txtKill").GetComponent<TextMesh>() as TextMesh;
-			m_txtRankTime[i] = m_ObjRankingArray[i].transform.FindChild("txtTime").GetComponent<TextMesh>() as TextMesh;
-			m_txtRankWave[i] = m_ObjRankingArray[i].transform.FindChild("txtWave").GetComponent<TextMesh>() as TextMesh;
+			m_txtRanking[i] = m_ObjRankingArray[i].transform.FindChild("txtRankingNum").GetComponent<TextMesh>();
+			m_txtRankName[i] = m_ObjRankingArray[i].transform.FindChild("txtNickName").GetComponent<TextMesh>();
+			m_txtRankKill[i] = m_ObjRankingArray[i].transform.FindChild("txtKill").GetComponent<TextMesh>();
+			m_txtRankTime[i] = m_ObjRankingArray[i].transform.FindChild("txtTime").GetComponent<TextMesh>();
+			m_txtRankWave[i] = m_ObjRankingArray[i].transform.FindChild("txtWave").GetComponent<TextMesh>();
 
 			m_txtRanking[i].text = string.Empty;
 			m_txtRankName[i].text = string.Empty;

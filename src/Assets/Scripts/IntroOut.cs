@@ -160,22 +160,22 @@ public class IntroOut : MonoBehaviour
 		switch(ActIndex)
 		{
 		case 1:
-			g_ObjTextInfo[0].text = GameData.g_xMessage[(int)Msg.introEnd1].szMain;
-			g_ObjTextInfo[1].text = GameData.g_xMessage[(int)Msg.introEnd1].szSub0;
-			g_ObjTextInfo[2].text = GameData.g_xMessage[(int)Msg.introEnd1].szSub1;
-			SetLine(GameData.g_xMessage[(int)Msg.introEnd1].iLineCount);
+			g_ObjTextInfo[0].text = GameData.g_xMessage[Msg.introEnd1].szMain;
+			g_ObjTextInfo[1].text = GameData.g_xMessage[Msg.introEnd1].szSub0;
+			g_ObjTextInfo[2].text = GameData.g_xMessage[Msg.introEnd1].szSub1;
+			SetLine(GameData.g_xMessage[Msg.introEnd1].iLineCount);
 			break;
 		case 2:
-			g_ObjTextInfo[0].text = GameData.g_xMessage[(int)Msg.introEnd2].szMain;
-			g_ObjTextInfo[1].text = GameData.g_xMessage[(int)Msg.introEnd2].szSub0;
-			g_ObjTextInfo[2].text = GameData.g_xMessage[(int)Msg.introEnd2].szSub1;
-			SetLine(GameData.g_xMessage[(int)Msg.introEnd2].iLineCount);
+			g_ObjTextInfo[0].text = GameData.g_xMessage[Msg.introEnd2].szMain;
+			g_ObjTextInfo[1].text = GameData.g_xMessage[Msg.introEnd2].szSub0;
+			g_ObjTextInfo[2].text = GameData.g_xMessage[Msg.introEnd2].szSub1;
+			SetLine(GameData.g_xMessage[Msg.introEnd2].iLineCount);
 			break;
 		case 3:
-			g_ObjTextInfo[0].text = GameData.g_xMessage[(int)Msg.introEnd3].szMain;
-			g_ObjTextInfo[1].text = GameData.g_xMessage[(int)Msg.introEnd3].szSub0;
-			g_ObjTextInfo[2].text = GameData.g_xMessage[(int)Msg.introEnd3].szSub1;
-			SetLine(GameData.g_xMessage[(int)Msg.introEnd3].iLineCount);
+			g_ObjTextInfo[0].text = GameData.g_xMessage[Msg.introEnd3].szMain;
+			g_ObjTextInfo[1].text = GameData.g_xMessage[Msg.introEnd3].szSub0;
+			g_ObjTextInfo[2].text = GameData.g_xMessage[Msg.introEnd3].szSub1;
+			SetLine(GameData.g_xMessage[Msg.introEnd3].iLineCount);
 			ActIndex++;		// 다음 단계는 실행하지 않기 때문에 따로 단계를 더 높여 준다. (Press 문구)
 			BtNext.gameObject.SetActiveRecursively(false);
 			

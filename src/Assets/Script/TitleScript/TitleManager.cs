@@ -133,7 +133,7 @@ public class TitleManager : MonoBehaviour{
 
 	public void SetAnimationSpeed(Transform tRootParent, float fSpeed)
 	{
-		Animation[] AniArray	= (Animation[])tRootParent.GetComponentsInChildren<Animation>();
+		Animation[] AniArray	= tRootParent.GetComponentsInChildren<Animation>();
 
 		for(int i = 0; i< AniArray.Length; i++)
 		{
