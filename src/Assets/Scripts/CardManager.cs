@@ -94,9 +94,9 @@ public class CardManager : MonoBehaviour {
 
 	void OnEnable() {
 
-		int iTemp = 0;
+		int iAngelLeft = 0;
 		int n = 0;
-		iTemp = 0;
+		iAngelLeft = 0;
 
 		g_iCloseAction = PlayerPrefs.GetInt("CloseAction", -1);
 
@@ -117,7 +117,7 @@ public class CardManager : MonoBehaviour {
 
 		SetCardCount();
 		
-		iTemp = m_iAngelCardCount;
+		iAngelLeft = m_iAngelCardCount;
 		
 		SetTypeValue(iInfoIdex, m_iAngelCardCount);
 
@@ -126,13 +126,13 @@ public class CardManager : MonoBehaviour {
 		}
 		
 		while (true) {
-			if (iTemp > 0) {
+			if (iAngelLeft > 0) {
 				int iRandom = Random.Range(0, bCardStatus.Length);
 				if (bCardStatus[iRandom]) {
 					continue;
 				}
 				bCardStatus[iRandom] = true;
-				iTemp--;
+				iAngelLeft--;
 			}
 			else {
 				break;
@@ -149,42 +149,42 @@ public class CardManager : MonoBehaviour {
 	float m_fEffectVolume;
 	
 	void SetTypeValue(int iDataIdx, int iAngelCount) {
+		string szReward = string.Empty;
 		string szType = string.Empty;
-		string szValue = string.Empty;
 		
 		if (iAngelCount == 4) {
-			szType = GameData.g_xCardEvent[iDataIdx].szReward4Card;
+			szReward = GameData.g_xCardEvent[iDataIdx].szReward4Card;
 			iTextIdx = Msg.cardSceneResult4;
 		}
 		
 		if (iAngelCount == 3) {
-			szType = GameData.g_xCardEvent[iDataIdx].szReward3Card;
+			szReward = GameData.g_xCardEvent[iDataIdx].szReward3Card;
 			iTextIdx = Msg.cardSceneResult3;
 		}
 		
 		if (iAngelCount == 2) {
-			szType = GameData.g_xCardEvent[iDataIdx].szReward2Card;
+			szReward = GameData.g_xCardEvent[iDataIdx].szReward2Card;
 			iTextIdx = Msg.cardSceneResult2;
 		}
 		if (iAngelCount == 1) {
-			szType = GameData.g_xCardEvent[iDataIdx].szReward1Card;
+			szReward = GameData.g_xCardEvent[iDataIdx].szReward1Card;
 			iTextIdx = Msg.cardSceneResult1;
 		}
 		
 		if (iAngelCount == 0) {
-			szType = GameData.g_xCardEvent[iDataIdx].szReward0Card;
+			szReward = GameData.g_xCardEvent[iDataIdx].szReward0Card;
 			iTextIdx = Msg.cardSceneResult0;
 		}
 		
-		szValue = szType.Split("_".ToCharArray())[0];
+		szType = szReward.Split("_".ToCharArray())[0];
 
 
-		payValue = int.Parse(szType.Split("_".ToCharArray())[1].ToString());
+		payValue = int.Parse(szReward.Split("_".ToCharArray())[1].ToString());
 
-		if (szValue.Equals("Gem")) {
+		if (szType.Equals("Gem")) {
 			payType = payGem;
 		}
-		if (szValue.Equals("Gold")) {
+		if (szType.Equals("Gold")) {
 			payType = payGold;
 		}
 	}
@@ -227,16 +227,16 @@ public class CardManager : MonoBehaviour {
 
 	int GetInfoIndex() {
 		int i = 0;
-		int iTemp = 0;
+		int iIndex = 0;
 		
 		for (i = 0; i < GameData.g_xCardEvent.Length; i++) {
 			if (GameData.g_xCardEvent[i].szChapter.Equals(PlayerprefManager.szChapter)
 			    && GameData.g_xCardEvent[i].szStage.Equals(PlayerprefManager.szStage)) {
-				iTemp = i;	
+				iIndex = i;	
 				break;
 			}
 		}
-		return iTemp;
+		return iIndex;
 	}
 
 
