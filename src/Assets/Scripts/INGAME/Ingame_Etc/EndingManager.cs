@@ -95,15 +95,15 @@ public class EndingManager : MonoBehaviour
         m_fEffectVolume = PlayerPrefs.GetFloat("EffectVolume", 0.8f);
         m_fMusicVolume = PlayerPrefs.GetFloat("MusicVolume", 0.8f);
 
-        string cName = string.Empty;
-        cName = "b";
+        string szTexIdx = string.Empty;
+        szTexIdx = "b";
         PlayerprefManager.Init();
         GameData.Init();
         m_bStart = false;
 
-        cName = string.Empty;
-        CreateBG(cName);
-        SetBG(cName);
+        szTexIdx = string.Empty;
+        CreateBG(szTexIdx);
+        SetBG(szTexIdx);
     }
 
     void Start()
@@ -169,32 +169,32 @@ public class EndingManager : MonoBehaviour
         {
             case 0:
                 {
-                    float fTem0 = 3.0f;
+                    float fTalkGap = 3.0f;
                     int iCurWaitCount = 0;
                     float fShowTime = 2.5f;
 
-                    StartCoroutine(ShowIntroTxt(chaBook, Msg.ending1, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTem0*iCurWaitCount));
+                    StartCoroutine(ShowIntroTxt(chaBook, Msg.ending1, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTalkGap*iCurWaitCount));
                     iCurWaitCount++;
 
-                    StartCoroutine(ShowIntroTxt(chaSword, Msg.ending2, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTem0*iCurWaitCount));
+                    StartCoroutine(ShowIntroTxt(chaSword, Msg.ending2, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTalkGap*iCurWaitCount));
                     iCurWaitCount++;
 
-                    StartCoroutine(ShowIntroTxt(chaArcher, Msg.ending3, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTem0*iCurWaitCount));
+                    StartCoroutine(ShowIntroTxt(chaArcher, Msg.ending3, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTalkGap*iCurWaitCount));
                     iCurWaitCount++;
 
-                    StartCoroutine(ShowIntroTxt(chaWizard, Msg.ending4, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTem0*iCurWaitCount));
+                    StartCoroutine(ShowIntroTxt(chaWizard, Msg.ending4, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTalkGap*iCurWaitCount));
                     iCurWaitCount++;
 
-                    StartCoroutine(ShowIntroTxt(chaSword, Msg.ending5, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTem0*iCurWaitCount));
+                    StartCoroutine(ShowIntroTxt(chaSword, Msg.ending5, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTalkGap*iCurWaitCount));
                     iCurWaitCount++;
 
-                    StartCoroutine(ShowIntroTxt(chaHero, Msg.ending6, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTem0*iCurWaitCount));
+                    StartCoroutine(ShowIntroTxt(chaHero, Msg.ending6, ConstList.SL_intro_ment5, fShowTime, 0.1f + fTalkGap*iCurWaitCount));
                     iCurWaitCount++;
 
-                    StartCoroutine(ObjVisibleTrue(g_ObjEndingBG, 0.1f + fTem0*iCurWaitCount));
+                    StartCoroutine(ObjVisibleTrue(g_ObjEndingBG, 0.1f + fTalkGap*iCurWaitCount));
 
                     g_txtEnding.text = GameData.g_xMessage[Msg.ending7].szMain;
-                    StartCoroutine(ObjVisibleFalse(g_ObjEndingBG, 0.1f + fTem0*iCurWaitCount + fShowTime*2));
+                    StartCoroutine(ObjVisibleFalse(g_ObjEndingBG, 0.1f + fTalkGap*iCurWaitCount + fShowTime*2));
                     iCurWaitCount++;
 
                     iCurWaitCount++;
@@ -228,10 +228,10 @@ public class EndingManager : MonoBehaviour
     Vector3 GetDir(Vector3 vTarget, Vector3 vPos)
     {
         Vector3 vDir = new Vector3(0, 0, 0);
-        Vector3 vTarPos = new Vector3(vPos.x, 0, 0);
-        Vector3 vNewPos = new Vector3(vTarget.x, 0, 0);
+        Vector3 vFromPos = new Vector3(vPos.x, 0, 0);
+        Vector3 vToPos = new Vector3(vTarget.x, 0, 0);
 
-        vDir = Vector3.Normalize(vNewPos - vTarPos);
+        vDir = Vector3.Normalize(vToPos - vFromPos);
 
         return vDir;
     }
@@ -271,7 +271,7 @@ public class EndingManager : MonoBehaviour
     }
 
     //배경 움직임 처리
-    public void ScrollMove(float fTemp)
+    public void ScrollMove(float fMove)
     {
         if(m_ObjCharacter[chaHero].transform.position.x > -1200)
         {
@@ -279,9 +279,9 @@ public class EndingManager : MonoBehaviour
             {
                 m_vCamTargetPos = new Vector3(m_ObjCharacter[chaHero].transform.position.x + m_fStartPlayerPosX + m_fCamPosAddX, transform.position.y, transform.position.z);
 
-                m_gObjMoveBG[1].transform.position += new Vector3(fTemp * 0.3f, 0, 0);
-                m_gObjMoveBG[2].transform.position += new Vector3(fTemp * 0.6f, 0, 0);
-                m_gObjMoveBG[0].transform.position += new Vector3(fTemp * 0.9f, 0, 0);
+                m_gObjMoveBG[1].transform.position += new Vector3(fMove * 0.3f, 0, 0);
+                m_gObjMoveBG[2].transform.position += new Vector3(fMove * 0.6f, 0, 0);
+                m_gObjMoveBG[0].transform.position += new Vector3(fMove * 0.9f, 0, 0);
             }
         }
     }
@@ -323,7 +323,7 @@ public class EndingManager : MonoBehaviour
 
         int iLocalChap = int.Parse(PlayerprefManager.szChapter) - 1;
 
-        float iSetPos = (float)1440 ;
+        float fSizeX = 1440;
         int i = 0;
 
         m_gObjMoveBG[0].transform.position = new Vector3(0, 320, 0);
@@ -339,19 +339,19 @@ public class EndingManager : MonoBehaviour
 
 
             tempObj = Instantiate(Resources.Load("_Prefab/BG/BG" + int.Parse(PlayerprefManager.szChapter).ToString() + szTexIdx + "_4") as GameObject,
-                                  new Vector3(fX + iSetPos * i, 138, 2000),
+                                  new Vector3(fX + fSizeX * i, 138, 2000),
                                   Quaternion.Euler(270.0f, 180.0f, 0.0f)) as GameObject;
             tempObj.transform.localScale = new Vector3(100, 1, 110);
 
             tempObj = Instantiate(Resources.Load("_Prefab/BG/BG" + int.Parse(PlayerprefManager.szChapter).ToString() + szTexIdx + "_3") as GameObject,
-                                  new Vector3(fX + iSetPos * i, 0, 0),
+                                  new Vector3(fX + fSizeX * i, 0, 0),
                                   Quaternion.Euler(270.0f, 180.0f, 0.0f)) as GameObject;
             tempObj.transform.parent = m_gObjMoveBG[1].transform;
             tempObj.transform.localPosition = new Vector3(tempObj.transform.localPosition.x, -282.0f, tempObj.transform.localPosition.z);
             tempObj.transform.localScale = new Vector3(100, 1, 100);
 
             tempObj = Instantiate(Resources.Load("_Prefab/BG/BG" + int.Parse(PlayerprefManager.szChapter).ToString() + szTexIdx + "_2") as GameObject,
-                                  new Vector3(fX + iSetPos * i, 0, 0),
+                                  new Vector3(fX + fSizeX * i, 0, 0),
                                   Quaternion.Euler(270.0f, 180.0f, 0.0f)) as GameObject;
             tempObj.transform.parent = m_gObjMoveBG[2].transform;
             tempObj.transform.localPosition = new Vector3(tempObj.transform.localPosition.x, -282.0f, tempObj.transform.localPosition.z);
@@ -389,19 +389,19 @@ public class EndingManager : MonoBehaviour
     {
         int Sidx = int.Parse(PlayerprefManager.GetValue("HeroWeaponIdx"));
         int Aidx = int.Parse(PlayerprefManager.GetValue("HeroArmorIdx"));
-        int iCurStatus = PlayerprefManager.GetItemTexIndex(Sidx);
+        int iCurWeapon = PlayerprefManager.GetItemTexIndex(Sidx);
         int iCurArmor = PlayerprefManager.GetItemTexIndex(Aidx);
         GameObject ItemObj = null;
         GameObject ArmorObj = null;
         bool bActive = false;
         int i = 0;
 
-        if(iCurStatus >= 0)
+        if(iCurWeapon >= 0)
         {
             for(i = 0; i < 9; i++)
             {
                 ItemObj = FindChildAll(parent, "msh_cha0_weapon" + i.ToString());
-                bActive = i == iCurStatus ? true : false;
+                bActive = i == iCurWeapon ? true : false;
                 ItemObj.renderer.enabled = bActive;
             }
         }
@@ -424,26 +424,26 @@ public class EndingManager : MonoBehaviour
         GameObject LeftItemObj = null;
         bool bActive = false;
         int i = 0;
-        int GetIndex = 0;
+        int iEquipIdx = 0;
 
-        GetIndex = 0;
+        iEquipIdx = 0;
 
-        GetIndex = PlayerprefManager.charEquipRight[iIndex];
+        iEquipIdx = PlayerprefManager.charEquipRight[iIndex];
         for(i=0; i < 5; i++)
         {
             RightItemObj = FindChildAll(parent, m_szCharRightItemName[iIndex] + i.ToString());
-            bActive = i == GetIndex ? true : false;
+            bActive = i == iEquipIdx ? true : false;
             RightItemObj.renderer.enabled = bActive;
         }
 
 
-        GetIndex = 0;
+        iEquipIdx = 0;
 
-        GetIndex = PlayerprefManager.charEquipLeft[iIndex];
+        iEquipIdx = PlayerprefManager.charEquipLeft[iIndex];
         for(i=0; i < 5; i++)
         {
             LeftItemObj = FindChildAll(parent, m_szCharLeftItemName[iIndex] + i.ToString());
-            bActive = i == GetIndex ? true : false;
+            bActive = i == iEquipIdx ? true : false;
             LeftItemObj.renderer.enabled = bActive;
         }
     }
