@@ -441,7 +441,7 @@ public class IntroManager : MonoBehaviour {
 		}
 	}
 	
-	public void ScrollMove(float fTemp)
+	public void ScrollMove(float fMove)
 	{
 		// 주인공의 이동값을 전달하여 화면을 스크롤 시킵니다.
 		if (m_ObjCharacter[chaHero].transform.position.x > -1200)
@@ -452,9 +452,9 @@ public class IntroManager : MonoBehaviour {
 				m_vCamTargetPos = new Vector3(m_ObjCharacter[chaHero].transform.position.x + m_fStartPlayerPosX +
 					m_fCamPosAddX, transform.position.y, transform.position.z);
 				
-				m_gObjMoveBG[1].transform.position += new Vector3(fTemp * 0.3f, 0, 0);
-				m_gObjMoveBG[2].transform.position += new Vector3(fTemp * 0.6f, 0, 0);
-				m_gObjMoveBG[0].transform.position += new Vector3(fTemp * 0.9f, 0, 0);
+				m_gObjMoveBG[1].transform.position += new Vector3(fMove * 0.3f, 0, 0);
+				m_gObjMoveBG[2].transform.position += new Vector3(fMove * 0.6f, 0, 0);
+				m_gObjMoveBG[0].transform.position += new Vector3(fMove * 0.9f, 0, 0);
 			}
 		}
 	}
