@@ -52,7 +52,7 @@ public class TitleManager : MonoBehaviour{
 
 
 
-	private void InitTest()
+	private void InitGameInfoButtons()
 	{
 		buttonMoreGame.onButtonClick = ButtonMoreGame;
 		buttonAboutGame.onButtonClick = ShowAboutGamePic;
@@ -216,7 +216,7 @@ public class TitleManager : MonoBehaviour{
 
 	void Start()
 	{
-		InitTest();
+		InitGameInfoButtons();
 		int		i	= 0;
 		ScreenSize.ConvertGUISize();
 		PlayerprefManager.SetTimeValues();
@@ -445,23 +445,23 @@ public class TitleManager : MonoBehaviour{
 	{
 		if(!m_bScroll) return;
 
-		Vector3		v3					= new Vector3(0, 0, 0);
-		v3			= camera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, -1));		// 스크롤바 Y축 이동
+		Vector3		vScrollPos			= new Vector3(0, 0, 0);
+		vScrollPos	= camera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, -1));		// 스크롤바 Y축 이동
 
-		v3			+= new Vector3(0, m_fDownGabY, 0);
+		vScrollPos	+= new Vector3(0, m_fDownGabY, 0);
 		// 맨 위
-		if(v3.y > 195)
+		if(vScrollPos.y > 195)
 		{
-			v3.y = 195;
+			vScrollPos.y = 195;
 		}
 		// 맨 아래
-		if(v3.y < -225)
+		if(vScrollPos.y < -225)
 		{
-			v3.y = -225;
+			vScrollPos.y = -225;
 		}
 		g_ObjScrollBt.transform.position		= new Vector3(
 														g_ObjScrollBt.transform.position.x,
-														v3.y,
+														vScrollPos.y,
 														g_ObjScrollBt.transform.position.z);
 
 		if(m_fMoveLength > 0)
