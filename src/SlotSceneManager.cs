@@ -767,10 +767,10 @@ public class SlotSceneManager : MonoBehaviour
 	{
 		if (!m_bTouchScroll) { return; }
 		float sy = g_ObjScrollBt.transform.position.y + fMove;
-		Vector3 ScreenPos = new Vector3(0, sy, 0);
-		if (ScreenPos.y > 195) { ScreenPos.y = 195; }
-		if (ScreenPos.y < -225) { ScreenPos.y = -225; }
-		g_ObjScrollBt.transform.position = new Vector3(g_ObjScrollBt.transform.position.x, ScreenPos.y, g_ObjScrollBt.transform.position.z);
+		Vector3 vWorldPos = new Vector3(0, sy, 0);
+		if (vWorldPos.y > 195) { vWorldPos.y = 195; }
+		if (vWorldPos.y < -225) { vWorldPos.y = -225; }
+		g_ObjScrollBt.transform.position = new Vector3(g_ObjScrollBt.transform.position.x, vWorldPos.y, g_ObjScrollBt.transform.position.z);
 		
 		if (m_fMoveLength > 0) {
 			m_ObjCurSelectParent.transform.position = new Vector3(	m_ObjCurSelectParent.transform.position.x,
@@ -783,14 +783,14 @@ public class SlotSceneManager : MonoBehaviour
 	{
 		if (!m_bScroll) { return; }
 		
-		Vector3 ScreenPos = new Vector3(0, 0, 0);
-		ScreenPos = camera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y, -1));
-		ScreenPos = new Vector3(ScreenPos.x, ScreenPos.y + m_fDownGabY, ScreenPos.z);
+		Vector3 vWorldPos = new Vector3(0, 0, 0);
+		vWorldPos = camera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y, -1));
+		vWorldPos = new Vector3(vWorldPos.x, vWorldPos.y + m_fDownGabY, vWorldPos.z);
 		
-		if (ScreenPos.y > 195) { ScreenPos.y = 195; }
-		if (ScreenPos.y < -225) { ScreenPos.y = -225; }
+		if (vWorldPos.y > 195) { vWorldPos.y = 195; }
+		if (vWorldPos.y < -225) { vWorldPos.y = -225; }
 		
-		g_ObjScrollBt.transform.position = new Vector3(g_ObjScrollBt.transform.position.x, ScreenPos.y, g_ObjScrollBt.transform.position.z);
+		g_ObjScrollBt.transform.position = new Vector3(g_ObjScrollBt.transform.position.x, vWorldPos.y, g_ObjScrollBt.transform.position.z);
 		if (m_fMoveLength > 0) {
 			m_ObjCurSelectParent.transform.position = new Vector3(	m_ObjCurSelectParent.transform.position.x,
 																(195 - g_ObjScrollBt.transform.position.y ) * m_fMoveRateY,
@@ -832,8 +832,8 @@ public class SlotSceneManager : MonoBehaviour
 				if (m_szMenuName == "Bt_Pause") {	return false; }
 				
 				if (m_szMenuName.Equals("_ScrollBt")) {
-					Vector3 ScreenPos = camera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y, -1));
-					m_fDownGabY = hit.transform.position.y - ScreenPos.y;
+					Vector3 vWorldPos = camera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y, -1));
+					m_fDownGabY = hit.transform.position.y - vWorldPos.y;
 				} 
 				
 				BtAction(m_szMenuName, true, hit);
