@@ -318,9 +318,9 @@ public class GameData : MonoBehaviour {
 		ReadStageDifficulty();
 		ReadLevelupReward();
 		
-		ReadReadMessage("messageKor");
-		ReadReadMessage("messageEng");
-		ReadReadMessage("messageJpn");
+		ReadMessage("messageKor");
+		ReadMessage("messageEng");
+		ReadMessage("messageJpn");
 		SetLanguage(PlayerPrefs.GetInt("Language",0));
 		
 		ReadItemList();
@@ -436,7 +436,7 @@ public class GameData : MonoBehaviour {
 		}		
 	}	
 	
-	public static void ReadReadMessage(string szLan){
+	public static void ReadMessage(string szLan){
 		g_xMessage = new Message[MAX_MESSAGE_COUNT];		
 		
 		TextAsset textAsset = (TextAsset)Resources.Load("GameData/"+szLan);
