@@ -395,7 +395,7 @@ public class CharacterManager : MonoBehaviour {
 			}
 		}
 		
-		if (m_iActionFlag == 1)
+		if (m_iActionFlag == actionAttack)
 		{
 			if (m_gObjEnemy == null)
 			{
@@ -413,7 +413,7 @@ public class CharacterManager : MonoBehaviour {
 				m_gObjEnemy = FindEnemy();
 			}
 			
-			if (m_iIndex == 1 && m_gObjEnemy != null && m_gObjEnemy.GetComponent<EnemyManager>().g_szLoadName.Equals("Enemy_c"))
+			if (m_iIndex == chaSword && m_gObjEnemy != null && m_gObjEnemy.GetComponent<EnemyManager>().g_szLoadName.Equals("Enemy_c"))
 			{
 				m_gObjEnemy = FindEnemy();
 			}
@@ -1008,7 +1008,7 @@ public class CharacterManager : MonoBehaviour {
 		g_bKeepInitSpace = false;
 		
 		m_iIndex = System.Convert.ToInt32(name.Split("_".ToCharArray())[0]);
-		if (m_iIndex == 0)
+		if (m_iIndex == chaHero)
 		{
 			m_iWeaponKindArray[0] = PlayerprefManager.GetItemTexIndex(System.Int32.Parse(PlayerprefManager.GetValue("HeroWeaponFireIdx")));
 			m_iWeaponKindArray[1] = PlayerprefManager.GetItemTexIndex(System.Int32.Parse(PlayerprefManager.GetValue("HeroWeaponIceIdx")));
@@ -1178,7 +1178,7 @@ public class CharacterManager : MonoBehaviour {
 		
 		int iCurLevel = m_iLevel - 1;
 
-		if (m_iIndex == 0)
+		if (m_iIndex == chaHero)
 		{
 			return;
 		}
@@ -1197,7 +1197,7 @@ public class CharacterManager : MonoBehaviour {
 
 	void SetEquippedIndex(int iLv)
 	{
-		if (m_iIndex == 0)
+		if (m_iIndex == chaHero)
 		{
 			return;
 		}
@@ -1345,7 +1345,7 @@ public class CharacterManager : MonoBehaviour {
 		
 		m_szCurAniName = string.Empty;
 		
-		if (m_iIndex != 0)
+		if (m_iIndex != chaHero)
 		{
 			m_iHp = GameData.g_xCharacterInfo[m_iIndex].iHp;
 			m_iMaxHp = m_iHp;
