@@ -375,7 +375,7 @@ public class CharacterManager : MonoBehaviour {
 			}
 			else
 			{
-				SetAnimation(0, m_szAniList[aniIdle]);
+				SetAnimation(playNew, m_szAniList[aniIdle]);
 				return;
 			}
 			
@@ -387,7 +387,7 @@ public class CharacterManager : MonoBehaviour {
 				
 				if (fRet < 2f)
 				{
-					SetAnimation(0, m_szAniList[aniIdle]);
+					SetAnimation(playNew, m_szAniList[aniIdle]);
 					m_fCurSpeed = 0f;
 				}
 				
@@ -426,7 +426,7 @@ public class CharacterManager : MonoBehaviour {
 				
 				if (!m_bAttack)
 				{
-					SetAnimation(0, m_szAniList[aniIdle]);
+					SetAnimation(playNew, m_szAniList[aniIdle]);
 					m_fActionTime = 0f;
 				}
 			}
@@ -1650,14 +1650,14 @@ public class CharacterManager : MonoBehaviour {
 
 		if (m_szCurAniName.Equals(m_szAniList[aniRunJump1]))	// 2단 JUMP
 		{
-			SetAnimation(0, m_szAniList[aniRunJump2]);
+			SetAnimation(playNew, m_szAniList[aniRunJump2]);
 			g_fJumpTime = 0f;
 			fPower *= 1.2f;
 			PlayerprefManager.scSp.SoundPlayOneshot(ConstList.SL_hero_Doublejump, PlayerPrefs.GetFloat("EffectVolume", 0.8f));
 		}
 		else	// 1단 JUMP
 		{
-			SetAnimation(0, m_szAniList[aniRunJump1]);
+			SetAnimation(playNew, m_szAniList[aniRunJump1]);
 			PlayerprefManager.scSp.SoundPlayOneshot(ConstList.SL_hero_jump, PlayerPrefs.GetFloat("EffectVolume", 0.8f));
 		}
 		
@@ -1910,7 +1910,7 @@ public class CharacterManager : MonoBehaviour {
 			
 			if (m_iIndex == chaHero)
 			{
-				SetAnimation(0, m_szAniList[aniIdle]);
+				SetAnimation(playNew, m_szAniList[aniIdle]);
 			}
 			else
 			{
@@ -1919,7 +1919,7 @@ public class CharacterManager : MonoBehaviour {
 		}
 		else
 		{
-			SetAnimation(0, m_szAniList[aniIdle]);
+			SetAnimation(playNew, m_szAniList[aniIdle]);
 			
 			m_bAImode = m_bAImodeTemp;
 		}
@@ -2119,12 +2119,12 @@ public class CharacterManager : MonoBehaviour {
 		
 		SetVisibleEffect(szAniName);
 		
-		if (iMode == 0)
+		if (iMode == playNew)
 		{
 			m_Ani.CrossFade(szAniName);
 		}
 		
-		if (iMode == 1)
+		if (iMode == playQueue)
 		{
 			m_Ani.CrossFadeQueued(szAniName);
 		}
@@ -2349,11 +2349,11 @@ public class CharacterManager : MonoBehaviour {
 		m_fCurSpeed = fSpeed;
 		if (bIsWalk)
 		{
-			SetAnimation(0, m_szAniList[aniWalk]);
+			SetAnimation(playNew, m_szAniList[aniWalk]);
 		}
 		else
 		{
-			SetAnimation(0, m_szAniList[aniRun]);
+			SetAnimation(playNew, m_szAniList[aniRun]);
 		}
 	}
 	
@@ -2369,7 +2369,7 @@ public class CharacterManager : MonoBehaviour {
 			return;
 		}
 		
-		SetAnimation(0, m_szAniList[aniIdleEvent]);
+		SetAnimation(playNew, m_szAniList[aniIdleEvent]);
 		m_fActionTime = m_Ani.GetClip(m_szAniList[aniIdleEvent]).length;
 		m_bAImodeTemp = m_bAImode;
 		m_bAImode = false;
@@ -2406,7 +2406,7 @@ public class CharacterManager : MonoBehaviour {
 		}
 		
 		SetHp();
-		SetAnimation(0, m_szAniList[aniDie]);
+		SetAnimation(playNew, m_szAniList[aniDie]);
 		tag = "Die";
 		thisTrans.position = new Vector3(thisTrans.position.x, 138f, thisTrans.position.z);
 		
@@ -2501,7 +2501,7 @@ public class CharacterManager : MonoBehaviour {
 			{
 				return;
 			}
-			if (!SetAnimation(0, m_szAniList[aniDamage]))
+			if (!SetAnimation(playNew, m_szAniList[aniDamage]))
 			{
 				return;
 			}
@@ -2524,7 +2524,7 @@ public class CharacterManager : MonoBehaviour {
 	
 	public void SetKnockback()
 	{
-		SetAnimation(0, m_szAniList[aniKnockback]);
+		SetAnimation(playNew, m_szAniList[aniKnockback]);
 		m_fActionTime = m_Ani.GetClip(m_szAniList[aniKnockback]).length;
 		m_fSetDefaultAniTime = m_fActionTime;
 		m_bAImodeTemp = m_bAImode;
@@ -2545,7 +2545,7 @@ public class CharacterManager : MonoBehaviour {
 		}
 		
 		m_bNextisMiss = false;
-		SetAnimation(0, m_szAniList[aniMiss]);
+		SetAnimation(playNew, m_szAniList[aniMiss]);
 		m_fActionTime = m_Ani.GetClip(m_szAniList[aniMiss]).length;
 		m_bAImodeTemp = m_bAImode;
 		m_bAImode = false;
@@ -2555,7 +2555,7 @@ public class CharacterManager : MonoBehaviour {
 	public void SetClear()
 	{
 		m_bActionStop = true;
-		SetAnimation(0, m_szAniList[aniClear]);
+		SetAnimation(playNew, m_szAniList[aniClear]);
 		m_fActionTime = m_Ani.GetClip(m_szAniList[aniClear]).length;
 		m_bAImodeTemp = m_bAImode;
 		m_bAImode = false;
@@ -2593,7 +2593,7 @@ public class CharacterManager : MonoBehaviour {
 		}
 		
 		tag = "Player";
-		SetAnimation(0, m_szAniList[aniAttack + iPlus]);
+		SetAnimation(playNew, m_szAniList[aniAttack + iPlus]);
 		m_fActionTime = m_Ani.GetClip(m_szAniList[aniAttack + iPlus]).length;
 		m_fSetDefaultAniTime = m_fActionTime + 0.1f;
 		m_fFireWeaponTime = m_fFireTime[iPlus];
