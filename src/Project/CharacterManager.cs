@@ -2006,7 +2006,7 @@ public class CharacterManager : MonoBehaviour {
 				// 해당 레이인지를 검사하자
 				if (scEnemyManager.g_gObjCenter.transform.position.x - m_trans.position.x < m_fDamageLength)
 				{
-					scEnemyManager.SetDamage(0, m_iAttackDamage[1], 0, false, false);
+					scEnemyManager.SetDamage(0, m_iAttackDamage[atkKindIce], 0, false, false);
 				}
 			}
 			break;
