@@ -2391,7 +2391,7 @@ public class CharacterManager : MonoBehaviour {
 		for (i = 0; i < m_ObjAlpha.Length; i++)
 		{
 			{
-				((Renderer)m_ObjAlpha[i].GetComponent<SkinnedMeshRenderer>()).material = CharacterInfo.g_matDie[m_iIndex];
+				m_ObjAlpha[i].GetComponent<SkinnedMeshRenderer>().material = CharacterInfo.g_matDie[m_iIndex];
 				m_bMinAlpha = false;
 			}
 		}
@@ -2641,7 +2641,7 @@ public class CharacterManager : MonoBehaviour {
 		CharacterInfo.g_matDie[m_iIndex].color = new Color(1f, 1f, 1f, 1f);
 		for (int i = 0; i < m_ObjAlpha.Length; i++)
 		{
-			((Renderer)m_ObjAlpha[i].GetComponent<SkinnedMeshRenderer>()).material = CharacterInfo.g_matOri[m_iIndex];
+			m_ObjAlpha[i].GetComponent<SkinnedMeshRenderer>().material = CharacterInfo.g_matOri[m_iIndex];
 		}
 	}
 	
