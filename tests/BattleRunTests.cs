@@ -31,7 +31,7 @@ public class BattleRunTests : BattleTest
 		foreach ((int area, int damage) in new[] { (4, GameData.g_xSkillList[0].iBlizzardDamage), (2, GameData.g_xSkillList[0].iMeteorDamage) })
 		{
 			TouchArea(area);
-			Assert.True(PlayUntil(() => enemies.Any(e => Private<int>(e, "m_fBefDamage") == damage - Private<int>(e, "m_iDef")), 2f));
+			Assert.True(PlayUntil(() => enemies.Any(e => Private<int>(e, "m_iBefDamage") == damage - Private<int>(e, "m_iDef")), 2f));
 		}
 		TouchArea(3);
 		Assert.True(game.g_ObjSkill[1].activeSelf);

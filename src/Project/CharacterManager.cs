@@ -166,7 +166,7 @@ public class CharacterManager : MonoBehaviour {
 	InGameManager m_scInGameManager = null;
 	
 	float m_fDamageDelay;
-	int m_fBefDamage = 0;
+	int m_iBefDamage = 0;
 
 	int m_iHeroEquippedAtkFire = 0;			// 사용자의 파이어 스태프 공격력
 	int m_iHeroEquippedAtkIce = 0;			// 사용자의 아이스 스태프 공격력
@@ -501,7 +501,7 @@ public class CharacterManager : MonoBehaviour {
 				if (m_fDamageDelay <= 0f)
 				{
 					m_fDamageDelay = 0f;
-					m_fBefDamage = 0;
+					m_iBefDamage = 0;
 				}
 			}
 			
@@ -2466,14 +2466,14 @@ public class CharacterManager : MonoBehaviour {
 			iDamage = 1;
 		}
 		
-		if (iDamage == m_fBefDamage)
+		if (iDamage == m_iBefDamage)
 		{
 			return;
 		}
 		
 		m_iHp -= iDamage;
 		m_fDamageDelay = 0.3f;
-		m_fBefDamage = iDamage;
+		m_iBefDamage = iDamage;
 		
 		ShowDamageText(iDamage, true);
 		

@@ -120,7 +120,7 @@ public class EnemyManager : MonoBehaviour {
 	private bool          m_bMinAlpha = false;
 	public GameObject     g_ObjRenderMesh;
 	private float         m_fDamageDelay;
-	private int           m_fBefDamage;
+	private int           m_iBefDamage;
 	public bool           g_bCurStatusIce;
 	public float          g_fKnockBackPower;
 	private GameObject    m_ObjIce;
@@ -938,7 +938,7 @@ public class EnemyManager : MonoBehaviour {
 				m_fDamageDelay -= fDelta;
 				if(m_fDamageDelay <= 0){
 					m_fDamageDelay = 0;
-					m_fBefDamage = 0;
+					m_iBefDamage = 0;
 				}
 			}
 			
@@ -1187,7 +1187,7 @@ public class EnemyManager : MonoBehaviour {
 		iDamage = iDamage - m_iDef;
 		
 		if(iDamage <= 0){ iDamage = 1; }
-		if(iDamage == m_fBefDamage && iColliderIdx == -1 && iSoundIdx != 2){ return;}
+		if(iDamage == m_iBefDamage && iColliderIdx == -1 && iSoundIdx != 2){ return;}
 		
 		if(iSoundIdx == 0 && iColliderIdx == 0){
 			
@@ -1199,7 +1199,7 @@ public class EnemyManager : MonoBehaviour {
 			}
 		}
 		m_iHp = m_iHp - iDamage;
-		m_fBefDamage = iDamage;
+		m_iBefDamage = iDamage;
 		m_fDamageDelay = 0.3f;		
 		ShowDamageText(iDamage, bCritical);		
 		
