@@ -251,14 +251,14 @@ public class EnemyManager : MonoBehaviour {
 		
 		switch(szLoadName[1]){
 			case "a":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_a_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_a_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_a_move){ return;}
 					sndCurIndex = ConstList.SL_mon_a_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -267,14 +267,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;
 			case "b":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_b_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_b_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_b_move){ return;}
 					sndCurIndex = ConstList.SL_mon_b_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -283,14 +283,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;		
 			case "c":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_c_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_c_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_c_move){ return;}
 					sndCurIndex = ConstList.SL_mon_c_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -299,14 +299,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;		
 			case "d":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_d_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_d_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_d_move){ return;}
 					sndCurIndex = ConstList.SL_mon_d_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -315,21 +315,21 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;		
 			case "e":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_e_attack1){ return;}
 					sndCurIndex = ConstList.SL_mon_e_attack1;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[4])){
+				if(szAniName.Equals(m_szAniList[aniAttack2])){
 					if(sndCurIndex == ConstList.SL_mon_e_attack2){ return;}
 					sndCurIndex = ConstList.SL_mon_e_attack2;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_e_move){ return;}
 					sndCurIndex = ConstList.SL_mon_e_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -338,14 +338,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;		
 			case "f":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_f_bomb){ return;}
 					sndCurIndex = ConstList.SL_mon_f_bomb;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_f_move){ return;}
 					sndCurIndex = ConstList.SL_mon_f_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -354,14 +354,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;					
 			case "s":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_f_bomb){ return;}
 					sndCurIndex = ConstList.SL_mon_f_bomb;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_f_move){ return;}
 					sndCurIndex = ConstList.SL_mon_f_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -370,14 +370,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;	
 			case "g":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_g_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_g_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_g_move){ return;}
 					sndCurIndex = ConstList.SL_mon_g_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -386,14 +386,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;	
 			case "h":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_h_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_h_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_h_move){ return;}
 					sndCurIndex = ConstList.SL_mon_h_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -402,21 +402,21 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;
 			case "i":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_i_attack1){ return;}
 					sndCurIndex = ConstList.SL_mon_i_attack1;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[4])){
+				if(szAniName.Equals(m_szAniList[aniAttack2])){
 					if(sndCurIndex == ConstList.SL_mon_i_attack2){ return;}
 					sndCurIndex = ConstList.SL_mon_i_attack2;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[0])){
+				if(szAniName.Equals(m_szAniList[aniIdle])){
 					if(sndCurIndex == ConstList.SL_mon_i_idle){ return;}
 					sndCurIndex = ConstList.SL_mon_i_idle;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -425,21 +425,21 @@ public class EnemyManager : MonoBehaviour {
 				}				
 				break;
 			case "j":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_j_attack1){ return;}
 					sndCurIndex = ConstList.SL_mon_j_attack1;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[4])){
+				if(szAniName.Equals(m_szAniList[aniAttack2])){
 					if(sndCurIndex == ConstList.SL_mon_j_attack2){ return;}
 					sndCurIndex = ConstList.SL_mon_j_attack2;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}				
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_j_move){ return;}
 					sndCurIndex = ConstList.SL_mon_j_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -448,14 +448,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;
 			case "k":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_k_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_k_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}				
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_k_move){ return;}
 					sndCurIndex = ConstList.SL_mon_k_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -464,14 +464,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;
 			case "l":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_l_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_l_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}				
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_l_move){ return;}
 					sndCurIndex = ConstList.SL_mon_l_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -480,14 +480,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;	
 			case "m":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_m_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_m_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}				
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_m_move){ return;}
 					sndCurIndex = ConstList.SL_mon_m_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -496,14 +496,14 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;
 			case "n":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_n_attack){ return;}
 					sndCurIndex = ConstList.SL_mon_n_attack;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}				
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_n_move){ return;}
 					sndCurIndex = ConstList.SL_mon_n_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -512,21 +512,21 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;	
 			case "o":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_o_attack1){ return;}
 					sndCurIndex = ConstList.SL_mon_o_attack1;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[4])){
+				if(szAniName.Equals(m_szAniList[aniAttack2])){
 					if(sndCurIndex == ConstList.SL_mon_o_attack2){ return;}
 					sndCurIndex = ConstList.SL_mon_o_attack2;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}				
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_o_move){ return;}
 					sndCurIndex = ConstList.SL_mon_o_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -535,21 +535,21 @@ public class EnemyManager : MonoBehaviour {
 				}
 				break;	
 			case "p":
-				if(szAniName.Equals(m_szAniList[3])){
+				if(szAniName.Equals(m_szAniList[aniAttack])){
 					if(sndCurIndex == ConstList.SL_mon_p_attack1){ return;}
 					sndCurIndex = ConstList.SL_mon_p_attack1;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}
-				if(szAniName.Equals(m_szAniList[4])){
+				if(szAniName.Equals(m_szAniList[aniAttack2])){
 					if(sndCurIndex == ConstList.SL_mon_p_attack2){ return;}
 					sndCurIndex = ConstList.SL_mon_p_attack2;
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
 					m_audioSource.loop = false;
 					m_audioSource.Play();
 				}				
-				if(szAniName.Equals(m_szAniList[1]) || szAniName.Equals(m_szAniList[2])){
+				if(szAniName.Equals(m_szAniList[aniWalk]) || szAniName.Equals(m_szAniList[aniRun])){
 					if(sndCurIndex == ConstList.SL_mon_p_move){ return;}
 					sndCurIndex = ConstList.SL_mon_p_move;					
 					m_audioSource.clip = PlayerprefManager.scSp.GetAudioClip(sndCurIndex);
@@ -1150,8 +1150,8 @@ public class EnemyManager : MonoBehaviour {
 			StartCoroutine(MoveBack(11f));
 		}
 		
-		SetAnimation(m_szAniList[(iAtkType + 3)]);
-		m_fActionTime = m_Ani.GetClip(m_szAniList[(iAtkType + 3)]).length;
+		SetAnimation(m_szAniList[(iAtkType + aniAttack)]);
+		m_fActionTime = m_Ani.GetClip(m_szAniList[(iAtkType + aniAttack)]).length;
 		m_fSetDefaultAniTime = m_fActionTime;
 		m_fFireWeaponTime = m_fFireTime[iAtkType];
 		m_bAttack = true;
@@ -1319,7 +1319,7 @@ public class EnemyManager : MonoBehaviour {
 			m_bFire = false;
 		}
 				
-		SetAnimation(m_szAniList[0]); // Default Ani (HoldState)
+		SetAnimation(m_szAniList[aniIdle]); // Default Ani (HoldState)
 		m_bAImode = m_bAImodeTemp;
 		m_bAImode = true;
 		for(i = 0; i < m_ObjHit.Length; i++){
@@ -1340,9 +1340,9 @@ public class EnemyManager : MonoBehaviour {
 		
 		m_fMoveSpeed = fSpeed;
 		if(bIsWalk){
-			SetAnimation(m_szAniList[1]);
+			SetAnimation(m_szAniList[aniWalk]);
 		}else{
-			SetAnimation(m_szAniList[2]);
+			SetAnimation(m_szAniList[aniRun]);
 		}
 	}
 	
@@ -1353,7 +1353,7 @@ public class EnemyManager : MonoBehaviour {
 
 		if(m_iActionFlag == actionHold){
 			m_fMoveSpeed = 0;
-			SetAnimation(m_szAniList[0]); // Idle
+			SetAnimation(m_szAniList[aniIdle]); // Idle
 		}
 		if(m_iActionFlag == actionAttack){
 
@@ -1369,7 +1369,7 @@ public class EnemyManager : MonoBehaviour {
 			if(iCurLength == 0){
 				SetAttackAction();
 				if(!m_bAttack){
-					SetAnimation(m_szAniList[0]); // Idle
+					SetAnimation(m_szAniList[aniIdle]); // Idle
 					m_fActionTime = 0;
 				}
 			}else{
@@ -1399,10 +1399,10 @@ public class EnemyManager : MonoBehaviour {
 	}	
 	
 	private bool CurAniMoveStatus(){
-		if(m_Ani.IsPlaying(m_szAniList[2])){
+		if(m_Ani.IsPlaying(m_szAniList[aniRun])){
 			return true;
 		} // run
-		if(m_Ani.IsPlaying(m_szAniList[1])){
+		if(m_Ani.IsPlaying(m_szAniList[aniWalk])){
 			return true;
 		} // walk
 		
