@@ -636,7 +636,7 @@ public class EnemyManager : MonoBehaviour {
 		
 		m_bAttack = false;
 		
-        m_fMoveSpeed = (float)m_fWalkSpeed;
+        m_fMoveSpeed = m_fWalkSpeed;
 				
 		for(i = 0; i < g_ObjEfAttack.Length; i++){
 			g_ObjEfAttack[i].layer = 20;
