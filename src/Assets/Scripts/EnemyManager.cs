@@ -1349,7 +1349,7 @@ public class EnemyManager : MonoBehaviour {
 	private void AI(){
 		if(m_bAImode == false){ return; }
 		
-		float iCurLength = 0;
+		float fCurLength = 0;
 
 		if(m_iActionFlag == actionHold){
 			m_fMoveSpeed = 0;
@@ -1365,15 +1365,15 @@ public class EnemyManager : MonoBehaviour {
 				m_gObjEnemy = FindEnemy();
 			}
 			
-			iCurLength = CheckEnemyInCurLength();			
-			if(iCurLength == 0){
+			fCurLength = CheckEnemyInCurLength();			
+			if(fCurLength == 0){
 				SetAttackAction();
 				if(!m_bAttack){
 					SetAnimation(m_szAniList[aniIdle]); // Idle
 					m_fActionTime = 0;
 				}
 			}else{
-				SetMoveAction(false, m_fRunSpeed * iCurLength);
+				SetMoveAction(false, m_fRunSpeed * fCurLength);
 			}			
 		}
 	}
@@ -1385,12 +1385,12 @@ public class EnemyManager : MonoBehaviour {
 			return 1;
 		}
 		
-		float iFindLength = GetTargetLengthX(thisTrans.position.x, m_gObjEnemy.transform.position.x);
+		float fFindLength = GetTargetLengthX(thisTrans.position.x, m_gObjEnemy.transform.position.x);
 
-       if (iFindLength < m_fAttackMaxLength && iFindLength > m_fAttackMinLength)
+       if (fFindLength < m_fAttackMaxLength && fFindLength > m_fAttackMinLength)
         {
             return 0; // escape attack
-        }else if (iFindLength > m_fAttackMaxLength)
+        }else if (fFindLength > m_fAttackMaxLength)
         {
             return -1;  // forward
         }else{
@@ -1411,34 +1411,34 @@ public class EnemyManager : MonoBehaviour {
 	
 	private GameObject FindEnemy(){
 		
-    	int   iCount = -1;	
+    	int   iKeepIndex = -1;	
     	float fLength = 100000;
     	float fCurLength = 0;
     	float targetPosX = g_gObjCenter.transform.position.x;
 		
-    	GameObject[] objPlayerCount;
-        objPlayerCount = GameObject.FindGameObjectsWithTag("Player");	
+    	GameObject[] objPlayerList;
+        objPlayerList = GameObject.FindGameObjectsWithTag("Player");	
 
-		if(objPlayerCount.Length <= 0){return null;}
+		if(objPlayerList.Length <= 0){return null;}
 		
 		if(InGameManager.BonusGameRun && !m_bHold){
 			return InGameManager.m_gObjCharacter[0].gameObject;
 		}		
 		
-        for (int i = 0; i < objPlayerCount.Length; i++){           
+        for (int i = 0; i < objPlayerList.Length; i++){           
 		
-			fCurLength = GetTargetLengthX(targetPosX, objPlayerCount[i].transform.position.x);
+			fCurLength = GetTargetLengthX(targetPosX, objPlayerList[i].transform.position.x);
 	
 			if(fCurLength > m_fVisualField) { continue; }
 			if(fCurLength < fLength){
 				fLength = fCurLength;
-				iCount = i;
+				iKeepIndex = i;
 			}
 	 	}
 		
-		if(iCount == -1){ return null;}
+		if(iKeepIndex == -1){ return null;}
 		
-		return objPlayerCount[iCount].gameObject;
+		return objPlayerList[iKeepIndex].gameObject;
 	}
 	
 	// == MonsterWeapon ==
