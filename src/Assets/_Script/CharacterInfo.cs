@@ -32,8 +32,8 @@ public class CharacterInfo : MonoBehaviour
     public static void CharacterDefaultSetup()
 	{
 		int iGabX = 0;
-		float fPosY = -150f;
-		float fPosX = 0.000f * 1000f + 138f;
+		float fPosX = -150f;
+		float fPosY = 0.000f * 1000f + 138f;
 	
 	//----------------------------------------
 	//Character Existence Init
@@ -44,11 +44,11 @@ public class CharacterInfo : MonoBehaviour
 			g_vStartPos[i] = new Vector3(0, 0, 0);	
 		}
 		
-		g_vStartPos[0] = new Vector3(-70 + fPosY, fPosX, GameData.g_xCharacterInfo[0].fPosZ*40);
-		g_vStartPos[1] = new Vector3(-160 + fPosY, fPosX, GameData.g_xCharacterInfo[1].fPosZ*40);
-		g_vStartPos[2] = new Vector3(-250 + fPosY, fPosX, GameData.g_xCharacterInfo[2].fPosZ*40);
-		g_vStartPos[3] = new Vector3(-350 + fPosY, fPosX, GameData.g_xCharacterInfo[3].fPosZ*40);
-		g_vStartPos[4] = new Vector3(-430 + fPosY, fPosX, GameData.g_xCharacterInfo[4].fPosZ*40);
+		g_vStartPos[0] = new Vector3(-70 + fPosX, fPosY, GameData.g_xCharacterInfo[0].fPosZ*40);
+		g_vStartPos[1] = new Vector3(-160 + fPosX, fPosY, GameData.g_xCharacterInfo[1].fPosZ*40);
+		g_vStartPos[2] = new Vector3(-250 + fPosX, fPosY, GameData.g_xCharacterInfo[2].fPosZ*40);
+		g_vStartPos[3] = new Vector3(-350 + fPosX, fPosY, GameData.g_xCharacterInfo[3].fPosZ*40);
+		g_vStartPos[4] = new Vector3(-430 + fPosX, fPosY, GameData.g_xCharacterInfo[4].fPosZ*40);
 		
 	//----------------------------------------
 	//Character Existence Check
