@@ -162,37 +162,37 @@ public class CharacterInfo : MonoBehaviour
 		{
 			if(!g_bExist[i]) continue;
 			
-			if(i == 0)
+			if(i == chaHero)
 			{	
-				InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[1];
+				InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[chaSword];
 			}
 
-			if(i == 1)
+			if(i == chaSword)
 			{
 				continue;
 			}
 				
-			if(i == 2)
+			if(i == chaArcher)
 			{
-				if(g_bExist[3])
-					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[3];
+				if(g_bExist[chaWizard])
+					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[chaWizard];
 				else
-					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[0];
+					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[chaHero];
 			}
 
-			if(i == 3)
+			if(i == chaWizard)
 			{
-				InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[0];
+				InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[chaHero];
 			}
 
-			if(i == 4)
+			if(i == chaBook)
 			{
-				if(g_bExist[2])
-					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[2];
-				else if(g_bExist[3])
-					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[3];
+				if(g_bExist[chaArcher])
+					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[chaArcher];
+				else if(g_bExist[chaWizard])
+					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[chaWizard];
 				else
-					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[0];
+					InGameManager.m_gObjCharacter[i].GetComponent<CharacterManager>().g_gObjFrontCharacter = InGameManager.m_gObjCharacter[chaHero];
 			}
 		}
 	}	
