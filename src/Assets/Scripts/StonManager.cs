@@ -41,7 +41,7 @@ public class StonManager : MonoBehaviour {
 		fWidth *= g_fScale;
 		fHeight *= g_fScale;
 
-		m_Ani.clip = m_Ani.GetClip(m_szAniList[0]);
+		m_Ani.clip = m_Ani.GetClip(m_szAniList[AniIdle]);
 		m_Ani.Play();
 		m_Ani["idle"].speed = g_fAniSpeed;
 		transform.position = new Vector3(transform.position.x, 133, transform.position.z);
