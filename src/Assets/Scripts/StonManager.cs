@@ -166,9 +166,9 @@ public class StonManager : MonoBehaviour {
 
 	int GetAddValueResult(int iOri, int iRate) {
 		float defaultValue = (float)iOri;
-		float tempValue = (float)iRate;
-		tempValue *= 0.01f;
-		defaultValue *= tempValue;
+		float rateValue = (float)iRate;
+		rateValue *= 0.01f;
+		defaultValue *= rateValue;
 
 		return (int)defaultValue;
 	}
