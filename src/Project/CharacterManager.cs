@@ -1878,9 +1878,9 @@ public class CharacterManager : MonoBehaviour {
 	
 	Transform FindChildAll(Transform parent, string findeName)
 	{
-		Transform[] retType = parent.GetComponentsInChildren<Transform>();
+		Transform[] childTrans = parent.GetComponentsInChildren<Transform>();
 		Transform retObj = null;
-		foreach(Transform child in retType)
+		foreach(Transform child in childTrans)
 		{
 			if(child.name.Equals(findeName))
 			{retObj = child;}
