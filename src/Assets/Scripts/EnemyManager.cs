@@ -1244,7 +1244,7 @@ public class EnemyManager : MonoBehaviour {
 			return;
 		}
 
-		GameObject tempGameObj = null;		
+		GameObject objDropItem = null;		
 		
 		if(g_ObjRenderMesh != null){
 			m_matDie = new Material(Shader.Find("TransparentSprite"));
@@ -1285,10 +1285,10 @@ public class EnemyManager : MonoBehaviour {
 		StartCoroutine(SetMinAlpha(fCallbackTime));
 				
 		if(m_iDropItemCode > 0){
-			tempGameObj = Instantiate(Resources.Load("_Prefab/UI/DropItemBlock") as GameObject,
+			objDropItem = Instantiate(Resources.Load("_Prefab/UI/DropItemBlock") as GameObject,
 			              new Vector3(370, 218, 300),
 						  Quaternion.identity) as GameObject;
-			tempGameObj.name = m_iDropItemCode.ToString();
+			objDropItem.name = m_iDropItemCode.ToString();
 		}		
 	}
 	
