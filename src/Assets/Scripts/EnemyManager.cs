@@ -223,7 +223,7 @@ public class EnemyManager : MonoBehaviour {
 	}
 	
 	private void PlayEfSound(bool bColl, string szAniName, int sndIndex){
-		if(tag.Equals("Die") || InGameManager.m_gObjCharacter[0].tag.Equals("Die")){
+		if(tag.Equals("Die") || InGameManager.m_gObjCharacter[chaHero].tag.Equals("Die")){
 			m_audioSource.Stop();
 			return;
 		}
@@ -1195,7 +1195,7 @@ public class EnemyManager : MonoBehaviour {
 			iCritical = Random.Range(0, 10);
 			if(iCritical <= 2){
 				bCritical = true;
-				iDamage = iDamage + InGameManager.m_gObjCharacter[0].GetComponent<CharacterManager>().HeroCriticalAddDamage;
+				iDamage = iDamage + InGameManager.m_gObjCharacter[chaHero].GetComponent<CharacterManager>().HeroCriticalAddDamage;
 			}
 		}
 		m_iHp = m_iHp - iDamage;
@@ -1422,7 +1422,7 @@ public class EnemyManager : MonoBehaviour {
 		if(objPlayerList.Length <= 0){return null;}
 		
 		if(InGameManager.BonusGameRun && !m_bHold){
-			return InGameManager.m_gObjCharacter[0].gameObject;
+			return InGameManager.m_gObjCharacter[chaHero].gameObject;
 		}		
 		
         for (int i = 0; i < objPlayerList.Length; i++){           
